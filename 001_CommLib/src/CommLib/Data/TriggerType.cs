@@ -1,0 +1,7 @@
+namespace TORLAFEN.Data {
+    public enum TriggerType {
+        Last,
+        Bid,
+        Ask
+    }
+}

@@ -1,0 +1,10 @@
+namespace TORLAFEN.Data {
+    public enum UserType {
+        Admin,
+        Trader,
+        Research,
+        PitBroker,
+        TraderManager,
+        UserAdmin
+    }
+}

@@ -1,0 +1,9 @@
+namespace TORLAFEN.Protocol {
+    public enum ChangeType {
+        None,
+        Add,
+        Update,
+        Delete,
+        Reset
+    }
+}

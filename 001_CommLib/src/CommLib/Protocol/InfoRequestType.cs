@@ -1,0 +1,6 @@
+namespace TORLAFEN.Protocol {
+    public enum InfoRequestType {
+        QuoteDetails,
+        IndexComponents
+    }
+}

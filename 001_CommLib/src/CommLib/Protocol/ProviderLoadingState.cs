@@ -1,0 +1,7 @@
+namespace TORLAFEN.Protocol {
+    public enum ProviderLoadingState {
+        None,
+        PreLoad,
+        PostLoad
+    }
+}

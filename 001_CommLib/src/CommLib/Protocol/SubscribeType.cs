@@ -1,0 +1,9 @@
+namespace TORLAFEN.Protocol {
+    public enum SubscribeType {
+        None,
+        Subscribe,
+        Unsubscribe,
+        Reset,
+        Load
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace TORLAFEN
+{
+  /// <summary>
+  /// Specialized LazyValue for Double type. NaN are considered invalid
+  /// </summary>
+  public class LazyValueDouble : LazyValue<double, LazyValueDoubleTrait>
+  {
+    public LazyValueDouble(MyFunc<double> func)
+      : base(func, Double.NaN)
+    {
+    }
+  }
+
+  /// <summary>
+  /// Specialized LazyValue for Int type. 
+  /// </summary>
+  public class LazyValueInt : LazyValue<int>
+  {
+    public LazyValueInt(MyFunc<int> func)
+      : base(func)
+    {
+    }
+  }
+
+}

@@ -1,0 +1,6 @@
+namespace TORLAFEN.Data
+{
+	abstract public class NameChildEntity : ChildEntity<string>
+	{
+	}
+}

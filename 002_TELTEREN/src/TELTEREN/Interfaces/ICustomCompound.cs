@@ -1,0 +1,17 @@
+using System.Runtime.InteropServices;
+
+namespace TELTEREN
+{
+    [ComVisible(true)]
+    public interface ICustomCompound
+    {
+        int ID { get; }
+        CompoundType CompoundType { get; }
+        ICustomCompoundLegList Legs { get; }
+        void AddLeg(IContract Contract, OrderSide Side, int Qty);
+        CustomCompoundError Verify(CustomCompoundOrderType orderType);
+
+        IContract ToContract();
+        new string ToString();
+    }
+}

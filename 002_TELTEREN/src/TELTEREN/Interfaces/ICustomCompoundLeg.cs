@@ -1,0 +1,14 @@
+using System.Runtime.InteropServices;
+
+namespace TELTEREN
+{
+    [ComVisible(true)]
+    public interface ICustomCompoundLeg
+    {
+        OrderSide Side { get; }
+        IContract Contract { get; }
+        int Quantity { get;  }
+
+        new string ToString();
+    }
+}

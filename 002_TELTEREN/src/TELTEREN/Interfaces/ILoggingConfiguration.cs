@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace TELTEREN 
+{
+    [ComVisible(true)]
+    public interface ILoggingConfiguration 
+    {
+        LogLevel Level { get; set;    }
+        double DataFeedLoggingInterval { get; set; }
+        Int32 DataFeedLogIndexNumber { get; set; }
+
+        new string ToString();
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.InteropServices;
+
+namespace TELTEREN
+{
+    [ComVisible(true)]
+    public interface IPitGroup
+    {
+
+        string Name { get; }
+        int ID { get; }
+
+        new string ToString();
+       
+    }
+}

@@ -1,0 +1,467 @@
+using System.Collections.Generic;
+using System.Collections;
+using System;
+using System.Runtime.InteropServices;
+
+namespace TELTEREN
+{
+	[
+	 System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None),
+	System.Runtime.InteropServices.ComVisible(true),
+	System.Runtime.InteropServices.GuidAttribute("1037F1D5-1E68-3D4F-B823-20076A143B0B")
+	]
+	public class ContractGroupList : TELTEREN.IContractGroupList
+	{
+	#region Static converters
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter0 = delegate(TORLAFEN.API.ContractGroup native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter1 = delegate(TORLAFEN.API.ContractGroup native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter2 = delegate(TORLAFEN.API.ContractGroup native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter3 = delegate(TORLAFEN.API.ContractGroup native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter4 = delegate(TORLAFEN.API.ContractGroup native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter5 = delegate(TORLAFEN.API.ContractGroup native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
+	#endregion
+		internal TORLAFEN.API.ContractGroupList _native = new TORLAFEN.API.ContractGroupList();
+		
+		public ContractGroupList()
+		{
+		}
+		
+		
+		public ContractGroupList(TORLAFEN.API.ContractGroupList init)
+		{
+			this._native = init;
+		}
+		
+		#region COM API
+		#region _NewEnum
+		[System.Runtime.InteropServices.DispIdAttribute(-4)]
+		public object _NewEnum { get { return new TELTEREN._EnumVariantContractGroupList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		#endregion
+	#region Count
+	public int Count{get{return this._native.Count;}}
+	#endregion
+	
+	#region First
+	public TELTEREN.IContractGroup First{get{return TELTEREN.ContractGroupList.Converter0(this._native.First);}}
+	#endregion
+	#region Last
+	public TELTEREN.IContractGroup Last{get{return TELTEREN.ContractGroupList.Converter1(this._native.Last);}}
+	#endregion
+	
+	#region ContainsKey124
+	public bool ContainsKey(int key)
+		{return this._native.ContainsKey(key);}
+	#endregion
+	#region GetByIndex
+	public TELTEREN.IContractGroup GetByIndex(int Index)
+		{return TELTEREN.ContractGroupList.Converter2(this._native.GetByIndex(Index));}
+	#endregion
+		#region ToString
+	public override string ToString()
+		{return this._native.ToString();}
+	#endregion
+	
+	#region Item System.String__ID__Get
+	public TELTEREN.IContractGroup Item(string key)
+		{return TELTEREN.ContractGroupList.Converter3(this._native[TELTEREN.Converter.CheckNull(key)]);}
+	#endregion
+	#region ItemByIndex
+	public TELTEREN.IContractGroup ItemByIndex(int key)
+		{return TELTEREN.ContractGroupList.Converter4(this._native.GetByIndex(key));}
+	#endregion
+	#region IndexOf
+	public int IndexOf(TELTEREN.IContractGroup item)
+		{return this._native.Values.IndexOf(((TELTEREN.ContractGroup)item)._native);}
+	#endregion
+	#region Item System.Int32__ID__Get
+	public TELTEREN.IContractGroup Item(int key)
+		{return TELTEREN.ContractGroupList.Converter5(this._native[key]);}
+	#endregion
+	
+	#region KeyByIndex
+	public int KeyByIndex(int indx)
+		{return this._native.Keys[indx];}
+	#endregion
+	#endregion
+	}
+	
+	public class _EnumVariantExchangeList : TELTEREN._EnumVariant, System.Runtime.InteropServices.ComTypes.IEnumVARIANT
+	{
+		public _EnumVariantExchangeList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
+	#region Next
+		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		{
+			if (celt == 1 && this.enumerator.MoveNext())
+			{
+				rgvar[0] = new TELTEREN.Exchange((TORLAFEN.API.Exchange)this.enumerator.Current);
+				return 0;
+			}
+			return 1;
+		}
+	#endregion
+	}
+	
+	[
+	 System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None),
+	System.Runtime.InteropServices.ComVisible(true),
+	System.Runtime.InteropServices.GuidAttribute("1037F1D5-1E68-3D4F-B823-200749F786A8")
+	]
+	public class ExchangeList : TELTEREN.IExchangeList
+	{
+	#region Static converters
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converter6 = delegate(TORLAFEN.API.Exchange native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converter7 = delegate(TORLAFEN.API.Exchange native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converter8 = delegate(TORLAFEN.API.Exchange native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converter9 = delegate(TORLAFEN.API.Exchange native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Convertera = delegate(TORLAFEN.API.Exchange native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converterb = delegate(TORLAFEN.API.Exchange native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
+	#endregion
+		internal TORLAFEN.API.ExchangeList _native = new TORLAFEN.API.ExchangeList();
+		
+		public ExchangeList()
+		{
+		}
+		
+		
+		public ExchangeList(TORLAFEN.API.ExchangeList init)
+		{
+			this._native = init;
+		}
+		
+		#region COM API
+		#region _NewEnum
+		[System.Runtime.InteropServices.DispIdAttribute(-4)]
+		public object _NewEnum { get { return new TELTEREN._EnumVariantExchangeList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		#endregion
+	#region Count
+	public int Count{get{return this._native.Count;}}
+	#endregion
+	
+	#region First
+	public TELTEREN.IExchange First{get{return TELTEREN.ExchangeList.Converter6(this._native.First);}}
+	#endregion
+	#region Last
+	public TELTEREN.IExchange Last{get{return TELTEREN.ExchangeList.Converter7(this._native.Last);}}
+	#endregion
+	
+	#region ContainsKey124
+	public bool ContainsKey(int key)
+		{return this._native.ContainsKey(key);}
+	#endregion
+	#region GetByIndex
+	public TELTEREN.IExchange GetByIndex(int Index)
+		{return TELTEREN.ExchangeList.Converter8(this._native.GetByIndex(Index));}
+	#endregion
+		#region ToString
+	public override string ToString()
+		{return this._native.ToString();}
+	#endregion
+	
+	#region Item System.String__ID__Get
+	public TELTEREN.IExchange Item(string key)
+		{return TELTEREN.ExchangeList.Converter9(this._native[TELTEREN.Converter.CheckNull(key)]);}
+	#endregion
+	#region ItemByIndex
+	public TELTEREN.IExchange ItemByIndex(int key)
+		{return TELTEREN.ExchangeList.Convertera(this._native.GetByIndex(key));}
+	#endregion
+	#region IndexOf
+	public int IndexOf(TELTEREN.IExchange item)
+		{return this._native.Values.IndexOf(((TELTEREN.Exchange)item)._native);}
+	#endregion
+	#region Item System.Int32__ID__Get
+	public TELTEREN.IExchange Item(int key)
+		{return TELTEREN.ExchangeList.Converterb(this._native[key]);}
+	#endregion
+	
+	#region KeyByIndex
+	public int KeyByIndex(int indx)
+		{return this._native.Keys[indx];}
+	#endregion
+	#endregion
+	}
+	
+	public class _EnumVariantCurrencyList : TELTEREN._EnumVariant, System.Runtime.InteropServices.ComTypes.IEnumVARIANT
+	{
+		public _EnumVariantCurrencyList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
+	#region Next
+		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		{
+			if (celt == 1 && this.enumerator.MoveNext())
+			{
+				rgvar[0] = new TELTEREN.Currency((TORLAFEN.API.Currency)this.enumerator.Current);
+				return 0;
+			}
+			return 1;
+		}
+	#endregion
+	}
+	
+	[
+	 System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None),
+	System.Runtime.InteropServices.ComVisible(true),
+	System.Runtime.InteropServices.GuidAttribute("1037F1D5-1E68-3D4F-B823-2007DFA64E3A")
+	]
+	public class CurrencyList : TELTEREN.ICurrencyList
+	{
+	#region Static converters
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converterc = delegate(TORLAFEN.API.Currency native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converterd = delegate(TORLAFEN.API.Currency native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Convertere = delegate(TORLAFEN.API.Currency native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converterf = delegate(TORLAFEN.API.Currency native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converter10 = delegate(TORLAFEN.API.Currency native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converter11 = delegate(TORLAFEN.API.Currency native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
+	#endregion
+		internal TORLAFEN.API.CurrencyList _native = new TORLAFEN.API.CurrencyList();
+		
+		public CurrencyList()
+		{
+		}
+		
+		
+		public CurrencyList(TORLAFEN.API.CurrencyList init)
+		{
+			this._native = init;
+		}
+		
+		#region COM API
+		#region _NewEnum
+		[System.Runtime.InteropServices.DispIdAttribute(-4)]
+		public object _NewEnum { get { return new TELTEREN._EnumVariantCurrencyList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		#endregion
+	#region Count
+	public int Count{get{return this._native.Count;}}
+	#endregion
+	
+	#region First
+	public TELTEREN.ICurrency First{get{return TELTEREN.CurrencyList.Converterc(this._native.First);}}
+	#endregion
+	#region Last
+	public TELTEREN.ICurrency Last{get{return TELTEREN.CurrencyList.Converterd(this._native.Last);}}
+	#endregion
+	
+	#region ContainsKey124
+	public bool ContainsKey(int key)
+		{return this._native.ContainsKey(key);}
+	#endregion
+	#region GetByIndex
+	public TELTEREN.ICurrency GetByIndex(int Index)
+		{return TELTEREN.CurrencyList.Converter10(this._native.GetByIndex(Index));}
+	#endregion
+		#region ToString
+	public override string ToString()
+		{return this._native.ToString();}
+	#endregion
+	
+	#region Item System.String__ID__Get
+	public TELTEREN.ICurrency Item(string key)
+		{return TELTEREN.CurrencyList.Converter11(this._native[TELTEREN.Converter.CheckNull(key)]);}
+	#endregion
+	#region ItemByIndex
+	public TELTEREN.ICurrency ItemByIndex(int key)
+		{return TELTEREN.CurrencyList.Convertere(this._native.GetByIndex(key));}
+	#endregion
+	#region IndexOf
+	public int IndexOf(TELTEREN.ICurrency item)
+		{return this._native.Values.IndexOf(((TELTEREN.Currency)item)._native);}
+	#endregion
+	#region Item System.Int32__ID__Get
+	public TELTEREN.ICurrency Item(int key)
+		{return TELTEREN.CurrencyList.Converterf(this._native[key]);}
+	#endregion
+	
+	#region KeyByIndex
+	public int KeyByIndex(int indx)
+		{return this._native.Keys[indx];}
+	#endregion
+	#endregion
+	}
+	
+	public class _EnumVariantUserList : TELTEREN._EnumVariant, System.Runtime.InteropServices.ComTypes.IEnumVARIANT
+	{
+		public _EnumVariantUserList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
+	#region Next
+		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		{
+			if (celt == 1 && this.enumerator.MoveNext())
+			{
+				rgvar[0] = new TELTEREN.User((TORLAFEN.API.User)this.enumerator.Current);
+				return 0;
+			}
+			return 1;
+		}
+	#endregion
+	}
+	
+	[
+	System.Runtime.InteropServices.ComVisible(true),
+	 System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None),
+	System.Runtime.InteropServices.GuidAttribute("1037F1D5-1E68-3D4F-B823-20071C118E84")
+	]
+	public class Channel : TELTEREN.IChannel
+	{
+		protected Channel()
+		{
+		}
+		
+		
+		internal TORLAFEN.API.Channel _native;
+		
+		public Channel(TORLAFEN.API.Channel init)
+		{
+			this._native = init;
+		}
+		
+		#region COM API
+		#region Name
+		public string Name{get{return ((TORLAFEN.API.Bases.NamedObject)_native).Name;}}
+		#endregion
+		#region ID
+		public int ID{get{return ((TORLAFEN.API.Bases.IDObject<int>)this._native).ID;}}
+		#endregion
+		
+		#region ToString
+		public override string ToString()
+			{return this._native.ToString();}
+		#endregion
+		
+		#endregion
+	}
+	
+	public class _EnumVariantChannelList : TELTEREN._EnumVariant, System.Runtime.InteropServices.ComTypes.IEnumVARIANT
+	{
+		public _EnumVariantChannelList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
+	#region Next
+		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		{
+			if (celt == 1 && this.enumerator.MoveNext())
+			{
+				rgvar[0] = new TELTEREN.Channel((TORLAFEN.API.Channel)this.enumerator.Current);
+				return 0;
+			}
+			return 1;
+		}
+	#endregion
+	}
+	
+	[
+	System.Runtime.InteropServices.ComVisible(true),
+	 System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None),
+	System.Runtime.InteropServices.GuidAttribute("1037F1D5-1E68-3D4F-B823-2007B3D8D515")
+	]
+	public class ChannelList : TELTEREN.IChannelList
+	{
+	#region Static converters
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter12 = delegate(TORLAFEN.API.Channel native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter13 = delegate(TORLAFEN.API.Channel native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter14 = delegate(TORLAFEN.API.Channel native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter15 = delegate(TORLAFEN.API.Channel native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter16 = delegate(TORLAFEN.API.Channel native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter17 = delegate(TORLAFEN.API.Channel native)
+			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
+	#endregion
+		internal TORLAFEN.API.ChannelList _native = new TORLAFEN.API.ChannelList();
+		
+		public ChannelList()
+		{
+		}
+		
+		
+		public ChannelList(TORLAFEN.API.ChannelList init)
+		{
+			this._native = init;
+		}
+		
+		#region COM API
+		#region _NewEnum
+		[System.Runtime.InteropServices.DispIdAttribute(-4)]
+		public object _NewEnum { get { return new TELTEREN._EnumVariantChannelList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		#endregion
+	#region Count
+	public int Count{get{return this._native.Count;}}
+	#endregion
+	
+	#region First
+	public TELTEREN.IChannel First{get{return TELTEREN.ChannelList.Converter12(this._native.First);}}
+	#endregion
+	#region Last
+	public TELTEREN.IChannel Last{get{return TELTEREN.ChannelList.Converter13(this._native.Last);}}
+	#endregion
+	
+	#region ContainsKey124
+	public bool ContainsKey(int key)
+		{return this._native.ContainsKey(key);}
+	#endregion
+	#region GetByIndex
+	public TELTEREN.IChannel GetByIndex(int Index)
+		{return TELTEREN.ChannelList.Converter14(this._native.GetByIndex(Index));}
+	#endregion
+		#region ToString
+	public override string ToString()
+		{return this._native.ToString();}
+	#endregion
+	
+	#region Item System.String__ID__Get
+	public TELTEREN.IChannel Item(string key)
+		{return TELTEREN.ChannelList.Converter15(this._native[TELTEREN.Converter.CheckNull(key)]);}
+	#endregion
+	#region ItemByIndex
+	public TELTEREN.IChannel ItemByIndex(int key)
+		{return TELTEREN.ChannelList.Converter16(this._native.GetByIndex(key));}
+	#endregion
+	#region IndexOf
+	public int IndexOf(TELTEREN.IChannel item)
+		{return this._native.Values.IndexOf(((TELTEREN.Channel)item)._native);}
+	#endregion
+	#region Item System.Int32__ID__Get
+	public TELTEREN.IChannel Item(int key)
+		{return TELTEREN.ChannelList.Converter17(this._native[key]);}
+	#endregion
+	
+	#region KeyByIndex
+	public int KeyByIndex(int indx)
+		{return this._native.Keys[indx];}
+	#endregion
+	#endregion
+	}
+	
+	public class _EnumVariantTraderList : TELTEREN._EnumVariant, System.Runtime.InteropServices.ComTypes.IEnumVARIANT
+	{
+		public _EnumVariantTraderList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
+	#region Next
+		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		{
+			if (celt == 1 && this.enumerator.MoveNext())
+			{
+				rgvar[0] = new TELTEREN.Trader((TORLAFEN.API.Trader)this.enumerator.Current);
+				return 0;
+			}
+			return 1;
+		}
+	#endregion
+	}
+	
+}
