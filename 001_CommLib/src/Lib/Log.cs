@@ -240,4 +240,18 @@ namespace TORLAFEN
       }
     }
   }
+
+  public interface ILogImpl
+  {
+    void Start(string path);
+    void Stop();
+    void WriteLine(Severity severity, string format, params object[] args);
+  }
+
+  public enum Severity
+  {
+    Dbg,
+    Prf,
+    Err
+  }
 }

@@ -33,4 +33,9 @@ namespace TORLAFEN.Data
 				}
 		}
 	}
+
+	public interface INameKey
+	{
+		string Key { get; }
+	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using DataUtils;
 using ProtoSharp.Core;
 
 namespace TORLAFEN.Data

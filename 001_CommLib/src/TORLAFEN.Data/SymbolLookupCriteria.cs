@@ -1,4 +1,3 @@
-using DataUtils;
 using ProtoSharp.Core;
 
 namespace TORLAFEN.Data

@@ -135,4 +135,12 @@ namespace TORLAFEN
 		TestEnum m_Enum = default(TestEnum);
 		private object Enum { get { return m_Enum; } set { m_Enum = (TestEnum)value; } }
 	}
+
+	public delegate T CreatorDelegate<T>();
+
+	public delegate void SetterDelegate<T>(T obj, object value);
+
+	public delegate object GetterDelegate<T>(T obj);
+
+	internal enum TestEnum { }
 }

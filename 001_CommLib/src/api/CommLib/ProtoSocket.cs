@@ -53,9 +53,9 @@ namespace TORLAFEN.CommLib
                 return src;
             MemoryStream ms = new MemoryStream(src);
             CryptoStream cs = new CryptoStream(ms, m_decryptor, CryptoStreamMode.Read);
-            byte[] buf = new byte[src.Length];
-            cs.Read(buf, 0, src.Length);
-            return buf;
+            MemoryStream buf = new MemoryStream();
+            cs.CopyTo(buf);
+            return buf.ToArray();
         }
 
         private byte[] Encrypt(byte[] data)

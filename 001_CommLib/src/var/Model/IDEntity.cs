@@ -52,4 +52,8 @@ namespace TORLAFEN.Data {
 	
 	public abstract class IDChildEntity : ChildEntity<int> {
 	}
+
+	public interface IParentKey<TParentKey> {
+		TParentKey ParentKey { get; }
+	}
 }

@@ -49,4 +49,17 @@ namespace TORLAFEN.Data
   
     #endregion
   }
+
+  /// <summary>
+  /// Extended data of an order: the one field set is the order's kind of extended data
+  /// </summary>
+  public class OrderExtendedData : OrderChild
+  {
+    [Tag(10)] public OsmRootOrder OsmRoot;
+    [Tag(11)] public OsmChildOrder OsmChild;
+    [Tag(12)] public TrailingStopData TrailingStop;
+    [Tag(13)] public EquityTrailingStopData EquityTrailingStop;
+    [Tag(14)] public VolumeBasedStopData VolumeBasedStop;
+    [Tag(15)] public IcebergData Iceberg;
+  }
 }

@@ -88,4 +88,10 @@ namespace TORLAFEN
     #endregion
   }
 
+
+  public interface LazyValueTypeTrait<T>
+  {
+    bool IsNaN(T value);
+    void SetNaN(ref T value);
+  }
 }

@@ -1,0 +1,8 @@
+namespace TORLAFEN.Data {
+    public enum AccountType {
+        Customer,
+        House,
+        Omnibus,
+        Wash
+    }
+}

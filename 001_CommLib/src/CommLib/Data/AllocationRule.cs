@@ -1,0 +1,7 @@
+namespace TORLAFEN.Data {
+    public enum AllocationRule {
+        Lots,
+        Percent,
+        Proportional
+    }
+}

@@ -1,0 +1,8 @@
+namespace TORLAFEN.Data {
+    public enum CommandState {
+        None,
+        Sent,
+        Executed,
+        Failed
+    }
+}

@@ -1,0 +1,8 @@
+namespace TORLAFEN.Data {
+    public enum CommandType {
+        None,
+        Create,
+        Modify,
+        Cancel
+    }
+}

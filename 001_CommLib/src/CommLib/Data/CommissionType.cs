@@ -1,0 +1,8 @@
+namespace TORLAFEN.Data {
+    public enum CommissionType {
+        Broker,
+        Exchange,
+        Clearing,
+        NFA
+    }
+}

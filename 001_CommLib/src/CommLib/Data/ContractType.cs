@@ -1,0 +1,8 @@
+namespace TORLAFEN.Data {
+    public enum ContractType {
+        Electronic,
+        Pit,
+        Forex,
+        Equity
+    }
+}

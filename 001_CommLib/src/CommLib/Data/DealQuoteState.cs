@@ -1,0 +1,9 @@
+namespace TORLAFEN.Data {
+    public enum DealQuoteState {
+        None,
+        Active,
+        Expired,
+        Cancelled,
+        Rejected
+    }
+}

@@ -1,0 +1,9 @@
+namespace TORLAFEN.Data {
+    public enum FailReason {
+        None,
+        InvalidUserOrPassword,
+        UserDisabled,
+        SoftwareNotPermitted,
+        ServerError
+    }
+}

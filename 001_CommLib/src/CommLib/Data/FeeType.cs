@@ -1,0 +1,8 @@
+namespace TORLAFEN.Data {
+    public enum FeeType {
+        Exchange,
+        Clearing,
+        NFA,
+        Brokerage
+    }
+}

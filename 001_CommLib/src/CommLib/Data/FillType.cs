@@ -1,0 +1,7 @@
+namespace TORLAFEN.Data {
+    public enum FillType {
+        Normal,
+        Manual,
+        External
+    }
+}

@@ -1,0 +1,8 @@
+namespace TORLAFEN.Data {
+    public enum OrderSide {
+        Buy,
+        Sell,
+        SellShort,
+        BuyToCover
+    }
+}

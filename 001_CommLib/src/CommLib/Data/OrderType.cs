@@ -1,0 +1,8 @@
+namespace TORLAFEN.Data {
+    public enum OrderType {
+        Market,
+        Limit,
+        Stop,
+        StopLimit
+    }
+}

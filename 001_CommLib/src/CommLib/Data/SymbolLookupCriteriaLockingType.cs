@@ -1,0 +1,7 @@
+namespace TORLAFEN.Data {
+    public enum SymbolLookupCriteriaLockingType {
+        None,
+        Locked,
+        Unlocked
+    }
+}

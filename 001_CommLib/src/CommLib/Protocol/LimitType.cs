@@ -1,0 +1,7 @@
+namespace TORLAFEN.Protocol {
+    public enum LimitType {
+        Position,
+        Order,
+        Loss
+    }
+}

@@ -1,0 +1,6 @@
+namespace TORLAFEN.Data
+{
+    public class Route : NamedEntity
+    {
+    }
+}
