@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using TORLAFEN.API;
-using CommLib;
 
 namespace TELTEREN
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Collections;
 using TORLAFEN.API;
-using CommLib;
 
 namespace TELTEREN
 {
@@ -20,11 +19,11 @@ namespace TELTEREN
 			if(celt == 1 && enumerator.MoveNext())
 			{
 				rgvar[0] = new Position((TORLAFEN.API.Position)enumerator.Current);
-				return Converter.S_OK;
+				return S_OK;
 			}
 			else
 			{
-				return Converter.S_FALSE;
+				return S_FALSE;
 			}
 		}
 	}

@@ -194,7 +194,7 @@ namespace TELTEREN
 				return _native.IsComplianceRiskLimit;
 			}
 		}
-		public RiskLimitsTypes RiskLimitsType
+		public RiskLimitsType RiskLimitsType
 		{
 			get
 			{

@@ -201,105 +201,105 @@ namespace TELTEREN
 
         public IAccountList Accounts
         {
-            get { return Converter.Intf<IAccountList, AccountList>(_native.Accounts, (x => new AccountList(x))); }
+            get { return Converter.Intf<IAccountList, TORLAFEN.API.AccountList>(_native.Accounts, (x => new AccountList(x))); }
         }
 
         public IOrderList Orders
         {
-            get { return Converter.Intf<IOrderList, OrderList>(_native.Orders, (x => new OrderList(x))); }
+            get { return Converter.Intf<IOrderList, TORLAFEN.API.OrderList>(_native.Orders, (x => new OrderList(x))); }
         }
 
         public IContractGroupList ContractGroups
         {
             get
             {
-                return Converter.Intf<IContractGroupList, ContractGroupList>(_native.ContractGroups,
+                return Converter.Intf<IContractGroupList, TORLAFEN.API.ContractGroupList>(_native.ContractGroups,
                                                                              (x => new ContractGroupList(x)));
             }
         }
 
         public IContractList Contracts
         {
-            get { return Converter.Intf<IContractList, ContractList>(_native.Contracts, (x => new ContractList(x))); }
+            get { return Converter.Intf<IContractList, TORLAFEN.API.ContractList>(_native.Contracts, (x => new ContractList(x))); }
         }
 
         public IBaseContractList BaseContracts
         {
             get
             {
-                return Converter.Intf<IBaseContractList, BaseContractList>(_native.BaseContracts,
+                return Converter.Intf<IBaseContractList, TORLAFEN.API.BaseContractList>(_native.BaseContracts,
                                                                            (x => new BaseContractList(x)));
             }
         }
 
         public IExchangeList Exchanges
         {
-            get { return Converter.Intf<IExchangeList, ExchangeList>(_native.Exchanges, (x => new ExchangeList(x))); }
+            get { return Converter.Intf<IExchangeList, TORLAFEN.API.ExchangeList>(_native.Exchanges, (x => new ExchangeList(x))); }
         }
 
         public ICurrencyList Currencies
         {
-            get { return Converter.Intf<ICurrencyList, CurrencyList>(_native.Currencies, (x => new CurrencyList(x))); }
+            get { return Converter.Intf<ICurrencyList, TORLAFEN.API.CurrencyList>(_native.Currencies, (x => new CurrencyList(x))); }
         }
 
         public IUserList Users
         {
-            get { return Converter.Intf<IUserList, UserList>(_native.Users, (x => new UserList(x))); }
+            get { return Converter.Intf<IUserList, TORLAFEN.API.UserList>(_native.Users, (x => new UserList(x))); }
         }
 
         public IChannelList Channels
         {
-            get { return Converter.Intf<IChannelList, ChannelList>(_native.Channels, (x => new ChannelList(x))); }
+            get { return Converter.Intf<IChannelList, TORLAFEN.API.ChannelList>(_native.Channels, (x => new ChannelList(x))); }
         }
 
         public ITraderList Traders
         {
-            get { return Converter.Intf<ITraderList, TraderList>(_native.Traders, (x => new TraderList(x))); }
+            get { return Converter.Intf<ITraderList, TORLAFEN.API.TraderList>(_native.Traders, (x => new TraderList(x))); }
         }
 
         public ICategoryList TraderCategories
         {
             get
             {
-                return Converter.Intf<ICategoryList, CategoryList>(_native.TraderCategories,
+                return Converter.Intf<ICategoryList, TORLAFEN.API.CategoryList>(_native.TraderCategories,
                                                                    (x => new CategoryList(x)));
             }
         }
 
         public IPitGroupList PitGroups
         {
-            get { return Converter.Intf<IPitGroupList, PitGroupList>(_native.PitGroups, (x => new PitGroupList(x))); }
+            get { return Converter.Intf<IPitGroupList, TORLAFEN.API.PitGroupList>(_native.PitGroups, (x => new PitGroupList(x))); }
         }
 
         public IClearingHouseList ClearingHouses
         {
             get
             {
-                return Converter.Intf<IClearingHouseList, ClearingHouseList>(_native.ClearingHouses,
+                return Converter.Intf<IClearingHouseList, TORLAFEN.API.ClearingHouseList>(_native.ClearingHouses,
                                                                              (x => new ClearingHouseList(x)));
             }
         }
 
         public IPropertyList Properties
         {
-            get { return Converter.Intf<IPropertyList, PropertyList>(_native.Properties, (x => new PropertyList(x))); }
+            get { return Converter.Intf<IPropertyList, TORLAFEN.API.PropertyList>(_native.Properties, (x => new PropertyList(x))); }
         }
 
         public INewsMessages News
         {
-            get { return Converter.Intf<INewsMessages, NewsMessages>(_native.News, (x => new NewsMessages(x))); }
+            get { return Converter.Intf<INewsMessages, TORLAFEN.API.NewsMessages>(_native.News, (x => new NewsMessages(x))); }
         }
 
         public IChatMessages Chat
         {
-            get { return Converter.Intf<IChatMessages, ChatMessages>(_native.Chat, (x => new ChatMessages(x))); }
+            get { return Converter.Intf<IChatMessages, TORLAFEN.API.ChatMessages>(_native.Chat, (x => new ChatMessages(x))); }
         }
 
         public ISubscriptionList Subscriptions
         {
             get
             {
-                return Converter.Intf<ISubscriptionList, SubscriptionList>(_native.Subscriptions,
+                return Converter.Intf<ISubscriptionList, TORLAFEN.API.SubscriptionList>(_native.Subscriptions,
                                                                            (x => new SubscriptionList(x)));
             }
         }
@@ -312,7 +312,7 @@ namespace TELTEREN
 
         public IAccountList WashAccounts
         {
-            get { return Converter.Intf<IAccountList, AccountList>(_native.WashAccounts, (x => new AccountList(x))); }
+            get { return Converter.Intf<IAccountList, TORLAFEN.API.AccountList>(_native.WashAccounts, (x => new AccountList(x))); }
         }
 
         public bool RemoteHostingEnabled
@@ -323,7 +323,7 @@ namespace TELTEREN
 
         public IRouteList Routes
         {
-            get { return Converter.Intf<IRouteList, RouteList>(_native.Routes, (x => new RouteList(x))); }
+            get { return Converter.Intf<IRouteList, TORLAFEN.API.RouteList>(_native.Routes, (x => new RouteList(x))); }
         }
 
         public string UUID
@@ -346,7 +346,7 @@ namespace TELTEREN
         {
             get
             {
-                return Converter.Intf<IAllocationBlockList, AllocationBlockList>(_native.AllocationBlocks,
+                return Converter.Intf<IAllocationBlockList, TORLAFEN.API.AllocationBlockList>(_native.AllocationBlocks,
                                                                                  (x => new AllocationBlockList(x)));
             }
         }

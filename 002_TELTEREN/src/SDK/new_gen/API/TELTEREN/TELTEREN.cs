@@ -517,7 +517,7 @@ return p_Tenor.ToString();		}
 		/// </summary>
 		/// <param name="p_RiskLimitsType">RiskLimitsType enumeration object.</param>
 		/// <returns>String representation of the enumeration object.</returns>
-		public string GetRiskLimitsTypeStrValue(RiskLimitsTypes p_RiskLimitsType)
+		public string GetRiskLimitsTypeStrValue(RiskLimitsType p_RiskLimitsType)
 		{
 return p_RiskLimitsType.ToString();		}
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using TORLAFEN.API;
-using TORLAFEN.Tools;
 using TORLAFEN.API.Bases;
 
 namespace TELTEREN

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using TORLAFEN.API;
-using TORLAFEN.Tools;
 using TORLAFEN.API.Bases;
 
 namespace TELTEREN

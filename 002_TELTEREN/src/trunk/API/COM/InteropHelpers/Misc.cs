@@ -4,7 +4,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using TORLAFEN.API;
-using TORLAFEN.Tools;
 using TORLAFEN.API.Bases;
 
 namespace TELTEREN
@@ -32,7 +31,7 @@ namespace TELTEREN
 			}
 		}
 
-		public bool Has(TORLAFEN.API.ContractKind ContractKind)
+		public bool Has(TORLAFEN.Data.ContractKind ContractKind)
 		{
 			return _native.Has(ContractKind);
 		}
