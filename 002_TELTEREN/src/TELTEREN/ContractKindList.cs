@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using TORLAFEN.API;
+using TORLAFEN.Data;
 
 namespace TELTEREN
 {

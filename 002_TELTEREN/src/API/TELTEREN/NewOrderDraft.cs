@@ -1,6 +1,7 @@
 using TORLAFEN.API;
 using System;
 using System.Runtime.InteropServices;
+using TORLAFEN.Data;
 
 namespace TELTEREN
 {

@@ -3,6 +3,7 @@ namespace TELTEREN
 	using System;
 	using System.Windows.Forms;
 	using System.Runtime.InteropServices;
+	using TORLAFEN.Data;
 	
 	//
 	// REQUIRED COM INTERFACES

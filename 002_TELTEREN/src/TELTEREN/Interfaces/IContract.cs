@@ -1,6 +1,7 @@
 using System;
 using TORLAFEN.API;
 using System.Runtime.InteropServices;
+using TORLAFEN.Data;
 
 namespace TELTEREN
 {

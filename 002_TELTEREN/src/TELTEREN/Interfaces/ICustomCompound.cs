@@ -1,4 +1,6 @@
 using System.Runtime.InteropServices;
+using TORLAFEN.Data;
+using TORLAFEN.API;
 
 namespace TELTEREN
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using TORLAFEN.API;
+using TORLAFEN.Data;
 
 namespace TELTEREN
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;
+using TORLAFEN.Data;
 namespace TELTEREN
 {
 	[Guid("1037F1D5-1E68-3D4F-B823-2007B9C91B51"), ClassInterface(ClassInterfaceType.None), ComVisible(true)]

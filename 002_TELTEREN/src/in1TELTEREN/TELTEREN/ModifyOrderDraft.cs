@@ -4,6 +4,7 @@ namespace TELTEREN
 	using System.Runtime.InteropServices;
 
 	using TORLAFEN.API;
+	using TORLAFEN.Data;
 
 	[ClassInterface( ClassInterfaceType.None )]
 	[Guid( "1037F1D5-1E68-3D4F-B823-2007D02D8BA5" )]

@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
+using TORLAFEN.Data;
+using TORLAFEN.API;
 
 namespace TELTEREN
 {

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using TORLAFEN.API;
 using TORLAFEN.API.Bases;
+using TORLAFEN.Data;
 
 namespace TELTEREN
 {
