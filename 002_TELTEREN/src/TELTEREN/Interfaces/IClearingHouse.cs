@@ -1,0 +1,13 @@
+using System.Runtime.InteropServices;
+
+namespace TELTEREN
+{
+    [ComVisible(true)]
+    public interface IClearingHouse
+    {
+        string Name { get; }
+        int ID { get; }
+
+        new string ToString();
+    }
+}
