@@ -51,6 +51,11 @@ namespace TELTEREN
         return new _EnumVariantBaseContractList(_native.Values.GetEnumerator());
       }
     }
+    public System.Collections.IEnumerator GetEnumerator()
+    {
+      foreach (TORLAFEN.API.BaseContract item in _native.Values)
+        yield return new BaseContract(item);
+    }
     public int Count
     {
       get

@@ -33,6 +33,11 @@ namespace TELTEREN
         return new _EnumVariantCommissionList(_native.Values.GetEnumerator());
       }
     }
+    public System.Collections.IEnumerator GetEnumerator()
+    {
+      foreach (TORLAFEN.API.Commission item in _native.Values)
+        yield return new Commission(item);
+    }
     public ICommission First
     {
       get

@@ -54,6 +54,11 @@ namespace TELTEREN
         return new _EnumVariantContractList(_native.Values.GetEnumerator());
       }
     }
+    public System.Collections.IEnumerator GetEnumerator()
+    {
+      foreach (TORLAFEN.API.Contract item in _native.Values)
+        yield return new Contract(item);
+    }
     public int Count
     {
       get

@@ -90,6 +90,12 @@ namespace TELTEREN
 			}
 		}
 
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Command item in _native.Values)
+				yield return new Command(item);
+		}
+
         #endregion #region ICollection<Command> Members
 
         #region IList<Command> Member

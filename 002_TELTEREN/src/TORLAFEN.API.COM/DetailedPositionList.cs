@@ -72,6 +72,12 @@ namespace TELTEREN
 			}
 		}
 
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.PositionList item in _native.Values)
+				yield return new PositionList(item);
+		}
+
 		public IPositionList First
 		{
 			get

@@ -71,6 +71,12 @@ namespace TELTEREN
 			}
 		}
 
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Position item in _native.Values)
+				yield return new Position(item);
+		}
+
 		public IPosition First
 		{
 			get

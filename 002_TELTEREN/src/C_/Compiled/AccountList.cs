@@ -77,6 +77,12 @@ namespace TELTEREN
 			get { return new _EnumVariantAccountList(((TORLAFEN.API.Bases.IDKeyList<int, string, TORLAFEN.API.Account>)_native).Values.GetEnumerator()); }
 		}
 
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Account item in ((TORLAFEN.API.Bases.IDKeyList<int, string, TORLAFEN.API.Account>)_native).Values)
+				yield return new Account(item);
+		}
+
 		public int Count
 		{
 			get { return ((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native).Count; }

@@ -55,6 +55,11 @@ namespace TELTEREN
 					((TORLAFEN.API.Bases.IDKeyList<int,string,TORLAFEN.API.CompoundPositionGroup>)_native).Values.GetEnumerator());
 			}
 		}
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.CompoundPositionGroup item in ((TORLAFEN.API.Bases.IDKeyList<int,string,TORLAFEN.API.CompoundPositionGroup>)_native).Values)
+				yield return new CompoundPositionGroup(item);
+		}
 		public int Count
 		{
 			get

@@ -30,6 +30,12 @@ namespace TELTEREN
             }
         }
 
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            foreach (TORLAFEN.API.TraderCategory item in this._native.Values)
+                yield return new TraderCategory(item);
+        }
+
         public int Count
         {
             get

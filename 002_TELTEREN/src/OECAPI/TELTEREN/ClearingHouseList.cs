@@ -30,6 +30,12 @@ namespace TELTEREN
             }
         }
 
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            foreach (TORLAFEN.API.ClearingHouse item in this._native.Values)
+                yield return new ClearingHouse(item);
+        }
+
         public int Count
         {
             get

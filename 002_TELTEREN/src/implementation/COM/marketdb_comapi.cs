@@ -152,6 +152,12 @@ namespace TELTEREN
 		
 		[DispId ( -4 )]
 		public object _NewEnum { get { return new _EnumVariantAllocationBlockList ( _native.Values.GetEnumerator ( ) ); } }
+
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.AllocationBlock item in _native.Values)
+				yield return new AllocationBlock(item);
+		}
 		
 		public int Count
 		{
@@ -444,6 +450,12 @@ namespace TELTEREN
 		
 		[DispId ( -4 )]
 		public object _NewEnum { get { return new _EnumVariantFillList ( _native.Values.GetEnumerator ( ) ); } }
+
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Fill item in _native.Values)
+				yield return new Fill(item);
+		}
 		
 		public IFill First
 		{

@@ -43,6 +43,13 @@ namespace TELTEREN
 		[System.Runtime.InteropServices.DispIdAttribute(-4)]
 		public object _NewEnum { get { return new TELTEREN._EnumVariantContractGroupList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
 		#endregion
+		#region GetEnumerator
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.ContractGroup item in this._native.Values)
+				yield return new TELTEREN.ContractGroup(item);
+		}
+		#endregion
 	#region Count
 	public int Count{get{return this._native.Count;}}
 	#endregion
@@ -145,6 +152,13 @@ namespace TELTEREN
 		[System.Runtime.InteropServices.DispIdAttribute(-4)]
 		public object _NewEnum { get { return new TELTEREN._EnumVariantExchangeList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
 		#endregion
+		#region GetEnumerator
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Exchange item in this._native.Values)
+				yield return new TELTEREN.Exchange(item);
+		}
+		#endregion
 	#region Count
 	public int Count{get{return this._native.Count;}}
 	#endregion
@@ -246,6 +260,13 @@ namespace TELTEREN
 		#region _NewEnum
 		[System.Runtime.InteropServices.DispIdAttribute(-4)]
 		public object _NewEnum { get { return new TELTEREN._EnumVariantCurrencyList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		#endregion
+		#region GetEnumerator
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Currency item in this._native.Values)
+				yield return new TELTEREN.Currency(item);
+		}
 		#endregion
 	#region Count
 	public int Count{get{return this._native.Count;}}
@@ -399,6 +420,13 @@ namespace TELTEREN
 		#region _NewEnum
 		[System.Runtime.InteropServices.DispIdAttribute(-4)]
 		public object _NewEnum { get { return new TELTEREN._EnumVariantChannelList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		#endregion
+		#region GetEnumerator
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Channel item in this._native.Values)
+				yield return new TELTEREN.Channel(item);
+		}
 		#endregion
 	#region Count
 	public int Count{get{return this._native.Count;}}

@@ -958,6 +958,11 @@ return p_RiskLimitsType.ToString();		}
 		/// </summary>
 		[DispId(-4)]
 		public object _NewEnum { get { return new _EnumVariantABAggregatedPositionIDList(_native.Values.GetEnumerator()); } }
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.ABAggregatedPosition item in _native.Values)
+				yield return new ABAggregatedPosition(item);
+		}
 		/// <summary>
 		/// First element of the list.
 		/// </summary>

@@ -141,6 +141,11 @@ namespace TELTEREN
 			}
 		}
 		#pragma warning restore 618
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.AllocationBlockItem item in _native.Values)
+				yield return new AllocationBlockItem(item);
+		}
 		public int Count
 		{
 			get
@@ -544,6 +549,11 @@ namespace TELTEREN
 			}
 		}
 		#pragma warning restore 618
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Balance item in _native.Values)
+				yield return new Balance(item);
+		}
 		public IBalance First
 		{
 			get

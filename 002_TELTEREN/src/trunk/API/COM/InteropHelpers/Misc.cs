@@ -142,6 +142,11 @@ namespace TELTEREN
 			}
 		}
 		#pragma warning restore 618
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Leg item in _native.ToArray())
+				yield return new Leg(item);
+		}
 		public int Count
 		{
 			get
