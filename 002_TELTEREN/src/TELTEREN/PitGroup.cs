@@ -1,0 +1,37 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace TELTEREN
+{
+    [ComVisible(true)]
+    [ClassInterface(ClassInterfaceType.None)]
+    [Guid("1037F1D5-1E68-3D4F-B823-2007924DA1FD")]
+    public class PitGroup : IPitGroup
+    {
+        internal TORLAFEN.API.PitGroup _native;
+
+        protected PitGroup()
+        {
+        }
+
+        public PitGroup(TORLAFEN.API.PitGroup init)
+        {
+            _native = init;
+        }
+
+        public string Name
+        {
+            get { return _native.Name; }
+        }
+
+        public int ID
+        {
+            get { return _native.ID; }
+        }
+
+        public override string ToString()
+        {
+            return _native.ToString();
+        }
+    }
+}
