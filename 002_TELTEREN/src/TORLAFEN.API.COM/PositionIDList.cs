@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Collections;
 using TORLAFEN.API;
-using CommLib;
 
 namespace TELTEREN
 {
@@ -20,11 +19,11 @@ namespace TELTEREN
 			if(celt == 1 && enumerator.MoveNext())
 			{
 				rgvar[0] = new Position((TORLAFEN.API.Position)enumerator.Current);
-				return Converter.S_OK;
+				return S_OK;
 			}
 			else
 			{
-				return Converter.S_FALSE;
+				return S_FALSE;
 			}
 		}
 	}
@@ -70,6 +69,12 @@ namespace TELTEREN
 			{
 				return new _EnumVariantPositionIDList(_native.Values.GetEnumerator()); 
 			}
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Position item in _native.Values)
+				yield return new Position(item);
 		}
 
 		public IPosition First

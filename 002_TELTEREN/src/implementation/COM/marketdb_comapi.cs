@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;
+using TORLAFEN.Data;
 namespace TELTEREN
 {
 	[Guid("1037F1D5-1E68-3D4F-B823-2007B9C91B51"), ClassInterface(ClassInterfaceType.None), ComVisible(true)]
@@ -151,6 +152,12 @@ namespace TELTEREN
 		
 		[DispId ( -4 )]
 		public object _NewEnum { get { return new _EnumVariantAllocationBlockList ( _native.Values.GetEnumerator ( ) ); } }
+
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.AllocationBlock item in _native.Values)
+				yield return new AllocationBlock(item);
+		}
 		
 		public int Count
 		{
@@ -443,6 +450,12 @@ namespace TELTEREN
 		
 		[DispId ( -4 )]
 		public object _NewEnum { get { return new _EnumVariantFillList ( _native.Values.GetEnumerator ( ) ); } }
+
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Fill item in _native.Values)
+				yield return new Fill(item);
+		}
 		
 		public IFill First
 		{

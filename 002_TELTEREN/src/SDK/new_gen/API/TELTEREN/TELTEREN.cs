@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
+using TORLAFEN.Data;
+using TORLAFEN.API;
 
 namespace TELTEREN
 {
@@ -517,7 +519,7 @@ return p_Tenor.ToString();		}
 		/// </summary>
 		/// <param name="p_RiskLimitsType">RiskLimitsType enumeration object.</param>
 		/// <returns>String representation of the enumeration object.</returns>
-		public string GetRiskLimitsTypeStrValue(RiskLimitsTypes p_RiskLimitsType)
+		public string GetRiskLimitsTypeStrValue(RiskLimitsType p_RiskLimitsType)
 		{
 return p_RiskLimitsType.ToString();		}
 	}
@@ -956,6 +958,11 @@ return p_RiskLimitsType.ToString();		}
 		/// </summary>
 		[DispId(-4)]
 		public object _NewEnum { get { return new _EnumVariantABAggregatedPositionIDList(_native.Values.GetEnumerator()); } }
+		public System.Collections.IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.ABAggregatedPosition item in _native.Values)
+				yield return new ABAggregatedPosition(item);
+		}
 		/// <summary>
 		/// First element of the list.
 		/// </summary>

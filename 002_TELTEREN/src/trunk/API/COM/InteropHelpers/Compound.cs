@@ -2,8 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using TORLAFEN.API;
-using TORLAFEN.Tools;
 using TORLAFEN.API.Bases;
+using TORLAFEN.Data;
 
 namespace TELTEREN
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using TORLAFEN.API;
-using TORLAFEN.Tools;
 using TORLAFEN.API.Bases;
 
 namespace TELTEREN
@@ -142,6 +141,11 @@ namespace TELTEREN
 			}
 		}
 		#pragma warning restore 618
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.AllocationBlockItem item in _native.Values)
+				yield return new AllocationBlockItem(item);
+		}
 		public int Count
 		{
 			get
@@ -545,6 +549,11 @@ namespace TELTEREN
 			}
 		}
 		#pragma warning restore 618
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Balance item in _native.Values)
+				yield return new Balance(item);
+		}
 		public IBalance First
 		{
 			get

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using TORLAFEN.API;
-using TORLAFEN.Tools;
 using TORLAFEN.API.Bases;
 
 namespace TELTEREN
@@ -32,7 +31,7 @@ namespace TELTEREN
 			}
 		}
 
-		public bool Has(TORLAFEN.API.ContractKind ContractKind)
+		public bool Has(TORLAFEN.Data.ContractKind ContractKind)
 		{
 			return _native.Has(ContractKind);
 		}
@@ -143,6 +142,11 @@ namespace TELTEREN
 			}
 		}
 		#pragma warning restore 618
+		public IEnumerator GetEnumerator()
+		{
+			foreach (TORLAFEN.API.Leg item in _native.ToArray())
+				yield return new Leg(item);
+		}
 		public int Count
 		{
 			get
