@@ -10,6 +10,10 @@ namespace TORLAFEN
   {
     static private ILogImpl LogImpl = new InternalLogImpl();
     public static bool WritePerformanceInfo = false;
+    /// <summary>
+    /// Severities written: a line is written only when bit (1 &lt;&lt; (int)severity) is set; all by default.
+    /// </summary>
+    public static int SeverityMask = -1;
     const string logpath = "Log";
 
     [ThreadStatic]
@@ -59,6 +63,10 @@ namespace TORLAFEN
 
     public static void WriteLine(Severity severity, string format, params object[] args)
     {
+      if ((SeverityMask & (1 << (int)severity)) == 0)
+      {
+        return;
+      }
       if (severity == Severity.Prf && WritePerformanceInfo == false)
       {
         return;

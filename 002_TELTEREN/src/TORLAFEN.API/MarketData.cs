@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using TORLAFEN.API.Bases;
 using TORLAFEN.Data;
+using TORLAFEN.Protocol;
 
 namespace TORLAFEN.API
 {

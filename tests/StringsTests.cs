@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using TORLAFEN;
+using TORLAFEN.Data;
+using Xunit;
+
+// Job 23 (TELTEREN.Strings, APIHelper) and job 24 (LoggingConfiguration through SetLoggingConfig).
+public class StringsTests
+{
+	readonly TELTEREN.Strings strings = new TELTEREN.Strings();
+	static readonly OrderSide[] Sides = { OrderSide.Buy, OrderSide.Sell, OrderSide.SellShort, OrderSide.BuyToCover };
+
+	[Fact]
+	public void PriceMaskHasTheFormatsDigits()
+	{
+		Assert.Equal("0.000", strings.GetPriceMask(3, 0.001));
+		Assert.Equal("0'00", strings.GetPriceMask(-32, 1 / 32.0));
+		Assert.Equal("0'00.00", strings.GetPriceMask(-32, 1 / 128.0));
+	}
+
+	[Fact]
+	public void PriceIsRoundedToTheTickAndScaledByTheMultiplier()
+	{
+		Assert.Equal("1.25", strings.PriceToString(2, 1, 0.25, 1.13));
+		Assert.Equal("93.45", strings.PriceToString(2, 100, 0.0001, 0.9345));
+	}
+
+	[Fact]
+	public void NegativePriceKeepsItsSignAndZeroHasNone()
+	{
+		Assert.Equal("-1.50", strings.PriceToString(2, 1, 0.01, -1.5));
+		Assert.Equal("-0'08", strings.PriceToString(-32, 1, 1 / 32.0, -0.25));
+		Assert.Equal("0.000", strings.PriceToString(3, 1, 0.001, -0.0001));
+	}
+
+	[Fact]
+	public void FractionalPriceShowsPaddedPartsAndTheTicksDecimals()
+	{
+		Assert.Equal("123'05", strings.PriceToString(-32, 1, 1 / 32.0, 123 + 5 / 32.0));
+		Assert.Equal("123'16.25", strings.PriceToString(-32, 1, 1 / 128.0, 123 + 16.25 / 32));
+		Assert.Equal("124'00", strings.PriceToString(-32, 1, 1 / 32.0, 123.999));
+	}
+
+	[Fact]
+	public void AveragePriceIsNotRoundedToTheTick()
+	{
+		Assert.Equal("1.375", strings.AvgPriceToString(2, 1, 0.25, 1.375));
+		Assert.Equal("123'16.5", strings.AvgPriceToString(-32, 1, 1 / 32.0, 123 + 16.5 / 32));
+	}
+
+	[Fact]
+	public void HeadAndTailSplitAtTheFirstSeparator()
+	{
+		Assert.Equal("a", strings.Head("a::b::c", "::"));
+		Assert.Equal("b::c", strings.Tail("a::b::c", "::"));
+		Assert.Equal("", strings.Head("ESZ4", ":"));
+		Assert.Equal("ESZ4", strings.Tail("ESZ4", ":"));
+	}
+
+	[Fact]
+	public void ExecutionTimeTextReadsBack()
+	{
+		double time = new DateTime(2024, 3, 5, 14, 30, 0).ToOADate(), none = 0, minimum = new DateTime(2024, 1, 1).ToOADate();
+		Assert.Equal("2024-03-05 14:30:00 UTC", strings.UTCExecutionTimeToText(time));
+		Assert.Equal(time, strings.TextToExecutionTime(strings.UTCExecutionTimeToText(time), none, minimum), 8);
+		Assert.Equal(time, strings.TextToExecutionTime(strings.ExecutionTimeToText(time), none, minimum), 8);
+		Assert.True(strings.IsDefaultTime(none));
+		Assert.Equal("", strings.ExecutionTimeToText(none));
+	}
+
+	[Fact]
+	public void TextBeforeTheMinimumGivesTheMinimumAndUnreadableTextTheDefault()
+	{
+		double none = 0, minimum = new DateTime(2024, 1, 1).ToOADate();
+		Assert.Equal(minimum, strings.TextToExecutionTime("2023-12-31 23:00:00 UTC", none, minimum), 8);
+		Assert.Equal(none, strings.TextToExecutionTime("tomorrow", none, minimum));
+	}
+
+	[Fact]
+	public void PriceCountsFollowTheOrderType()
+	{
+		var helper = new TELTEREN.APIHelper();
+		Assert.Equal(new[] { 1, 1, 1, 2 }, new[] { OrderType.Market, OrderType.Limit, OrderType.Stop, OrderType.StopLimit }.Select(helper.GetPriceCount));
+		Assert.Equal(new[] { "0", "1", "1", "2" }, strings.OrderTypeFmts);
+		Assert.Equal(helper.GetContractTypeStrValue(ContractType.Forex), strings.ContractTypeName[(int)ContractType.Forex]);
+	}
+
+	[Fact]
+	public void EquitySidesTellOpeningFromClosing()
+	{
+		Assert.Equal(new[] { "Buy to Open", "Sell to Close", "Sell to Open", "Buy to Close" }, Sides.Select(strings.FormatEquityOptionSide));
+		Assert.Equal(new[] { "BTO", "STC", "STO", "BTC" }, Sides.Select(strings.FormatShortEquityOptionSide));
+		Assert.Equal(new[] { "B", "S", "SS", "BTC" }, Sides.Select(strings.FormatShortEquitySide));
+	}
+
+	[Fact]
+	public void LogFileHoldsOnlyWhatTheLevelLetsThrough()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "strings-log-" + Guid.NewGuid().ToString("N"));
+		var client = new TELTEREN.TORLAFENClient();
+		var config = new TELTEREN.LoggingConfiguration();
+		try
+		{
+			Log.Start(Path.Combine(dir, "log"));
+			config.Level = TORLAFEN.API.LogLevel.Error;
+			client.SetLoggingConfig(config);
+			Log.WriteLine(Severity.Err, "error-at-Error");
+			Log.WriteLine(Severity.Dbg, "debug-at-Error");
+			config.Level = TORLAFEN.API.LogLevel.None;
+			client.SetLoggingConfig(config);
+			Log.WriteLine(Severity.Err, "error-at-None");
+		}
+		finally
+		{
+			Log.Stop();
+			Log.SeverityMask = -1;
+			Log.WritePerformanceInfo = false;
+			client.Dispose();
+		}
+		// Log names its file path + "\" + name: off Windows the "\" stays in the file name, beside the folder.
+		string text = string.Concat(Directory.GetFiles(dir, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText));
+		Directory.Delete(dir, true);
+		Assert.Contains("error-at-Error", text);
+		Assert.DoesNotContain("debug-at-Error", text);
+		Assert.DoesNotContain("error-at-None", text);
+	}
+}
