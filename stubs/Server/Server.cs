@@ -88,7 +88,8 @@ namespace StandIn
 				if (m_PriceTimer != null) m_PriceTimer.Dispose();
 				if (m_KeepAliveTimer != null) m_KeepAliveTimer.Dispose();
 			}
-			if (m_Listener != null) m_Listener.Stop();
+			// closes the listening socket itself: TcpListener.Stop would leave a fresh unbound socket behind
+			if (m_Listener != null) m_Listener.Server.Close();
 			if (m_Acceptor != null) m_Acceptor.Join();
 			foreach (var conn in conns)
 				conn.Client.Stop();
