@@ -165,16 +165,22 @@ namespace StandIn
 			}
 			else if (!m_Markets.ContainsKey(o.ContractID))
 				return "unknown contract";
+			if (o.DealQuote == null)
+				return CheckVersion(v);
 			if (v == null || v.Quantity <= 0)
 				return "invalid quantity";
-			if (o.DealQuote != null)
-			{
-				if (o.DealQuote.ValidUntil < DateTime.UtcNow)
-					return "deal quote expired";
-				if (o.DealQuote.Data == null || (Tools.IsBuySide(o.Side) ? o.DealQuote.Data.OfferPx : o.DealQuote.Data.BidPx) == null)
-					return "deal quote without a price";
-			}
-			else if ((v.Type == OrderType.Limit || v.Type == OrderType.Stop || v.Type == OrderType.StopLimit) && v.Price == 0 || v.Type == OrderType.StopLimit && v.Price2 == 0)
+			if (o.DealQuote.ValidUntil < DateTime.UtcNow)
+				return "deal quote expired";
+			if (o.DealQuote.Data == null || (Tools.IsBuySide(o.Side) ? o.DealQuote.Data.OfferPx : o.DealQuote.Data.BidPx) == null)
+				return "deal quote without a price";
+			return null;
+		}
+
+		static string CheckVersion(OrderVersion v)
+		{
+			if (v == null || v.Quantity <= 0)
+				return "invalid quantity";
+			if (v.Type != OrderType.Market && v.Price == 0 || v.Type == OrderType.StopLimit && v.Price2 == 0)
 				return "price missing";
 			return null;
 		}
@@ -282,7 +288,13 @@ namespace StandIn
 			int qty = rec.Version.Quantity - rec.Filled;
 			rec.Filled += qty;
 			int side = Tools.IsBuySide(o.Side) ? 1 : -1;
-			if (o.CustomCompound != null)
+			if (rec.Children != null)
+			{
+				SendFill(rec, NewFill(rec, o.ContractID, qty, price, 0), AddState(rec, OrderState.Completed, null), origin);
+				foreach (var child in rec.Children.Where(c => c.Order.CurrentState == OrderState.Working))
+					Execute(child, price, origin);
+			}
+			else if (o.CustomCompound != null)
 			{
 				var legs = o.CustomCompound.Legs;
 				for (int n = 0; n < legs.Count; n++)
@@ -291,12 +303,6 @@ namespace StandIn
 					var fill = NewFill(rec, leg.ContractID, qty * Math.Abs(leg.Quantity), m_Markets[leg.ContractID].Last, side * LegSign(leg));
 					SendFill(rec, fill, n == legs.Count - 1 ? AddState(rec, OrderState.Completed, null) : null, origin);
 				}
-			}
-			else if (rec.Children != null)
-			{
-				SendFill(rec, NewFill(rec, o.ContractID, qty, price, 0), AddState(rec, OrderState.Completed, null), origin);
-				foreach (var child in rec.Children.Where(c => c.Order.CurrentState == OrderState.Working))
-					Execute(child, price, origin);
 			}
 			else
 				SendFill(rec, NewFill(rec, o.ContractID, qty, price, side), AddState(rec, OrderState.Completed, null), origin);
@@ -375,6 +381,12 @@ namespace StandIn
 				conn.Send(response);
 		}
 
+		// An allocation-block root is seen by the users of its children's accounts as well.
+		static bool Sees(UserDef user, OrderRec rec)
+		{
+			return user.HasAccount(rec.Order.AccountID) || rec.Children != null && rec.Children.Exists(c => user.HasAccount(c.Order.AccountID));
+		}
+
 		List<Conn> Viewers(int accountID)
 		{
 			return m_Conns.FindAll(c => c.User != null && c.User.HasAccount(accountID));
@@ -387,7 +399,7 @@ namespace StandIn
 		OrderRec Find(Conn conn, int orderID)
 		{
 			OrderRec rec;
-			if (m_Orders.TryGetValue(orderID, out rec) && (conn.User.HasAccount(rec.Order.AccountID) || rec.Children != null && rec.Order.UserID == conn.User.ID))
+			if (m_Orders.TryGetValue(orderID, out rec) && Sees(conn.User, rec))
 				return rec;
 			Error(conn, "unknown order " + orderID);
 			return null;
@@ -411,8 +423,8 @@ namespace StandIn
 			var version = request.Version;
 			string failure = rec.Final ? "order is not active"
 				: rec.Pending != null ? "a command is pending"
-				: cmd.Type == CommandType.Modify && (version == null || version.Quantity <= 0) ? "invalid version"
-				: cmd.Type != CommandType.Modify && cmd.Type != CommandType.Cancel ? "unknown command" : null;
+				: cmd.Type == CommandType.Modify ? CheckVersion(version)
+				: cmd.Type != CommandType.Cancel ? "unknown command" : null;
 			if (failure != null)
 			{
 				cmd.State = CommandState.Failed;

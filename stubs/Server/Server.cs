@@ -267,7 +267,7 @@ namespace StandIn
 		{
 			var me = conn.User;
 			var today = DateTime.UtcNow.Date;
-			var orders = m_Orders.Values.Where(o => me.HasAccount(o.Order.AccountID)).ToList();
+			var orders = m_Orders.Values.Where(o => Sees(me, o)).ToList();
 			var accounts = m_Data.Accounts.Where(a => me.HasAccount(a.ID)).ToList();
 			var sessions = Sessions(me);
 			sessions.Remove(conn);
