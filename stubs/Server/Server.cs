@@ -59,7 +59,7 @@ namespace StandIn
 				lock (m_Lock)
 				{
 					m_TickInterval = Math.Max(0, value);
-					if (m_PriceTimer != null)
+					if (m_PriceTimer != null && !m_Stopped)
 						m_PriceTimer.Change(m_TickInterval > 0 ? m_TickInterval : Timeout.Infinite, m_TickInterval > 0 ? m_TickInterval : Timeout.Infinite);
 				}
 			}
