@@ -39,7 +39,7 @@ namespace StandIn
 
 		public static string DefaultDataFile
 		{
-			get { return Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "data.xml"); }
+			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data.xml"); }
 		}
 
 		public Server(string dataFile)
