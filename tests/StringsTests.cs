@@ -126,3 +126,27 @@ public class StringsTests
 		Assert.DoesNotContain("error-at-None", text);
 	}
 }
+
+// The string rules that depend on a contract, on contracts of the stand-in's data file.
+public class ContractStringsTests : ServerTest
+{
+	[Fact]
+	public void SideAndQuantityTextsFollowTheContractKind()
+	{
+		TELTEREN.TORLAFENClient client = Logon();
+		TELTEREN.Strings strings = new TELTEREN.Strings();
+		TELTEREN.IContract forex = client.Contracts.Item("EUR/USD"), future = client.Contracts.Item("ESH7"), equity = client.Contracts.Item("AAPL");
+		// EUR/USD trades lots of 100000: a quantity of 3 is shown in currency units
+		Assert.True(strings.QuantityFormattingRequired(forex));
+		Assert.Equal("300,000", strings.FormatQuantity(forex, 3));
+		Assert.False(strings.QuantityFormattingRequired(future));
+		Assert.Equal("3", strings.FormatQuantity(future, 3));
+		Assert.Equal("Sell Short", strings.FormatSide(equity, OrderSide.SellShort));
+		Assert.Equal("Sell", strings.FormatSide(future, OrderSide.SellShort));
+		TELTEREN.APIHelper helper = new TELTEREN.APIHelper();
+		Assert.Equal("ES", helper.GetBaseNameBySymbol(future.Symbol));
+		Assert.Equal("ESO", helper.GetBaseNameBySymbol("ESOH7C5900"));
+		Assert.Equal("EUR/USD", helper.GetBaseNameBySymbol(forex.Symbol));
+		Assert.Equal(50, helper.GetContractSize(future, client.Accounts.Item("ALICE-01")));
+	}
+}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using TORLAFEN.API.Bases;
 using TORLAFEN.Data;
 
@@ -109,19 +110,13 @@ namespace TORLAFEN.API
         }
 
         /// <summary>
-        /// The base name of a contract symbol: the symbol without its month and year, e.g. "ESZ5" gives "ES".
+        /// The base name of a contract symbol: the symbol without its month code, year and option suffix,
+        /// e.g. "ESZ5" gives "ES", "ESOH7C5900" gives "ESO"; a symbol without a month code is its own base name.
         /// </summary>
         public static string GetBaseNameBySymbol(string Symbol)
         {
-            if (string.IsNullOrEmpty(Symbol))
-                return string.Empty;
-            string name = Symbol.Split(' ')[0];
-            int end = name.Length;
-            while (end > 0 && char.IsDigit(name[end - 1]))
-                end--;
-            if (end < name.Length && end > 1 && Data.Contract.Months.IndexOf(name[end - 1]) >= 0)
-                return name.Substring(0, end - 1);
-            return name;
+            Match match = Regex.Match(Symbol ?? string.Empty, "^(.+?)[" + Data.Contract.Months + "][0-9]{1,2}( ?[CP][0-9.]+)?$");
+            return match.Success ? match.Groups[1].Value : Symbol ?? string.Empty;
         }
     }
 
