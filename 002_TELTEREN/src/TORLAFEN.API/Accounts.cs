@@ -420,12 +420,12 @@ namespace TORLAFEN.API
         public double CostBasis { get { return CurrencyCostBasis * Rate; } }
 
         /// <summary>
-        /// Margins are quoted in US dollars per lot.
+        /// Margins are quoted per lot in the contract's currency (the server's SpanMargin converts them to US dollars).
         /// </summary>
-        public double InitialMargin { get { return Math.Abs(net) * MarginPerLot(true); } }
-        public double MaintenanceMargin { get { return Math.Abs(net) * MarginPerLot(false); } }
-        public double CurrencyInitialMargin { get { return InitialMargin / Rate; } }
-        public double CurrencyMaintenanceMargin { get { return MaintenanceMargin / Rate; } }
+        public double InitialMargin { get { return CurrencyInitialMargin * Rate; } }
+        public double MaintenanceMargin { get { return CurrencyMaintenanceMargin * Rate; } }
+        public double CurrencyInitialMargin { get { return Math.Abs(net) * MarginPerLot(true); } }
+        public double CurrencyMaintenanceMargin { get { return Math.Abs(net) * MarginPerLot(false); } }
 
         public static double GetContractSize(Contract contract, Account account)
         {
