@@ -652,12 +652,7 @@ namespace TORLAFEN.API
                         bc.Margin = margin;
                 }
             if (data.CurrencyRates != null)
-                foreach (CurrencyRate rate in data.CurrencyRates)
-                {
-                    Currency currency = currencies[rate.CurrencyID];
-                    if (currency != null)
-                        currency.Rate = rate;
-                }
+                data.CurrencyRates.ForEach(ApplyRate);
             Merge(accounts, data.Accounts, e => e.ID, e => new Account(this, e), (o, e) => o.Entity = e);
             foreach (Account account in accounts.Values)
             {
