@@ -67,6 +67,7 @@ namespace TORLAFEN.API
             lock (sync)
             {
                 OrderRequest group = new OrderRequest { ExtOrderType = ExtOrderType.OCO, OrderRequests = new List<OrderRequest>() };
+                Array.ForEach(drafts, Check);
                 foreach (OrderDraft draft in drafts)
                     group.OrderRequests.Add(NewOrderRequest(draft, false));
                 for (int i = 0; i < group.OrderRequests.Count; i++)
