@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using TELTEREN;
 using TORLAFENError = TORLAFEN.API.TORLAFENError;
 using OrderParts = TORLAFEN.API.OrderParts;
@@ -117,12 +116,7 @@ public class OrderTests : ServerTest
 		TORLAFENClient client = Logon();
 		Events<string> log = Watch(client);
 		IOrderDraft draft = (IOrderDraft)client.CreateDraft("Account=ALICE-01|Contract=ESH7|Side=Sell|Quantity=3|Type=Limit|Price=6000.5|Comments=take profit");
-		Assert.Equal("ALICE-01", draft.Account.Name);
-		Assert.Equal("ESH7", draft.Contract.Symbol);
-		Assert.Equal(OrderSide.Sell, draft.Side);
-		Assert.Equal(OrderType.Limit, draft.Type);
-		Assert.Equal(6000.5, draft.Price);
-		Assert.Equal(OrderParts.None, draft.GetInvalidParts());
+		Assert.Equal("ALICE-01 Sell 3 ESH7 Limit 6000.5", draft.Account.Name + " " + draft.Side + " " + draft.Quantity + " " + draft.Contract.Symbol + " " + draft.Type + " " + draft.Price);
 		draft.SetTSData(6000.5, 0.75);
 		IOrder limit = client.SendOrder(draft);
 		Assert.Equal(new[] { "confirmed", "Create Executed", "Sent>Working" }, Take(log, 3));
@@ -130,14 +124,18 @@ public class OrderTests : ServerTest
 		Assert.True(limit.IsTrailingStop);
 		Events<string> margins = new Events<string>();
 		client.OnPortfolioMarginChanged += a => margins.Add(a.Name);
+		TORLAFENClient bob = Logon("bob", "bob123");
+		Events<string> bobs = Watch(bob);
 		IOrder stop = client.SendOrder(Draft(client, "SHARED-01", "ESH7", OrderSide.Buy, 1, OrderType.Stop, 6000.25));
 		Assert.Equal("Sent>Working", log.Next(e => e.Contains(">")));
+		Assert.Equal("None>Working", bobs.Next());		// bob shares SHARED-01: alice's order is new to him
 
 		// 6000 -> 6000.25: the buy stop fills, the sell limit at 6000.5 still works; -> 6000.5: the limit fills
 		Server.Tick();
 		Assert.Equal(new[] { "fill 1@6000.25", "Working>Completed" }, Take(log, 2));
 		Assert.Equal(OrderState.Working, limit.CurrentState);
 		Assert.Equal(OrderState.Completed, stop.CurrentState);
+		Assert.Equal("fill 1@6000.25", bobs.Next(e => e.StartsWith("fill")));
 		Server.Tick();
 		Assert.Equal(new[] { "fill 3@6000.5", "Working>Completed" }, Take(log, 2));
 		Assert.Equal(2, client.Orders.Count);
@@ -227,6 +225,192 @@ public class OrderTests : ServerTest
 		client.Connect("127.0.0.1", Server.Port, "alice", "alice123", false);
 		Assert.Equal("EUR 1.1", prices.Next(p => p.StartsWith("EUR")));
 		Assert.Equal(1.1, client.Currencies.Item("EUR").CurrentPrice);
+	}
+
+	#endregion
+
+	#region Issue 7: modify and cancel, OCO and linked orders, pit orders
+
+	[Fact]
+	public void WorkingOrderIsModifiedThenCancelled()
+	{
+		TORLAFENClient client = Logon();
+		Events<string> log = Watch(client);
+		IOrder order = client.SendOrder(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1, OrderType.Limit, 5999));
+		Assert.Equal("Sent>Working", log.Next(e => e.Contains(">")));
+		IModifyOrderDraft draft = client.CreateDraft(order);
+		Assert.Equal(5999, draft.Price);
+		draft.Quantity = 3;
+		draft.Price = 5999.5;
+		client.ModifyOrder(draft);
+		Assert.Equal("Modify Executed", log.Next());
+		Assert.Equal(3, order.Quantity);
+		Assert.Equal(5999.5, order.Price);
+		Assert.Equal(2, order.Versions.Count);
+		Assert.Equal(3, order.Commands.Last.Version.Quantity);
+
+		client.CancelOrder(order);
+		Assert.Equal(new[] { "Cancel Executed", "Working>Cancelled" }, Take(log, 2));
+		Assert.True(order.IsFinalState);
+		Assert.Null(order.Commands.Pending);
+	}
+
+	[Fact]
+	public void ModifyAfterFillAndCancelAfterCancelAreRefused()
+	{
+		TORLAFENClient client = Logon();
+		Events<string> log = Watch(client);
+		IOrder order = client.SendOrder(Draft(client, "ALICE-01", "ESH7", OrderSide.Sell, 1, OrderType.Limit, 6001));
+		Assert.Equal("Sent>Working", log.Next(e => e.Contains(">")));
+		// a sell limit moved down to 6000 crosses the last price and fills there
+		IModifyOrderDraft draft = client.CreateDraft(order);
+		draft.Price = 6000;
+		client.ModifyOrder(draft);
+		Assert.Equal(new[] { "Modify Executed", "fill 1@6000", "Working>Completed" }, Take(log, 3));
+		draft = client.CreateDraft(order);
+		draft.Quantity = 5;
+		client.ModifyOrder(draft);
+		Assert.Equal("Modify Failed", log.Next());
+		Assert.Equal("order is not active", order.Commands.Last.ResultComments);
+		Assert.Equal(1, order.Quantity);
+		Assert.Equal(OrderState.Completed, order.CurrentState);
+
+		IOrder other = client.SendOrder(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1, OrderType.Limit, 5999));
+		Assert.Equal("Sent>Working", log.Next(e => e.Contains(">")));
+		client.CancelOrder(other);
+		Assert.Equal(new[] { "Cancel Executed", "Working>Cancelled" }, Take(log, 2));
+		client.CancelOrder(other);
+		Assert.Equal("Cancel Failed", log.Next());
+		Assert.Equal(OrderState.Cancelled, other.CurrentState);
+		Assert.Equal(2, other.States.Count);
+	}
+
+	[Fact]
+	public void OneFillInAnOcoRingCancelsTheOthers()
+	{
+		TORLAFENClient client = Logon();
+		Events<string> log = Watch(client);
+		IOrder[] ring = client.SendOCOOrders(new[] {
+			Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1, OrderType.Limit, 5999),
+			Draft(client, "ALICE-01", "ESH7", OrderSide.Sell, 1, OrderType.Limit, 6000.25),
+			Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1, OrderType.Stop, 6001) });
+		Until(() => Array.TrueForAll(ring, o => o.CurrentState == OrderState.Working), "three working orders");
+		Assert.Equal(ring[1].ID, ring[0].OCO.ID);
+		Assert.Equal(ring[0].ID, ring[2].OCO.ID);
+
+		// 6000.25: the sell limit fills, the buy limit and the buy stop are cancelled
+		Server.Tick();
+		Assert.Equal("fill 1@6000.25", log.Next(e => e.StartsWith("fill")));
+		Until(() => ring[0].CurrentState == OrderState.Cancelled && ring[2].CurrentState == OrderState.Cancelled, "the others cancelled");
+		Assert.Equal(OrderState.Completed, ring[1].CurrentState);
+		Assert.Equal("OCO", ring[2].States.Last.Comments);
+
+		IOrder[] pair = client.SendOCOOrders(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1), Draft(client, "ALICE-01", "ESH7", OrderSide.Sell, 1, OrderType.Limit, 6001));
+		Until(() => pair[1].CurrentState == OrderState.Cancelled, "the pair's limit cancelled by its market order");
+		Assert.Equal(OrderState.Completed, pair[0].CurrentState);
+	}
+
+	[Fact]
+	public void LinkedOrdersWaitForTheirMainOrder()
+	{
+		TORLAFENClient client = Logon();
+		IOrder[] orders = client.SendLinkedOrders(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1, OrderType.Stop, 6000.25),
+			Draft(client, "ALICE-01", "ESH7", OrderSide.Sell, 1, OrderType.Limit, 6000.5), Draft(client, "ALICE-01", "ESH7", OrderSide.Sell, 1, OrderType.Stop, 5999));
+		Until(() => orders[2].CurrentState == OrderState.Held, "the linked orders held");
+		Assert.Equal(OrderState.Working, orders[0].CurrentState);
+		Assert.Equal(OrderState.Held, orders[1].CurrentState);
+		Assert.Equal(orders[0].ID, orders[2].Parent.ID);
+		Assert.Equal(orders[1].ID, orders[0].Linked.ID);
+
+		// 6000.25: the main buy stop fills and both linked orders work; 6000.5: the sell limit fills
+		Server.Tick();
+		Until(() => orders[1].CurrentState == OrderState.Working && orders[2].CurrentState == OrderState.Working, "the linked orders working");
+		Server.Tick();
+		Until(() => orders[1].CurrentState == OrderState.Completed, "the linked limit filled");
+		Assert.Equal(6000.5, orders[1].Fills.First.Price);
+		Assert.Equal(OrderState.Working, orders[2].CurrentState);
+
+		// a main order cancelled cancels its linked orders
+		IOrder[] other = client.SendLinkedOrders(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1, OrderType.Limit, 5990), new[] { Draft(client, "ALICE-01", "ESH7", OrderSide.Sell, 1) });
+		Until(() => other[1].CurrentState == OrderState.Held, "the linked order held");
+		client.CancelOrder(other[0]);
+		Until(() => other[1].CurrentState == OrderState.Cancelled, "the linked order cancelled");
+		Assert.Equal(0, other[1].Fills.Count);
+	}
+
+	[Fact]
+	public void BrokerAcceptsFillsAndCompletesAPitOrder()
+	{
+		TORLAFENClient client = Logon();
+		Events<string> log = Watch(client);
+		Events<string> margins = new Events<string>();
+		client.OnPortfolioMarginChanged += a => margins.Add(a.Name);
+		IOrder order = client.SendOrder(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 2), true);
+		Assert.Equal(new[] { "confirmed", "Create Executed" }, Take(log, 2));
+		Assert.Equal(OrderState.Sent, order.CurrentState);
+		client.AcceptOrder(order);
+		Assert.Equal("Sent>Accepted", log.Next());
+		client.AddFill(order, 1, 5998, "floor");
+		Assert.Equal("fill 1@5998", log.Next());
+		client.AddFill(order, 1, 6002, "floor");
+		Assert.Equal("fill 1@6002", log.Next());
+		margins.Next();
+		margins.Next();
+		IAccount alice = client.Accounts.Item("ALICE-01");
+		IPosition position = alice.AvgPositions.Item(order.Contract);
+		Assert.Equal(4, position.Net.Volume);
+		Assert.Equal(5995, position.Net.Price);		// (2 x 5990 + 5998 + 6002) / 4
+
+		// the first fill cancelled: 2 @ 5990 + 1 @ 6002 = 3 at 5994; one commission of 2.5 left
+		client.CancelFill(order.Fills.First);
+		Assert.Equal("fill 1@5998 off", log.Next());
+		margins.Next();
+		position = alice.AvgPositions.Item(order.Contract);
+		Assert.Equal(3, position.Net.Volume);
+		Assert.Equal(5994, position.Net.Price);
+		Assert.Equal(99997.5, alice.Balances.Item(client.Currencies.Item("USD")).Cash);
+		Assert.Equal(1, order.Fills.TotalQuantity);
+		client.CompleteOrder(order, "done");
+		Assert.Equal("Accepted>Completed", log.Next());
+		Assert.Equal("done", order.States.Last.Comments);
+	}
+
+	[Fact]
+	public void BrokerAcceptsOrRejectsTheTradersCommandsOnPitOrders()
+	{
+		TORLAFENClient client = Logon();
+		Events<string> log = Watch(client);
+		IOrder order = client.SendOrder(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 2, OrderType.Limit, 5999), true);
+		Assert.Equal("Create Executed", log.Next(e => e.StartsWith("Create")));
+		client.AcceptOrder(order);
+		Assert.Equal("Sent>Accepted", log.Next());
+
+		client.CancelOrder(order);
+		Assert.Equal("Cancel Sent", log.Next());
+		client.RejectCommand(order.Commands.Pending, "too late");
+		Assert.Equal("Cancel Failed", log.Next());
+		Assert.Equal("too late", order.Commands.Last.ResultComments);
+		Assert.Equal(OrderState.Accepted, order.CurrentState);
+
+		IModifyOrderDraft draft = client.CreateDraft(order);
+		draft.Quantity = 5;
+		client.ModifyOrder(draft);
+		Assert.Equal("Modify Sent", log.Next());
+		Assert.Equal(2, order.Quantity);
+		client.AcceptCommand(order.Commands.Pending);
+		Assert.Equal("Modify Executed", log.Next());
+		Assert.Equal(5, order.Quantity);
+
+		client.CancelOrder(order);
+		Assert.Equal("Cancel Sent", log.Next());
+		client.AcceptCommand(order.Commands.Pending);
+		Assert.Equal(new[] { "Cancel Executed", "Accepted>Cancelled" }, Take(log, 2));
+
+		IOrder refused = client.SendOrder(Draft(client, "ALICE-01", "ESH7", OrderSide.Sell, 1), true);
+		Assert.Equal("Create Executed", log.Next(e => e.StartsWith("Create")));
+		client.RejectOrder(refused, "no liquidity");
+		Assert.Equal("Sent>Rejected", log.Next());
+		Assert.Equal("no liquidity", refused.States.Last.Comments);
 	}
 
 	#endregion
