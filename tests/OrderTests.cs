@@ -213,6 +213,7 @@ public class OrderTests : ServerTest
 		IOrderDraft zero = Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 0);
 		Assert.Equal(OrderParts.Quantity, zero.GetInvalidParts());
 		Assert.Throws<TORLAFENError>(() => client.SendOCOOrders(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1), zero));
+		Assert.Throws<TORLAFENError>(() => client.SendLinkedOrders(Draft(client, "ALICE-01", "ESH7", OrderSide.Buy, 1), zero));
 		Assert.Equal(0, client.Orders.Count);
 	}
 

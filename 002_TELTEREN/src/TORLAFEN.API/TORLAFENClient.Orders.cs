@@ -89,6 +89,7 @@ namespace TORLAFEN.API
             lock (sync)
             {
                 OrderRequest group = new OrderRequest { ExtOrderType = ExtOrderType.OSO, OrderRequests = new List<OrderRequest>() };
+                Array.ForEach(linked, Check);
                 OrderRequest first = NewOrderRequest(main, false);
                 group.OrderRequests.Add(first);
                 foreach (OrderDraft draft in linked)
