@@ -1312,7 +1312,7 @@ namespace TELTEREN
             if (OnContractCreated != null)
                 try
                 {
-                    OnContractCreated(RequestID, new Contract(Contract));
+                    OnContractCreated(RequestID, Contract != null ? new Contract(Contract) : null);
                 }
                 catch (COMException ex)
                 {
