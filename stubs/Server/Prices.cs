@@ -171,7 +171,8 @@ namespace StandIn
 					conn.Send(Price(Echo(request), r => r.DealQuote = DealQuoteOf(request, m)));
 					break;
 				default:
-					sub.Bars = new BarBuilder(request, m.Contract.TickSize);
+					int first = m.Ticks.FindIndex(t => t.Time >= request.StartDate);
+					sub.Bars = new BarBuilder(request, m.Contract.TickSize, first > 0 ? m.Ticks[first - 1].Price : double.NaN);
 					foreach (var t in ticks)
 						sub.Bars.Add(t);
 					var bars = sub.Bars.Bars;
@@ -277,12 +278,14 @@ namespace StandIn
 			readonly SubscriptionType m_Type;
 			readonly int m_Interval;
 			readonly double m_Range;
-			double m_Prev = double.NaN;
+			double m_Prev;
 			public readonly List<Bar> Bars = new List<Bar>();
 			public Bar Current;
 
-			public BarBuilder(PriceRequest request, double tickSize)
+			// prev: the stored trade before the first one given, that the first is an up or down tick against
+			public BarBuilder(PriceRequest request, double tickSize, double prev)
 			{
+				m_Prev = prev;
 				m_Type = request.Type;
 				m_Interval = m_Type == SubscriptionType.History ? 1440 : Math.Max(1, request.Interval);
 				m_Range = m_Interval * tickSize + 1e-9;
