@@ -91,6 +91,10 @@ public class ContractTests : ServerTest
 		nasdaq.Exchange = client.Exchanges.Item("NASDAQ");
 		Assert.Equal(new[] { "AAPL", "MSFT" }, lookup(nasdaq).ToArray());
 
+		ISymbolLookupCriteria capped = Criteria("ES", SymbolLookupMode.AnyInclusion);
+		capped.MaxRecords = 3;
+		Assert.Equal(3, lookup(capped).Count);
+
 		Assert.Empty(lookup(Criteria("ZZZ", SymbolLookupMode.AnyInclusion)));
 		ISymbolLookupCriteria noFuturesOnNasdaq = Criteria("", SymbolLookupMode.AnyInclusion);
 		noFuturesOnNasdaq.Exchange = client.Exchanges.Item("NASDAQ");
