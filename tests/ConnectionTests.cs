@@ -39,7 +39,7 @@ public class ConnectionTests : ServerTest
 		Assert.Equal(new DateTime(2027, 3, 19), DateTime.FromOADate(es.ExpirationDate).Date);
 		Assert.Equal(3, es.Month);
 		Assert.Equal(12000, es.BaseContract.InitialMargin);
-		Assert.Null(client.Contracts.Item("ESOH7 C5900"));
+		Assert.Null(client.Contracts.Item("ESOH7C5900"));
 		Assert.Equal(1.1, client.Currencies.Item("EUR").CurrentPrice);
 		IContractGroup indices = client.ContractGroups.Item("Indices");
 		Assert.NotNull(indices.BaseContracts.Item("ES"));

@@ -187,11 +187,19 @@ namespace TORLAFEN.API
                 Type = type,
                 SubscriptionID = NextRequestID(),
                 ContractID = contract.ID,
-                StartDate = start.ToUniversalTime(),
-                EndDate = end == DateTime.MinValue ? end : end.ToUniversalTime(),
+                StartDate = Utc(start),
+                EndDate = Utc(end),
                 Interval = interval,
                 IgnoreSessionBoundaries = ignoreSessionBoundaries
             };
+        }
+
+        /// <summary>
+        /// Times travel in UTC; a time of no kind (as a COM date gives) is taken to be UTC already, as the times the client hands out are.
+        /// </summary>
+        static DateTime Utc(DateTime time)
+        {
+            return time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : DateTime.SpecifyKind(time, DateTimeKind.Utc);
         }
 
         Subscription Request(SubscribeType subscribe, SubscriptionType type, Contract contract, DateTime start, DateTime end, int interval, bool ignoreSessionBoundaries)
