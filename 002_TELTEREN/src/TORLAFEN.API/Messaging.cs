@@ -50,6 +50,19 @@ namespace TORLAFEN.API
             lock (items) items.Add(message);
         }
 
+        /// <summary>
+        /// Takes back the last message this user sent that the server could not deliver.
+        /// </summary>
+        internal void Undelivered(Data.ChatMessage entity)
+        {
+            lock (items)
+            {
+                int i = items.FindLastIndex(m => !m.Incoming && m.Entity.ToUserID == entity.ToUserID && m.Message == entity.Message);
+                if (i >= 0)
+                    items.RemoveAt(i);
+            }
+        }
+
         public override string ToString()
         {
             return string.Format("ChatMessages ({0})", Count);

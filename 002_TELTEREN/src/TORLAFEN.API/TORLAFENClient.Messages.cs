@@ -56,6 +56,7 @@ namespace TORLAFEN.API
         {
             if (!string.IsNullOrEmpty(entity.Exception))
             {
+                chat.Undelivered(entity);
                 Raise(OnError, new TORLAFENError(this, entity.Exception, entity.ToUserID));
                 return;
             }
