@@ -94,3 +94,119 @@ public class MessagingTests : ServerTest
 		Assert.Equal("to all", again.News.Item(0).Message);
 	}
 }
+
+// Job 19: allocation blocks stored per user, their validation, and an order on a block split by lots.
+public class AllocationBlockTests : ServerTest
+{
+	[Fact]
+	public void SubmittedBlocksComeBackAndArriveAtLogon()
+	{
+		TORLAFENClient alice = Logon();
+		Assert.Equal(0, alice.AllocationBlocks.Count);
+		Events<IAllocationBlockList> changed = new Events<IAllocationBlockList>();
+		alice.OnAllocationBlocksChanged += list => changed.Add(list);
+
+		AllocationBlockList blocks = new AllocationBlockList();
+		IAllocationBlock block = blocks.Add("Split", AllocationRule.Percent);
+		block.Add(alice.Accounts.Item("ALICE-01"), 2);
+		block.Insert(0, alice.Accounts.Item("SHARED-01"), 1);
+		block.Set("Two to one", AllocationRule.Lots);
+		alice.ValidateAllocationBlock(blocks);
+		Assert.True(block.Valid);
+		alice.SubmitAllocationBlocks(blocks);
+
+		IAllocationBlock back = changed.Next().Item("Two to one");
+		Assert.Equal(AllocationRule.Lots, back.Rule);
+		Assert.Equal(3, back.TotalLots);
+		Assert.Equal("SHARED-01", back.Items.GetByIndex(0).Name);
+		Assert.Equal(1, back.Items.GetByIndex(0).Lots);
+		Assert.Equal("ALICE-01", back.Items.GetByIndex(1).Name);
+		Assert.Equal(1, back.Items.GetByIndex(1).Index);
+		Assert.NotNull(alice.AllocationBlocks.Item("Two to one"));
+
+		// stored for alice only: her next session gets it at logon, bob's does not
+		IAllocationBlock stored = Logon().AllocationBlocks.Item("Two to one");
+		Assert.Equal(3, stored.TotalLots);
+		Assert.Equal("ALICE-01", stored.Items.GetByIndex(1).Account.Name);
+		Assert.Equal(0, Logon("bob", "bob123").AllocationBlocks.Count);
+	}
+
+	[Fact]
+	public void BadItemsAreInvalidAndUnknownAccountsDropped()
+	{
+		TORLAFENClient alice = Logon();
+		TORLAFENClient bob = Logon("bob", "bob123");
+		AllocationBlockList blocks = new AllocationBlockList();
+		IAllocationBlock good = blocks.Add("Good", AllocationRule.Lots);
+		good.Add(alice.Accounts.Item("ALICE-01"), 1);
+		IAllocationBlock zero = blocks.Add("Zero", AllocationRule.Lots);
+		zero.Add(alice.Accounts.Item("ALICE-01"), 1);
+		IAllocationBlockItem none = zero.Add(alice.Accounts.Item("SHARED-01"), 0);
+		IAllocationBlock foreign = blocks.Add("Foreign", AllocationRule.Lots);
+		foreign.Add(alice.Accounts.Item("ALICE-01"), 1);
+		IAllocationBlockItem bobs = foreign.Add(bob.Accounts.Item("BOB-01"), 1);
+		IAllocationBlock empty = blocks.Add("Empty", AllocationRule.Lots);
+		alice.ValidateAllocationBlock(blocks);
+		Assert.True(good.Valid);
+		Assert.True(zero.Items.GetByIndex(0).Valid);
+		Assert.False(none.Valid);
+		Assert.False(zero.Valid);
+		Assert.False(bobs.Valid);
+		Assert.False(foreign.Valid);
+		Assert.False(empty.Valid);
+		IOrderDraft draft = (IOrderDraft)alice.CreateDraft();
+		draft.AllocationBlock = zero;
+		draft.Contract = alice.Contracts.Item("ESH7");
+		draft.Quantity = 1;
+		Assert.Equal(TORLAFEN.API.OrderParts.AllocationBlock, draft.GetInvalidParts());
+		Assert.ThrowsAny<Exception>(() => alice.SendOrder(draft));
+
+		// the server keeps the blocks but drops the item of BOB-01, an account alice may not use
+		Events<IAllocationBlockList> changed = new Events<IAllocationBlockList>();
+		alice.OnAllocationBlocksChanged += list => changed.Add(list);
+		alice.SubmitAllocationBlocks(blocks);
+		IAllocationBlockList back = changed.Next();
+		Assert.Equal(4, back.Count);
+		Assert.Equal(1, back.Item("Foreign").Items.Count);
+		Assert.Equal("ALICE-01", back.Item("Foreign").Items.First.Name);
+	}
+
+	[Fact]
+	public void AnOrderOnABlockIsSplitByLots()
+	{
+		TORLAFENClient alice = Logon();
+		AllocationBlockList blocks = new AllocationBlockList();
+		IAllocationBlock block = blocks.Add("Two to one", AllocationRule.Lots);
+		block.Add(alice.Accounts.Item("ALICE-01"), 2);
+		block.Add(alice.Accounts.Item("SHARED-01"), 1);
+		Events<IOrder> filled = new Events<IOrder>();
+		alice.OnOrderFilled += (order, fill) => filled.Add(order);
+
+		IOrderDraft draft = (IOrderDraft)alice.CreateDraft();
+		draft.AllocationBlock = block;
+		draft.Contract = alice.Contracts.Item("ESH7");
+		draft.Side = OrderSide.Buy;
+		draft.Quantity = 4;
+		draft.Type = OrderType.Market;
+		IOrder root = alice.SendOrder(draft);
+		// 4 lots by weights 2:1 = 2 and 1, the remaining lot to the first account: 3 and 1, all at 6000
+		for (int i = 0; i < 3; i++)
+			filled.Next();
+		Until(() => root.ABChildren != null && root.ABChildren.Count == 2, "the block's children");
+		IAccount mine = alice.Accounts.Item("ALICE-01"), shared = alice.Accounts.Item("SHARED-01");
+		IContract es = alice.Contracts.Item("ESH7");
+		Until(() => shared.AvgPositions.Item(es) != null && mine.AvgPositions.Item(es).Net.Volume == 5, "the positions");
+		// ALICE-01 held 2 at 5990 (data file): 5 at (2 x 5990 + 3 x 6000) / 5 = 5996
+		Assert.Equal(5996, mine.AvgPositions.Item(es).Net.Price, 6);
+		Assert.Equal(1, shared.AvgPositions.Item(es).Net.Volume);
+
+		Assert.Equal(3, block.TotalLots);
+		IABAggregatedPosition total = block.AvgPositions.Item(es);
+		Assert.Equal(6, total.Quantity);
+		Assert.Equal((5 * 5996 + 6000) / 6.0, total.Price, 6);
+		// open lots: 2 at 5990 and 3 at 6000 on ALICE-01, 1 at 6000 on SHARED-01
+		Assert.Equal(3, block.DetailedPositions.Item(es).Count);
+		// cash: 100000 + 250000 at the start, 2.5 commission per lot of ES
+		Assert.Equal(350000 - 4 * 2.5, block.Balances.Item(alice.Currencies.Item("USD")).Cash, 6);
+	}
+}

@@ -263,12 +263,13 @@ namespace TORLAFEN.API
 
         /// <summary>
         /// The active fills of an account, in the order they happened; of one contract when one is given.
+        /// An allocation-block root's fills count through its children only.
         /// </summary>
         internal List<Fill> FillsOf(Account account, Contract contract)
         {
             List<Fill> result = new List<Fill>();
             foreach (Order order in orders.Values)
-                if (order.Entity.AccountID == account.ID)
+                if (order.Entity.AccountID == account.ID && order.Block == null)
                     foreach (Fill fill in order.FillItems.Values)
                         if (fill.Active && (contract == null || FillContractID(fill) == contract.ID))
                             result.Add(fill);
