@@ -210,3 +210,105 @@ public class AllocationBlockTests : ServerTest
 		Assert.Equal(350000 - 4 * 2.5, block.Balances.Item(alice.Currencies.Item("USD")).Cash, 6);
 	}
 }
+
+// Job 20: the margin calculator computed from the margin data, positions and hypothetical ones; portfolio margin after a fill.
+public class MarginTests : ServerTest
+{
+	static MarginCalculatorRequest Request(TORLAFENClient client, string account)
+	{
+		return new MarginCalculatorRequest { Account = client.Accounts.Item(account) };
+	}
+
+	static void AddPosition(IMarginCalculatorRequest request, IContract contract, int min, int max)
+	{
+		request.Positions.Add(new HypoPosition { Contract = contract, MinHypoNet = min, MaxHypoNet = max });
+	}
+
+	static void AddOrder(IMarginCalculatorRequest request, IContract contract, OrderSide side, int qty)
+	{
+		request.Orders.Add(new HypoOrder { Contract = contract, Side = side, Qty = qty });
+	}
+
+	[Fact]
+	public void MarginOfPositionsAndHypotheticalOnes()
+	{
+		TORLAFENClient alice = Logon();
+		Events<IMarginCalculatorResponse> done = new Events<IMarginCalculatorResponse>();
+		alice.OnMarginCalculationCompleted += response => done.Add(response);
+		MarginCalculatorRequest request = Request(alice, "ALICE-01");
+		AddPosition(request, alice.Contracts.Item("FDAXH7"), -1, 3);
+		AddOrder(request, alice.Contracts.Item("CLG7"), OrderSide.Buy, 2);
+		int id = alice.RequestMarginCalculation(request);
+		Assert.True(id > 0);
+		IMarginCalculatorResponse response = done.Next();
+		Assert.Equal(id, response.RequestID);
+		// ESH7 held 2 x 12000, CLG7 bought 2 x 6000, FDAXH7 up to 3 x 30000 EUR at 1.1 USD
+		Assert.Equal(2 * 12000 + 2 * 6000 + 3 * 30000 * 1.1, response.InitialMarginRequirements, 6);
+		Assert.Equal(2 * 11000 + 2 * 5500 + 3 * 27000 * 1.1, response.MaintenanceMarginRequirements, 6);
+		Assert.Equal(response.InitialMarginRequirements, response.PreTradeCashRequirements, 6);
+		Assert.Equal(response.MaintenanceMarginRequirements, response.RiskValue, 6);
+		Assert.Equal(0, response.NetOptionValue);
+	}
+
+	[Fact]
+	public void OffsettingOrdersRangesAndOptions()
+	{
+		TORLAFENClient alice = Logon();
+		Events<IMarginCalculatorResponse> done = new Events<IMarginCalculatorResponse>();
+		alice.OnMarginCalculationCompleted += response => done.Add(response);
+		IContract es = alice.Contracts.Item("ESH7");
+
+		// selling the 2 ESH7 held leaves nothing to margin
+		MarginCalculatorRequest request = Request(alice, "ALICE-01");
+		AddOrder(request, es, OrderSide.Sell, 2);
+		alice.RequestMarginCalculation(request);
+		Assert.Equal(0, done.Next().InitialMarginRequirements);
+
+		// a hypothetical position replaces the net held; the larger end of -4..1 (after the sale, -6..-1) counts
+		AddPosition(request, es, -4, 1);
+		alice.RequestMarginCalculation(request);
+		Assert.Equal(6 * 12000, done.Next().InitialMarginRequirements);
+
+		// an option's value follows its last price: 2 x 140 x 50, its margin 2 x 2000
+		Events<IBaseContract> loaded = new Events<IBaseContract>();
+		alice.OnContractsChanged += bc => loaded.Add(bc);
+		alice.RequestContracts(alice.BaseContracts.Item("ESO"));
+		loaded.Next();
+		IContract call = alice.Contracts.Item("ESOH7C5900");
+		Events<IContract> priced = new Events<IContract>();
+		alice.OnPriceChanged += (contract, price) => priced.Add(contract);
+		alice.Subscribe(call);
+		priced.Next(c => c.Symbol == call.Symbol);
+		request = Request(alice, "SHARED-01");
+		AddPosition(request, call, 2, 2);
+		alice.RequestMarginCalculation(request);
+		IMarginCalculatorResponse options = done.Next();
+		Assert.Equal(2 * 140 * 50, options.NetOptionValue, 6);
+		Assert.Equal(2 * 2000, options.InitialMarginRequirements, 6);
+
+		Assert.ThrowsAny<Exception>(() => alice.RequestMarginCalculation(new MarginCalculatorRequest()));
+	}
+
+	[Fact]
+	public void PortfolioMarginFollowsAFill()
+	{
+		TORLAFENClient alice = Logon();
+		IAccount account = alice.Accounts.Item("ALICE-01");
+		// the prev position of 2 ESH7
+		Assert.Equal(2 * 12000, account.TotalBalance.PortfolioMargin.InitialReq);
+		Events<IAccount> changed = new Events<IAccount>();
+		alice.OnPortfolioMarginChanged += a => changed.Add(a);
+		IOrderDraft draft = (IOrderDraft)alice.CreateDraft();
+		draft.Account = account;
+		draft.Contract = alice.Contracts.Item("FDAXH7");
+		draft.Side = OrderSide.Buy;
+		draft.Quantity = 1;
+		draft.Type = OrderType.Market;
+		alice.SendOrder(draft);
+		Assert.Equal("ALICE-01", changed.Next().Name);
+		// plus 1 FDAXH7 at 30000 EUR (27000 maintenance), 1.1 USD each
+		IPortfolioMargin margin = account.TotalBalance.PortfolioMargin;
+		Assert.Equal(2 * 12000 + 30000 * 1.1, margin.InitialReq, 6);
+		Assert.Equal(2 * 11000 + 27000 * 1.1, margin.MaintenanceReq, 6);
+	}
+}

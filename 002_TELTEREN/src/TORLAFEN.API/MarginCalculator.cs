@@ -58,14 +58,13 @@ namespace TORLAFEN.API.MarginCalculator
             foreach (KeyValuePair<Contract, int[]> pair in range)
             {
                 Contract contract = pair.Key;
+                Currency currency = contract.Currency;
+                double rate = currency != null ? currency.CurrentPrice : 1;
                 int lots = Math.Max(Math.Abs(pair.Value[0]), Math.Abs(pair.Value[1]));
-                response.InitialMarginRequirements += lots * contract.GetInitialMargin(Account);
-                response.MaintenanceMarginRequirements += lots * contract.GetMaintenanceMargin(Account);
+                response.InitialMarginRequirements += lots * contract.GetInitialMargin(Account) * rate;
+                response.MaintenanceMarginRequirements += lots * contract.GetMaintenanceMargin(Account) * rate;
                 if (contract.IsOption && contract.CurrentPrice != null)
-                {
-                    Currency currency = contract.Currency;
-                    response.NetOptionValue += pair.Value[1] * contract.CurrentPrice.LastPrice * contract.ContractSize * (currency != null ? currency.CurrentPrice : 1);
-                }
+                    response.NetOptionValue += pair.Value[1] * contract.CurrentPrice.LastPrice * contract.ContractSize * rate;
             }
             response.PreTradeCashRequirements = response.InitialMarginRequirements;
             response.RiskValue = response.MaintenanceMarginRequirements;
