@@ -25,8 +25,9 @@ namespace TORLAFEN.API
         void SendChat(int to, string text)
         {
             Data.ChatMessage message = new Data.ChatMessage { FromUserID = UserID, ToUserID = to, Message = text, Timestamp = DateTime.UtcNow };
-            if (Send(new ClientRequest { Message = new MessageRequest { ChatMessage = message } }))
-                chat.Add(new ChatMessage(this, message));
+            lock (sync)
+                if (Send(new ClientRequest { Message = new MessageRequest { ChatMessage = message } }))
+                    chat.Add(new ChatMessage(this, message));
         }
 
         /// <summary>
