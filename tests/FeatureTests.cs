@@ -2,6 +2,8 @@ using System;
 using TELTEREN;
 using TORLAFEN.Data;
 using Xunit;
+using CompoundError = TORLAFEN.API.CustomCompoundError;
+using CompoundOrderType = TORLAFEN.API.CustomCompoundOrderType;
 
 // Job 18: chat and news between two users, their refusals, and the messages of the day at logon.
 public class MessagingTests : ServerTest
@@ -310,5 +312,132 @@ public class MarginTests : ServerTest
 		IPortfolioMargin margin = account.TotalBalance.PortfolioMargin;
 		Assert.Equal(2 * 12000 + 30000 * 1.1, margin.InitialReq, 6);
 		Assert.Equal(2 * 11000 + 27000 * 1.1, margin.MaintenanceReq, 6);
+	}
+}
+
+// Job 21: the OSM algorithm list, a root order and its child; job 22: custom compounds verified and traded leg by leg.
+public class OsmAndCompoundTests : ServerTest
+{
+	const string Root = "Account=ALICE-01|Contract=ESH7|Side=Buy|Quantity=5|Type=Market|";
+
+	static IIAlgoList LoadAlgos(TORLAFENClient client)
+	{
+		Events<IIAlgoList> loaded = new Events<IIAlgoList>();
+		client.OnOsmAlgoListLoaded += list => loaded.Add(list);
+		client.LoadOsmAlgoList();
+		return loaded.Next();
+	}
+
+	[Fact]
+	public void AnOsmRootAndItsChild()
+	{
+		TORLAFENClient alice = Logon();
+		IIAlgoList algos = LoadAlgos(alice);
+		// TWAP and its Slices parameter are in the data file
+		IOrderDraft draft = (IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=TWAP|OsmAlgoParams=Slices<=>5<;>StartTime<=>10:00<;>");
+		algos.ValidateRootDraft(draft);
+		Events<IOrder> confirmed = new Events<IOrder>();
+		alice.OnOrderConfirmed += (order, old) => confirmed.Add(order);
+		IOrder root = alice.SendOrder(draft);
+		Assert.Equal(confirmed.Next().ID, root.ID);
+		Assert.True(root.IsOsmRoot);
+		algos.ValidateRootOrder(root);
+
+		IOrderDraft childDraft = (IOrderDraft)alice.CreateOsmChildDraft(root);
+		childDraft.Quantity = 2;
+		childDraft.Type = OrderType.Limit;
+		childDraft.Price = 5990;
+		Assert.Equal(root.ID, childDraft.OsmRoot.ID);
+		IOrder child = alice.SendOrder(childDraft);
+		confirmed.Next();
+		Assert.True(child.IsOsmChild);
+		Assert.Equal(root.ID, child.OsmRoot.ID);
+		Assert.Equal("ALICE-01", child.Account.Name);
+		Assert.Equal(OrderSide.Buy, child.Side);
+		// a market root is never filled by itself: it stays Working
+		Assert.Equal(OrderState.Working, root.CurrentState);
+		Assert.Equal(0, root.Fills.Count);
+	}
+
+	[Fact]
+	public void RootDraftsNameAKnownAlgoAndItsParameters()
+	{
+		TORLAFENClient alice = Logon();
+		IIAlgoList algos = LoadAlgos(alice);
+		algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=Sniper|OsmAlgoParams=MaxQty<=>3<;>Offset<=>0.5<;>"));
+		Assert.ThrowsAny<Exception>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=VWAP|")));
+		Assert.ThrowsAny<Exception>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=Sniper|OsmAlgoParams=Slices<=>5<;>")));
+		Assert.ThrowsAny<Exception>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root)));
+	}
+
+	[Fact]
+	public void ACompoundIsFilledLegByLeg()
+	{
+		TORLAFENClient alice = Logon();
+		ICustomCompound calendar = alice.CreateCustomCompound(CompoundType.Calendar);
+		calendar.AddLeg(alice.Contracts.Item("ESH7"), OrderSide.Buy, 1);
+		calendar.AddLeg(alice.Contracts.Item("ESM7"), OrderSide.Sell, 1);
+		Assert.Equal(CompoundError.None, calendar.Verify(CompoundOrderType.Limit));
+		Assert.Equal(2, calendar.Legs.Count);
+
+		Events<IFill> fills = new Events<IFill>();
+		alice.OnOrderFilled += (order, fill) => fills.Add(fill);
+		IOrderDraft draft = (IOrderDraft)alice.CreateDraft();
+		draft.Account = alice.Accounts.Item("ALICE-01");
+		draft.CustomCompound = calendar;
+		draft.Side = OrderSide.Buy;
+		draft.Quantity = 2;
+		draft.Type = OrderType.Market;
+		IOrder order = alice.SendOrder(draft);
+		// each leg at its own last price: ESH7 6000, ESM7 6025
+		Assert.Equal(6000, fills.Next().Price);
+		Assert.Equal(6025, fills.Next().Price);
+		Assert.Equal(2, order.CustomCompound.Legs.Count);
+		IAccount account = alice.Accounts.Item("ALICE-01");
+		IContract h7 = alice.Contracts.Item("ESH7"), m7 = alice.Contracts.Item("ESM7");
+		Until(() => account.AvgPositions.Item(m7) != null && order.CurrentState == OrderState.Completed, "the legs' positions");
+		// 2 held in ESH7 (data file) + 2 bought; 2 sold in ESM7
+		Assert.Equal(4, account.AvgPositions.Item(h7).Net.Volume);
+		Assert.Equal(-2, account.AvgPositions.Item(m7).Net.Volume);
+	}
+
+	[Fact]
+	public void CompoundErrorsAndLegRatios()
+	{
+		TORLAFENClient alice = Logon();
+		IContract h7 = alice.Contracts.Item("ESH7"), m7 = alice.Contracts.Item("ESM7");
+		ICustomCompound compound = alice.CreateCustomCompound(CompoundType.Custom);
+		Assert.Equal(CompoundError.NoLegs, compound.Verify(CompoundOrderType.Market));
+		compound.AddLeg(h7, OrderSide.Buy, 1);
+		Assert.Equal(CompoundError.TooFewLegs, compound.Verify(CompoundOrderType.Market));
+		compound.AddLeg(h7, OrderSide.Sell, 1);
+		Assert.Equal(CompoundError.DuplicateLeg, compound.Verify(CompoundOrderType.Market));
+		compound = alice.CreateCustomCompound(CompoundType.Custom);
+		compound.AddLeg(h7, OrderSide.Buy, 1);
+		compound.AddLeg(m7, OrderSide.Sell, 0);
+		Assert.Equal(CompoundError.InvalidQuantity, compound.Verify(CompoundOrderType.Market));
+		compound = alice.CreateCustomCompound(CompoundType.Custom);
+		compound.AddLeg(h7, OrderSide.Buy, 1);
+		compound.AddLeg(alice.Contracts.Item("FDAXH7"), OrderSide.Sell, 1);
+		Assert.Equal(CompoundError.DifferentCurrencies, compound.Verify(CompoundOrderType.Market));
+
+		// selling 3 of "buy 1 ESU7, sell 2 ESZ7" sells 3 ESU7 and buys 6 ESZ7
+		IContract u7 = alice.Contracts.Item("ESU7"), z7 = alice.Contracts.Item("ESZ7");
+		compound = alice.CreateCustomCompound(CompoundType.Custom);
+		compound.AddLeg(u7, OrderSide.Buy, 1);
+		compound.AddLeg(z7, OrderSide.Sell, 2);
+		Assert.Equal(CompoundError.UnsupportedOrderType, compound.Verify(CompoundOrderType.Stop));
+		IOrderDraft draft = (IOrderDraft)alice.CreateDraft();
+		draft.Account = alice.Accounts.Item("SHARED-01");
+		draft.CustomCompound = compound;
+		draft.Side = OrderSide.Sell;
+		draft.Quantity = 3;
+		draft.Type = OrderType.Market;
+		IOrder order = alice.SendOrder(draft);
+		IAccount account = alice.Accounts.Item("SHARED-01");
+		Until(() => account.AvgPositions.Item(z7) != null && order.CurrentState == OrderState.Completed, "the legs' positions");
+		Assert.Equal(-3, account.AvgPositions.Item(u7).Net.Volume);
+		Assert.Equal(6, account.AvgPositions.Item(z7).Net.Volume);
+		Assert.Equal(6, order.Fills.GetByIndex(1).Quantity);
 	}
 }
