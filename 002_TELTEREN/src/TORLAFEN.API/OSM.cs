@@ -26,11 +26,6 @@ namespace TORLAFEN.API.OSM.Info
             }
         }
 
-        public ICollection<string> Names
-        {
-            get { return algos.Keys; }
-        }
-
         public void ValidateRootOrder(Order rootOrder)
         {
             Validate(rootOrder.ExtData);

@@ -215,7 +215,7 @@ namespace TORLAFEN.API
         OrderRequest NewOrderRequest(OrderDraft draft, bool pit)
         {
             Check(draft);
-            Account account = draft.Account ?? (draft.AllocationBlock != null ? new List<Account>(draft.AllocationBlock.Accounts).Find(a => true) : null);
+            Account account = draft.Account ?? (draft.AllocationBlock != null ? Tools.First(draft.AllocationBlock.Accounts) : null);
             Contract contract = draft.Contract ?? (draft.CustomCompound != null ? draft.CustomCompound.ToContract() : null);
             Data.Order entity = new Data.Order
             {
