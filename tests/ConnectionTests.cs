@@ -83,6 +83,7 @@ public class ConnectionTests : ServerTest
 	public void LogonFailuresEndInLoginFailed()
 	{
 		TORLAFENClient client = NewClient();
+		client.EventBatchInterval = 400;
 		Events<FailReason> failed = new Events<FailReason>();
 		client.OnLoginFailed += reason => failed.Add(reason);
 		client.Connect("127.0.0.1", Server.Port, "alice", "wrong", false);

@@ -30,6 +30,7 @@ public class ContractTests : ServerTest
 		Assert.Equal(ContractKind.Option, call.BaseContract.ContractKind);
 		Assert.Equal("ESH7", call.ParentContract.Symbol);
 		Assert.Equal(6, client.Contracts.Item("ESH7").Options.Count);
+		Assert.True(call.IsFrontMonth && put.IsFrontMonth);
 
 		// sort keys: base symbol, then YYYYMM; contracts then by strike, calls before puts
 		Assert.Equal("ESO", call.Key.BaseSymbol);
@@ -38,6 +39,12 @@ public class ContractTests : ServerTest
 		Assert.True(client.Contracts.Item("ESZ7").Key.CompareTo(call.Key) < 0);
 		Assert.True(call.CompareTo(put) < 0);
 		Assert.True(put.CompareTo(client.Contracts.Item("ESOH7C6000")) < 0);
+
+		// a base contract without contracts is answered too, with nothing added
+		IBaseContract ng = client.BaseContracts.Item("NG");
+		client.RequestContracts(ng);
+		Assert.Equal("NG", changed.Next().Symbol);
+		Assert.Equal(0, ng.Contracts.Count);
 	}
 
 	[Fact]

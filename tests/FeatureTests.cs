@@ -94,6 +94,14 @@ public class MessagingTests : ServerTest
 		Assert.Equal("alice", again.Chat.Item(0).User.Name);
 		Assert.Equal(1, again.News.Count);
 		Assert.Equal("to all", again.News.Item(0).Message);
+
+		// a reconnect brings them again, in place of those already there
+		Events<bool> logon = new Events<bool>();
+		bob.OnLoginComplete += () => logon.Add(true);
+		bob.Reconnect();
+		logon.Next();
+		Assert.Equal(1, bob.Chat.Count);
+		Assert.Equal(1, bob.News.Count);
 	}
 }
 
@@ -382,6 +390,8 @@ public class OsmAndCompoundTests : ServerTest
 
 		Events<IFill> fills = new Events<IFill>();
 		alice.OnOrderFilled += (order, fill) => fills.Add(fill);
+		Events<ICompoundLegPosition> groupLegs = new Events<ICompoundLegPosition>();
+		alice.OnCompoundPositionGroupChanged += (group, leg) => groupLegs.Add(leg);
 		IOrderDraft draft = (IOrderDraft)alice.CreateDraft();
 		draft.Account = alice.Accounts.Item("ALICE-01");
 		draft.CustomCompound = calendar;
@@ -399,6 +409,15 @@ public class OsmAndCompoundTests : ServerTest
 		// 2 held in ESH7 (data file) + 2 bought; 2 sold in ESM7
 		Assert.Equal(4, account.AvgPositions.Item(h7).Net.Volume);
 		Assert.Equal(-2, account.AvgPositions.Item(m7).Net.Volume);
+
+		// the filled calendar leaves the account a group of its legs, which a new session gets at logon
+		Assert.Equal("ESH7", groupLegs.Next().Contract.Symbol);
+		ICompoundLegPosition sold = groupLegs.Next();
+		Assert.Equal(2, sold.LegNo);
+		Assert.Equal(-2, sold.Net.Volume);
+		Assert.Equal(CompoundType.Calendar, sold.Group.Type);
+		Assert.Equal(1, account.CompoundPositionGroups.Count);
+		Assert.Equal(2, Logon().Accounts.Item("ALICE-01").CompoundPositionGroups.ItemByIndex(0).Positions.Count);
 	}
 
 	[Fact]

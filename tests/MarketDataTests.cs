@@ -343,6 +343,7 @@ public class MarketDataTests : ServerTest
 		Assert.NotEqual(q.ID, next[buy.ID].ID);
 		Assert.Equal(DealQuoteState.Active, next[swap.ID].State);
 		Assert.Equal(DealQuoteState.Expired, next[brief.ID].State);
+		Assert.False(client.Subscriptions.ContainsKey(brief.ID));
 	}
 
 	static ITicks History(TORLAFENClient client, Events<Tuple<int, ITicks>> ticks, IContract contract)

@@ -176,6 +176,9 @@ public class OrderTests : ServerTest
 		IPosition position = alice.AvgPositions.Item(order.Contract);
 		Assert.Equal(33000, position.InitialMargin, 6);
 		Assert.Equal(30000, position.CurrencyInitialMargin, 6);
+		// commissions of 2 EUR paid and 2 to close come off the gain in euros
+		Assert.Equal(position.CurrencyOTE - 4, position.CurrencyNetGain, 6);
+		Assert.Equal(position.CurrencyNetGain * 1.1, position.NetGain, 6);
 		// all in USD: cash 100000 + 4998 x 1.1; margin 2 ESH7 x 12000 + 30000 x 1.1
 		Assert.Equal(105497.8, alice.TotalBalance.Cash, 6);
 		Assert.Equal(24000 + 33000, alice.TotalBalance.InitialMargin, 6);

@@ -118,8 +118,7 @@ public class StringsTests
 			Log.WritePerformanceInfo = false;
 			client.Dispose();
 		}
-		// Log names its file path + "\" + name: off Windows the "\" stays in the file name, beside the folder.
-		string text = string.Concat(Directory.GetFiles(dir, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText));
+		string text = string.Concat(Directory.GetFiles(Path.Combine(dir, "log"), "*.log").Select(File.ReadAllText));
 		Directory.Delete(dir, true);
 		Assert.Contains("error-at-Error", text);
 		Assert.DoesNotContain("debug-at-Error", text);

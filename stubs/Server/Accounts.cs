@@ -12,6 +12,7 @@ namespace StandIn
 	public partial class Server
 	{
 		readonly List<Exec> m_Execs = new List<Exec>();
+		readonly List<CompoundPositionGroup> m_Groups = new List<CompoundPositionGroup>();
 
 		// The position effect of a fill: signed quantity on an account (inactive fills count for nothing).
 		class Exec
@@ -30,6 +31,19 @@ namespace StandIn
 				Balance = CurrentBalance(accountID, m_Markets[contractID].Contract.CurrencyID),
 				SpanMargin = SpanMargin(accountID)
 			};
+		}
+
+		// A completed compound order leaves its account a group of the compound's legs, at their leg quantities.
+		CompoundPositionGroup NewGroup(OrderRec rec)
+		{
+			var compound = rec.Order.CustomCompound;
+			var group = new CompoundPositionGroup
+			{
+				ID = ++m_CommonID, AccountID = rec.Order.AccountID, Type = compound.CompoundType, Timestamp = DateTime.UtcNow, Legs = compound.Legs,
+				Name = compound.CompoundType + " " + string.Join("/", compound.Legs.Select(l => m_Markets[l.ContractID].Contract.Symbol))
+			};
+			m_Groups.Add(group);
+			return group;
 		}
 
 		AccountDef AccountOf(int accountID)

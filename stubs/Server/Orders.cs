@@ -328,6 +328,8 @@ namespace StandIn
 			var response = new ClientResponse { Order = new OrderRequest { Fill = fill, State = state } };
 			if (rec.Children == null)
 				response.Account = AccountUpdate(rec.Order.AccountID, fill.ContractID);
+			if (state != null && state.NewState == OrderState.Completed && rec.Order.CustomCompound != null)
+				response.Account.CompoundPositionGroup = NewGroup(rec);
 			SendOrderUpdate(rec, response, origin);
 		}
 

@@ -312,6 +312,7 @@ namespace StandIn
 				AllocationBlocks = blocks,
 				LoggedUserClients = sessions.ConvertAll(c => c.Logged),
 				SpanMargins = accounts.ConvertAll(a => SpanMargin(a.ID)),
+				CompoundPositionGroups = m_Groups.Where(g => me.HasAccount(g.AccountID)).ToList(),
 				LoginStatus = FailReason.None
 			};
 		}

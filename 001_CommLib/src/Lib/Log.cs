@@ -133,7 +133,7 @@ namespace TORLAFEN
           Directory.CreateDirectory(logpath);
         }
 
-        string basename = logpath + @"\" + ProcName + m_date.ToString("yyyyMMdd");
+        string basename = Path.Combine(logpath, ProcName + m_date.ToString("yyyyMMdd"));
         string path = basename;
         for (int i = 0; i < 10; )
         {

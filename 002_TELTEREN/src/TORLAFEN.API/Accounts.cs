@@ -381,8 +381,8 @@ namespace TORLAFEN.API
             }
         }
 
-        public double CurrencyNetGain { get { return CurrencyGain + CurrencyOTE - (RealizedCommissions + OpenCommissions) / Rate; } }
-        public double NetGain { get { return Gain + OTE - RealizedCommissions - OpenCommissions; } }
+        public double CurrencyNetGain { get { return CurrencyGain + CurrencyOTE - RealizedCommissions - OpenCommissions; } }
+        public double NetGain { get { return CurrencyNetGain * Rate; } }
 
         /// <summary>
         /// Profit against the settlement price, when the contract has one.

@@ -219,7 +219,7 @@ namespace TORLAFEN.API
 
         public bool IsFrontMonth
         {
-            get { BaseContract bc = BaseContract; return bc != null && bc.GetNearestContract() == this; }
+            get { Contract nearest = BaseContract != null ? BaseContract.GetNearestContract() : null; return nearest != null && nearest.ExpirationDate == ExpirationDate; }
         }
 
         /// <summary>

@@ -50,6 +50,11 @@ namespace TORLAFEN.API
             lock (items) items.Add(message);
         }
 
+        internal void Clear()
+        {
+            lock (items) items.Clear();
+        }
+
         /// <summary>
         /// Takes back the last message this user sent that the server could not deliver.
         /// </summary>
@@ -111,6 +116,11 @@ namespace TORLAFEN.API
         internal void Add(NewsMessage message)
         {
             lock (items) items.Add(message);
+        }
+
+        internal void Clear()
+        {
+            lock (items) items.Clear();
         }
 
         public override string ToString()

@@ -78,22 +78,20 @@ namespace TORLAFEN.API
         {
             if (response.BaseContract != null)
                 Merge(baseContracts, new[] { response.BaseContract }, e => e.ID, e => new BaseContract(this, e), (o, e) => o.Entity = e);
-            if (response.Contracts != null)
+            if (response.BaseContractID != 0)
             {
-                if (response.BaseContractID != 0)
-                {
+                if (response.Contracts != null)
                     response.Contracts.ForEach(c => AddContract(c));
-                    Raise(OnContractsChanged, baseContracts[response.BaseContractID]);
-                }
-                else
-                    foreach (Data.Contract entity in response.Contracts)
-                    {
-                        if (AddContract(entity))
-                            Raise(OnContractsChanged, baseContracts[entity.BaseContractID]);
-                        else
-                            Raise(OnContractChanged, contracts.GetContract(entity.ID));
-                    }
+                Raise(OnContractsChanged, baseContracts[response.BaseContractID]);
             }
+            else if (response.Contracts != null)
+                foreach (Data.Contract entity in response.Contracts)
+                {
+                    if (AddContract(entity))
+                        Raise(OnContractsChanged, baseContracts[entity.BaseContractID]);
+                    else
+                        Raise(OnContractChanged, contracts.GetContract(entity.ID));
+                }
             if (response.SymbolLookup != null)
             {
                 SymbolLookupResponse lookup = response.SymbolLookup;

@@ -298,7 +298,11 @@ namespace TORLAFEN.API
                 Raise(OnHistogramReceived, subscription, subscription.ContractItem.LastHistogram);
             }
             if (response.DealQuote != null && subscription is DealQuoteSubscription)
+            {
+                if (response.DealQuote.State > DealQuoteState.Active)
+                    subscriptions.Remove(subscription);
                 Raise(OnDealQuoteUpdated, new DealQuote((DealQuoteSubscription)subscription, response.DealQuote));
+            }
         }
 
         /// <summary>

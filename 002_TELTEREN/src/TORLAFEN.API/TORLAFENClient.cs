@@ -369,7 +369,7 @@ namespace TORLAFEN.API
             }
             Log.WriteLine("{0} disconnected: {1}", conn, reason != null ? reason.Message : "");
             if (inLogon)
-                EndLogon(conn, FailReason.ServerError);
+                Post(delegate { EndLogon(conn, FailReason.ServerError); });
             else if (wasLoggedOn)
                 Post(delegate { Raise(OnDisconnected, true); });
         }
@@ -670,6 +670,8 @@ namespace TORLAFEN.API
             LoadOrders(data);
             foreach (Account account in accounts.Values)
                 account.RefreshAll();
+            news.Clear();
+            chat.Clear();
             if (data.NewsMessages != null)
                 foreach (Data.NewsMessage message in data.NewsMessages)
                     news.Add(new NewsMessage(this, message));
