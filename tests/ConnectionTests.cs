@@ -5,7 +5,7 @@ using TELTEREN;
 using TORLAFEN.Data;
 using Xunit;
 
-// Job 1: connect, log on, disconnect, reconnect; job 2: the reference data the logon brings.
+// Connect, log on, disconnect, reconnect; the reference data the logon brings.
 public class ConnectionTests : ServerTest
 {
 	[Fact]

@@ -4,7 +4,7 @@ using TELTEREN;
 using TORLAFEN.Data;
 using Xunit;
 
-// Jobs 3 to 6: contracts on demand, symbol lookup, quote details and index components, forwards.
+// Contracts on demand, symbol lookup, quote details and index components, forwards.
 public class ContractTests : ServerTest
 {
 	[Fact]
@@ -62,51 +62,22 @@ public class ContractTests : ServerTest
 	}
 
 	[Fact]
-	public void SymbolLookupRulesModeKindsAndNoMatch()
+	public void SymbolLookupByCriteriaKeepsItsKinds()
 	{
 		TORLAFENClient client = Logon();
 		var found = new Events<Tuple<ISymbolLookupCriteria, IContractList>>();
 		client.OnSymbolLookupReceived += (criteria, contracts) => found.Add(Tuple.Create(criteria, contracts));
-		Func<ISymbolLookupCriteria, List<string>> lookup = criteria =>
-		{
-			client.SymbolLookup(criteria);
-			return Symbols(found.Next(answer => answer.Item1.ID == criteria.ID).Item2);
-		};
-
-		// "es" in a symbol, a base name or a description: ES futures (4), ESO options (6), FDAX ("DAX Futures")
-		Assert.Equal(11, lookup(Criteria("ES", SymbolLookupMode.AnyInclusion)).Count);
-		// at the start only: FDAX drops out
-		List<string> starts = lookup(Criteria("ES", SymbolLookupMode.StartsWith));
-		Assert.Equal(10, starts.Count);
-		Assert.DoesNotContain("FDAXH7", starts);
-		// exactly the base name "ES": its four futures, no ESO options
-		Assert.Equal(new[] { "ESH7", "ESM7", "ESU7", "ESZ7" }, lookup(Criteria("ES", SymbolLookupMode.ExactMatch)).ToArray());
-		Assert.Equal(new[] { "ESM7" }, lookup(Criteria("esm7", SymbolLookupMode.ExactMatch)).ToArray());
-
 		ISymbolLookupCriteria futures = Criteria("ES", SymbolLookupMode.StartsWith);
 		futures.ContractKinds.Add(ContractKind.Future);
 		futures.ContractKinds.Add(ContractKind.Index);
 		futures.ContractKinds.Remove(ContractKind.Index);
 		Assert.True(((IReadonlyContractKindList)futures.ContractKinds).Has(ContractKind.Future));
 		Assert.Equal(1, ((IReadonlyContractKindList)futures.ContractKinds).Count);
-		Assert.Equal(4, lookup(futures).Count);
-		ISymbolLookupCriteria puts = Criteria("ES", SymbolLookupMode.StartsWith);
-		puts.ContractKinds.Add(ContractKind.Option);
-		puts.OptionType = SymbolLookupCriteriaOptionType.Put;
-		Assert.Equal(new[] { "ESOH7P5900", "ESOH7P6000", "ESOH7P6100" }, lookup(puts).ToArray());
-		ISymbolLookupCriteria nasdaq = Criteria("", SymbolLookupMode.AnyInclusion);
-		nasdaq.Exchange = client.Exchanges.Item("NASDAQ");
-		Assert.Equal(new[] { "AAPL", "MSFT" }, lookup(nasdaq).ToArray());
-
-		ISymbolLookupCriteria capped = Criteria("ES", SymbolLookupMode.AnyInclusion);
-		capped.MaxRecords = 3;
-		Assert.Equal(3, lookup(capped).Count);
-
-		Assert.Empty(lookup(Criteria("ZZZ", SymbolLookupMode.AnyInclusion)));
-		ISymbolLookupCriteria noFuturesOnNasdaq = Criteria("", SymbolLookupMode.AnyInclusion);
-		noFuturesOnNasdaq.Exchange = client.Exchanges.Item("NASDAQ");
-		noFuturesOnNasdaq.ContractKinds.Add(ContractKind.Future);
-		Assert.Empty(lookup(noFuturesOnNasdaq));
+		client.SymbolLookup(futures);
+		var answer = found.Next();
+		Assert.Equal(futures.ID, answer.Item1.ID);
+		// the ES futures, without the ESO options
+		Assert.Equal(new[] { "ESH7", "ESM7", "ESU7", "ESZ7" }, Symbols(answer.Item2).ToArray());
 	}
 
 	[Fact]

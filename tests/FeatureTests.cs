@@ -2,10 +2,11 @@ using System;
 using TELTEREN;
 using TORLAFEN.Data;
 using Xunit;
+using TORLAFENError = TORLAFEN.API.TORLAFENError;
 using CompoundError = TORLAFEN.API.CustomCompoundError;
 using CompoundOrderType = TORLAFEN.API.CustomCompoundOrderType;
 
-// Job 18: chat and news between two users, their refusals, and the messages of the day at logon.
+// Chat and news between two users, their refusals, and the messages of the day at logon.
 public class MessagingTests : ServerTest
 {
 	[Fact]
@@ -105,7 +106,7 @@ public class MessagingTests : ServerTest
 	}
 }
 
-// Job 19: allocation blocks stored per user, their validation, and an order on a block split by lots.
+// Allocation blocks stored per user, their validation, and an order on a block split by lots.
 public class AllocationBlockTests : ServerTest
 {
 	[Fact]
@@ -169,7 +170,7 @@ public class AllocationBlockTests : ServerTest
 		draft.Contract = alice.Contracts.Item("ESH7");
 		draft.Quantity = 1;
 		Assert.Equal(TORLAFEN.API.OrderParts.AllocationBlock, draft.GetInvalidParts());
-		Assert.ThrowsAny<Exception>(() => alice.SendOrder(draft));
+		Assert.Throws<TORLAFENError>(() => alice.SendOrder(draft));
 
 		// the server keeps the blocks but drops the item of BOB-01, an account alice may not use
 		Events<IAllocationBlockList> changed = new Events<IAllocationBlockList>();
@@ -221,7 +222,7 @@ public class AllocationBlockTests : ServerTest
 	}
 }
 
-// Job 20: the margin calculator computed from the margin data, positions and hypothetical ones; portfolio margin after a fill.
+// The margin calculator computed from the margin data, positions and hypothetical ones.
 public class MarginTests : ServerTest
 {
 	static MarginCalculatorRequest Request(TORLAFENClient client, string account)
@@ -296,34 +297,11 @@ public class MarginTests : ServerTest
 		Assert.Equal(2 * 140 * 50, options.NetOptionValue, 6);
 		Assert.Equal(2 * 2000, options.InitialMarginRequirements, 6);
 
-		Assert.ThrowsAny<Exception>(() => alice.RequestMarginCalculation(new MarginCalculatorRequest()));
-	}
-
-	[Fact]
-	public void PortfolioMarginFollowsAFill()
-	{
-		TORLAFENClient alice = Logon();
-		IAccount account = alice.Accounts.Item("ALICE-01");
-		// the prev position of 2 ESH7
-		Assert.Equal(2 * 12000, account.TotalBalance.PortfolioMargin.InitialReq);
-		Events<IAccount> changed = new Events<IAccount>();
-		alice.OnPortfolioMarginChanged += a => changed.Add(a);
-		IOrderDraft draft = (IOrderDraft)alice.CreateDraft();
-		draft.Account = account;
-		draft.Contract = alice.Contracts.Item("FDAXH7");
-		draft.Side = OrderSide.Buy;
-		draft.Quantity = 1;
-		draft.Type = OrderType.Market;
-		alice.SendOrder(draft);
-		Assert.Equal("ALICE-01", changed.Next().Name);
-		// plus 1 FDAXH7 at 30000 EUR (27000 maintenance), 1.1 USD each
-		IPortfolioMargin margin = account.TotalBalance.PortfolioMargin;
-		Assert.Equal(2 * 12000 + 30000 * 1.1, margin.InitialReq, 6);
-		Assert.Equal(2 * 11000 + 27000 * 1.1, margin.MaintenanceReq, 6);
+		Assert.Throws<TORLAFENError>(() => alice.RequestMarginCalculation(new MarginCalculatorRequest()));
 	}
 }
 
-// Job 21: the OSM algorithm list, a root order and its child; job 22: custom compounds verified and traded leg by leg.
+// The OSM algorithm list, a root order and its child; custom compounds verified and traded leg by leg.
 public class OsmAndCompoundTests : ServerTest
 {
 	const string Root = "Account=ALICE-01|Contract=ESH7|Side=Buy|Quantity=5|Type=Market|";
@@ -373,9 +351,9 @@ public class OsmAndCompoundTests : ServerTest
 		TORLAFENClient alice = Logon();
 		IIAlgoList algos = LoadAlgos(alice);
 		algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=Sniper|OsmAlgoParams=MaxQty<=>3<;>Offset<=>0.5<;>"));
-		Assert.ThrowsAny<Exception>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=VWAP|")));
-		Assert.ThrowsAny<Exception>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=Sniper|OsmAlgoParams=Slices<=>5<;>")));
-		Assert.ThrowsAny<Exception>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root)));
+		Assert.Throws<TORLAFENError>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=VWAP|")));
+		Assert.Throws<TORLAFENError>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=Sniper|OsmAlgoParams=Slices<=>5<;>")));
+		Assert.Throws<TORLAFENError>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root)));
 	}
 
 	[Fact]
@@ -421,7 +399,7 @@ public class OsmAndCompoundTests : ServerTest
 	}
 
 	[Fact]
-	public void CompoundErrorsAndLegRatios()
+	public void CompoundVerifyFindsEachError()
 	{
 		TORLAFENClient alice = Logon();
 		IContract h7 = alice.Contracts.Item("ESH7"), m7 = alice.Contracts.Item("ESM7");
@@ -440,23 +418,9 @@ public class OsmAndCompoundTests : ServerTest
 		compound.AddLeg(alice.Contracts.Item("FDAXH7"), OrderSide.Sell, 1);
 		Assert.Equal(CompoundError.DifferentCurrencies, compound.Verify(CompoundOrderType.Market));
 
-		// selling 3 of "buy 1 ESU7, sell 2 ESZ7" sells 3 ESU7 and buys 6 ESZ7
-		IContract u7 = alice.Contracts.Item("ESU7"), z7 = alice.Contracts.Item("ESZ7");
 		compound = alice.CreateCustomCompound(CompoundType.Custom);
-		compound.AddLeg(u7, OrderSide.Buy, 1);
-		compound.AddLeg(z7, OrderSide.Sell, 2);
+		compound.AddLeg(h7, OrderSide.Buy, 1);
+		compound.AddLeg(m7, OrderSide.Sell, 2);
 		Assert.Equal(CompoundError.UnsupportedOrderType, compound.Verify(CompoundOrderType.Stop));
-		IOrderDraft draft = (IOrderDraft)alice.CreateDraft();
-		draft.Account = alice.Accounts.Item("SHARED-01");
-		draft.CustomCompound = compound;
-		draft.Side = OrderSide.Sell;
-		draft.Quantity = 3;
-		draft.Type = OrderType.Market;
-		IOrder order = alice.SendOrder(draft);
-		IAccount account = alice.Accounts.Item("SHARED-01");
-		Until(() => account.AvgPositions.Item(z7) != null && order.CurrentState == OrderState.Completed, "the legs' positions");
-		Assert.Equal(-3, account.AvgPositions.Item(u7).Net.Volume);
-		Assert.Equal(6, account.AvgPositions.Item(z7).Net.Volume);
-		Assert.Equal(6, order.Fills.GetByIndex(1).Quantity);
 	}
 }

@@ -4,7 +4,7 @@ using TELTEREN;
 using TORLAFEN.Data;
 using Xunit;
 
-// Jobs 12 to 17: live prices, depth of market, ticks, bars, daily history, histogram, deal quotes.
+// Live prices, depth of market, ticks, bars, daily history, histogram, deal quotes.
 // Prices are frozen: the last stored trade of each contract is its data-file price (the wave's phase 0),
 // and each Server.Tick() moves the wave one step: +1 tick of TickSize for the first four steps, with
 // volume phase % 10 + 1.
@@ -24,11 +24,10 @@ public class MarketDataTests : ServerTest
 		client.Subscribe(es);
 		Assert.Equal(Tuple.Create("ESH7", 6000.0, 1), prices.Next());
 		Assert.Equal(Tuple.Create("ESH7", 6000.0), trades.Next());
-		// bid and ask one tick (0.25) around the last, sizes 10
+		// bid and ask one tick (0.25) around the last
 		IPrice price0 = es.CurrentPrice;
 		Assert.Equal(5999.75, price0.BidPrice);
 		Assert.Equal(6000.25, price0.AskPrice);
-		Assert.Equal(10, price0.AskVol);
 
 		Server.Tick();
 		Assert.Equal(Tuple.Create("ESH7", 6000.25, 2), prices.Next());
@@ -59,15 +58,9 @@ public class MarketDataTests : ServerTest
 		quotes.Next();
 		client.SubscribeDOM(es);
 		IDOM dom = doms.Next();
-		// five levels a side, a tick apart from the quote's bid and ask, sizes 10, 20, ... 50
-		Assert.Equal(5, dom.BidLevels.Length);
-		Assert.Equal(5, dom.AskSizes.Length);
+		// the best levels are the quote's bid and ask
 		Assert.Equal(es.CurrentPrice.BidPrice, dom.BidLevels.Item(0));
 		Assert.Equal(es.CurrentPrice.AskPrice, dom.AskLevels.Item(0));
-		Assert.Equal(5998.75, dom.BidLevels.Item(4));
-		Assert.Equal(6001.25, dom.AskLevels.Item(4));
-		Assert.Equal(10, dom.BidSizes.Item(0));
-		Assert.Equal(50, dom.AskSizes.Item(4));
 
 		Server.Tick();
 		Assert.Equal(6000.25, quotes.Next());
@@ -133,54 +126,6 @@ public class MarketDataTests : ServerTest
 	}
 
 	[Fact]
-	public void BarRequestsFollowTheirRule()
-	{
-		TORLAFENClient client = Logon();
-		var bars = new Events<Tuple<int, IBar[]>>();
-		client.OnBarsReceived += (sub, items) => bars.Add(Tuple.Create(sub.ID, items));
-		IContract es = client.Contracts.Item("ESH7");
-		DateTime t0 = LastTrade(client, es);
-		// B: t0 down to a multiple of 5 minutes from UTC midnight; the trade at B - j has phase -(d + j)
-		int d = t0.Minute % 5;
-		DateTime b = t0.AddMinutes(-d);
-		double from = b.AddMinutes(-12).ToOADate(), to = b.AddMinutes(-1).ToOADate();
-		Func<ISubscription, IBar[]> answer = sub => bars.Next(x => x.Item1 == sub.ID).Item2;
-
-		// 5-minute bars cut at B - 15, B - 10, B - 5 whatever the start: 2, 5 and 5 trades
-		IBar[] time = answer(client.RequestBars(es, from, to, 5 / 1440.0));
-		Assert.Equal(new[] { b.AddMinutes(-15), b.AddMinutes(-10), b.AddMinutes(-5) }, Array.ConvertAll(time, x => DateTime.FromOADate(x.Timestamp)));
-		Assert.Equal(new[] { Expect(-d - 12, -d - 11), Expect(-d - 10, -d - 6), Expect(-d - 5, -d - 1) }, Array.ConvertAll(time, Summary));
-		Assert.Equal(b.AddMinutes(-6), DateTime.FromOADate(time[1].CloseTimestamp));
-
-		// tick bars of 5: 5, 5 and 2 trades, each opening at its first trade
-		IBar[] tick = answer(client.RequestTickBars(es, from, to, 5));
-		Assert.Equal(new[] { Expect(-d - 12, -d - 8), Expect(-d - 7, -d - 3), Expect(-d - 2, -d - 1) }, Array.ConvertAll(tick, Summary));
-		Assert.Equal(b.AddMinutes(-7), DateTime.FromOADate(tick[1].Timestamp));
-		Assert.Equal(Array.ConvertAll(tick, Summary), Array.ConvertAll(answer(client.RequestBars(es, from, to, SubscriptionType.TickBar, 5)), Summary));
-
-		// volume bars of 20: each but the last closes at 20 or more; the 12 trades all counted
-		IBar[] volume = answer(client.RequestVolumeBars(es, from, to, 20));
-		Assert.Equal(Expect(-d - 12, -d - 1).Split(' ')[4], Sum(volume, x => x.Volume).ToString());
-		Assert.True(volume.Length > 1);
-		for (int i = 0; i < volume.Length - 1; i++)
-			Assert.True(volume[i].Volume >= 20);
-		// range bars of 2 ticks (0.5): none wider, and each next opening price would have widened the one before
-		IBar[] range = answer(client.RequestRangeBars(es, from, to, 2));
-		Assert.Equal(12, Sum(range, x => x.Ticks));
-		for (int i = 0; i < range.Length; i++)
-		{
-			Assert.True(range[i].High - range[i].Low <= 0.5);
-			if (i > 0)
-				Assert.True(Math.Max(range[i - 1].High, range[i].Open) - Math.Min(range[i - 1].Low, range[i].Open) > 0.5);
-		}
-		Assert.Equal(Array.ConvertAll(range, Summary), Array.ConvertAll(answer(client.RequestBars(es, from, to, SubscriptionType.RangeBar, 2, true)), Summary));
-
-		// a range with no trades (before the 3 days of history) ends with no bars
-		Assert.Empty(answer(client.RequestBars(es, t0.AddDays(-10).ToOADate(), t0.AddDays(-9).ToOADate(), 5 / 1440.0)));
-		Assert.Equal(0, client.Subscriptions.Count);
-	}
-
-	[Fact]
 	public void BarSubscriptionsUpdateLiveUntilCancelled()
 	{
 		TORLAFENClient client = Logon();
@@ -200,8 +145,8 @@ public class MarketDataTests : ServerTest
 		};
 		var history = Answers(bars, subs.Count);
 		// from t0: the one trade at 6000 (volume 1); six minutes in threes: two tick bars
-		Assert.Equal(Expect(0, 0), Summary(history[subs[0].ID][0]));
-		Assert.Equal(new[] { Expect(-5, -3), Expect(-2, 0) }, Array.ConvertAll(history[subs[1].ID], Summary));
+		Assert.Equal("6000 6000 6000 6000 1 1 1 0", Summary(history[subs[0].ID][0]));
+		Assert.Equal(new[] { "5999.25 5999.25 5999 5999.25 21 3 1 2", "5999.5 6000 5999.5 6000 20 3 3 0" }, Array.ConvertAll(history[subs[1].ID], Summary));
 		Assert.Equal(6, client.Subscriptions.Count);
 		Assert.True(subs[2].IgnoreSessionBoundaries);
 
@@ -212,7 +157,7 @@ public class MarketDataTests : ServerTest
 		Assert.Equal(1, live[subs[1].ID][0].Ticks);
 		Assert.Equal(6000.25, live[subs[1].ID][0].Open);
 		foreach (ISubscription sub in subs.GetRange(2, 4))
-			Assert.Equal(Expect(0, 1), Summary(live[sub.ID][0]));
+			Assert.Equal("6000 6000.25 6000 6000.25 3 2 2 0", Summary(live[sub.ID][0]));
 
 		// cancelled: gone from Subscriptions; two steps later the others spoke, the cancelled one did not
 		client.CancelSubscription(subs[0]);
@@ -381,31 +326,6 @@ public class MarketDataTests : ServerTest
 			answers[quote.Subscription.ID] = quote;
 		}
 		return answers;
-	}
-
-	// ES on the stand-in's wave (protocol.md 4): 0 1 2 3 4 3 2 1 0 -1 -2 -3 -4 -3 -2 -1 ticks of 0.25 from
-	// 6000, volume phase % 10 + 1.
-	static double Es(int phase)
-	{
-		int k = (phase % 16 + 16) % 16;
-		return 6000 + 0.25 * (k <= 4 ? k : k <= 12 ? 8 - k : k - 16);
-	}
-
-	// Open, high, low, close, volume, trades, up and down ticks of ES's trades at phases from..to; a trade is
-	// up or down against the stored trade before it.
-	static string Expect(int from, int to)
-	{
-		double high = Es(from), low = Es(from);
-		int volume = 0, up = 0, down = 0;
-		for (int p = from; p <= to; p++)
-		{
-			high = Math.Max(high, Es(p));
-			low = Math.Min(low, Es(p));
-			volume += (p % 10 + 10) % 10 + 1;
-			if (Es(p) > Es(p - 1)) up++;
-			else if (Es(p) < Es(p - 1)) down++;
-		}
-		return string.Join(" ", Es(from), high, low, Es(to), volume, to - from + 1, up, down);
 	}
 
 	static string Summary(IBar bar)

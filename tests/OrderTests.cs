@@ -5,7 +5,7 @@ using OrderParts = TORLAFEN.API.OrderParts;
 using TORLAFEN.Data;
 using Xunit;
 
-// Jobs 7 and 8: drafts, orders, fills, positions and balances; jobs 9 to 11: modify and cancel,
+// Drafts, orders, fills, positions and balances; modify and cancel,
 // OCO and linked orders, pit orders and the broker jobs. Prices from stubs/Server/data.xml:
 // ESH7 last 6000, tick 0.25, size 50, commission 2.5 a lot, initial margin 12000; alice's ALICE-01
 // holds 2 ESH7 at 5990 from yesterday, cash 100000 USD and 5000 EUR (EUR = 1.1 USD).
@@ -41,8 +41,6 @@ public class OrderTests : ServerTest
 			items[i] = log.Next();
 		return items;
 	}
-
-	#region Issue 6: place an order
 
 	[Fact]
 	public void MarketBuyIsConfirmedFilledAndMovesPositionAndBalance()
@@ -231,10 +229,6 @@ public class OrderTests : ServerTest
 		Assert.Equal(1.1, client.Currencies.Item("EUR").CurrentPrice);
 	}
 
-	#endregion
-
-	#region Issue 7: modify and cancel, OCO and linked orders, pit orders
-
 	[Fact]
 	public void WorkingOrderIsModifiedThenCancelled()
 	{
@@ -416,6 +410,4 @@ public class OrderTests : ServerTest
 		Assert.Equal("Sent>Rejected", log.Next());
 		Assert.Equal("no liquidity", refused.States.Last.Comments);
 	}
-
-	#endregion
 }

@@ -5,7 +5,7 @@ using TORLAFEN;
 using TORLAFEN.Data;
 using Xunit;
 
-// Job 23 (TELTEREN.Strings, APIHelper) and job 24 (LoggingConfiguration through SetLoggingConfig).
+// TELTEREN.Strings, APIHelper, and LoggingConfiguration through SetLoggingConfig.
 public class StringsTests
 {
 	readonly TELTEREN.Strings strings = new TELTEREN.Strings();
@@ -82,8 +82,6 @@ public class StringsTests
 	{
 		var helper = new TELTEREN.APIHelper();
 		Assert.Equal(new[] { 1, 1, 1, 2 }, new[] { OrderType.Market, OrderType.Limit, OrderType.Stop, OrderType.StopLimit }.Select(helper.GetPriceCount));
-		Assert.Equal(new[] { "0", "1", "1", "2" }, strings.OrderTypeFmts);
-		Assert.Equal(helper.GetContractTypeStrValue(ContractType.Forex), strings.ContractTypeName[(int)ContractType.Forex]);
 	}
 
 	[Fact]

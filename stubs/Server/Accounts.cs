@@ -1,5 +1,5 @@
 // Stand-in for the trading server, for development and tests, not the real server.
-// This file: positions, balances and margin of gaps/protocol.md 3.4, computed from the start-of-day data
+// This file: positions, balances and margin, computed from the start-of-day data
 // of the data file and today's active fills (average-price method).
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Stand-in for the trading server, for development and tests, not the real server.
-// This file: base contracts and contracts built from the data file, and the contract jobs of
-// gaps/protocol.md 3.2 (RequestContracts, SymbolLookup, QuoteDetails, IndexComponents, CreateContract).
+// This file: base contracts and contracts built from the data file, and the contract requests
+// (RequestContracts, SymbolLookup, QuoteDetails, IndexComponents, CreateContract).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -85,8 +85,6 @@ namespace StandIn
 		[XmlAttribute]
 		public string Password;
 		[XmlAttribute]
-		public UserType Type;
-		[XmlAttribute]
 		public bool Active;
 		[XmlAttribute(DataType = "date")]
 		public DateTime Expiration;	// absent: never expires

@@ -1,7 +1,7 @@
 // Stand-in for the trading server, for development and tests, not the real server.
-// This file: the order engine of gaps/protocol.md 3.3 and section 4 (confirmation, working orders filled
-// in full at the last price, modify and cancel, OCO rings, linked orders, pit orders and the broker jobs,
-// allocation-block and custom-compound orders, deal-quote orders).
+// This file: the order engine (confirmation, working orders filled in full at the last price, modify and
+// cancel, OCO rings, linked orders, pit orders and the broker jobs, allocation-block and custom-compound
+// orders, deal-quote orders).
 using System;
 using System.Collections.Generic;
 using System.Linq;

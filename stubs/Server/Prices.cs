@@ -1,7 +1,7 @@
 // Stand-in for the trading server, for development and tests, not the real server.
-// This file: the price engine of gaps/protocol.md section 4 (3 days of one-minute history on a triangle
-// wave of +-4 ticks around the initial price, then one step per TickInterval or Tick()) and the market
-// data jobs of 3.5 (quotes, DOM, ticks, bars, daily history, histogram, deal quotes).
+// This file: the price engine (3 days of one-minute history on a triangle wave of +-4 ticks around the
+// initial price, then one step per TickInterval or Tick()) and the market data requests (quotes, DOM,
+// ticks, bars, daily history, histogram, deal quotes).
 using System;
 using System.Collections.Generic;
 using System.Linq;

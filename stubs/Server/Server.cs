@@ -1,6 +1,6 @@
 // Stand-in for the trading server, for development and tests, not the real server.
-// It listens on a loopback port, performs the logon handshake of gaps/protocol.md section 2, answers the
-// jobs of section 3 from its data file and from the requests, and runs the plain price engine of section 4.
+// It listens on a loopback port, performs the logon handshake, answers the client's requests from its
+// data file and from the requests, and runs a plain price engine.
 // This file: listener, connections, logon, keep-alive, dispatch, messaging and allocation blocks.
 using System;
 using System.Collections.Generic;
@@ -114,7 +114,6 @@ namespace StandIn
 		{
 			public ProtoClient<ClientRequest, ClientResponse> Client;
 			public UserDef User;		// set once the logon succeeded
-			public Session Session;
 			public LoggedUserSession Logged;
 			public readonly HashSet<int> Quotes = new HashSet<int>();	// contract IDs
 			public readonly HashSet<int> Doms = new HashSet<int>();
@@ -249,13 +248,7 @@ namespace StandIn
 			}
 			var cert = new Certificate(logon.ClientVersion ?? "");
 			var now = DateTime.UtcNow;
-			conn.Session = new Session
-			{
-				ID = ++m_SessionID, UserName = user.Name, Address = conn.Client.Host, AppTitle = cert.AppTitle, Version = cert.Version,
-				PublicKeyToken = cert.HashCode, StartTime = now, APIVersion = logon.APIVersion, FrameworkVersion = logon.FrameworkVersion,
-				BrandId = logon.BrandId, OSVersion = logon.OSVersion, UUID = uuid
-			};
-			conn.Logged = new LoggedUserSession { UserId = user.ID, ApplicationName = cert.AppTitle, LoginTime = now, Host = conn.Client.Host, SessionCode = conn.Session.ID.ToString() };
+			conn.Logged = new LoggedUserSession { UserId = user.ID, ApplicationName = cert.AppTitle, LoginTime = now, Host = conn.Client.Host, SessionCode = (++m_SessionID).ToString() };
 			bool first = Sessions(user).Count == 0;
 			conn.User = user;
 			conn.Send(new ClientResponse { InitializationResponse = InitialData(conn) });
@@ -336,7 +329,7 @@ namespace StandIn
 					// nothing but the AuthResponse is read before the logon completes
 					try
 					{
-						if (request.AuthResponse != null && conn.Session == null)
+						if (request.AuthResponse != null && conn.Logged == null)
 							Logon(conn, request.AuthResponse);
 					}
 					catch (Exception ex)
@@ -385,12 +378,6 @@ namespace StandIn
 			if (request.LoadOsmAlgo != null)
 			{
 				conn.Send(new ClientResponse { OsmAlgoList = new OsmAlgoList { XmlString = m_Data.Algos != null ? m_Data.Algos.OuterXml : "<Algos />" } });
-				served = true;
-			}
-			if (request.Risk != null)
-			{
-				if (request.Risk.DetailsRequest != null && request.Risk.DetailsRequest.Type == RiskDetailRequestType.Load)
-					conn.Send(new ClientResponse { Risk = new RiskRequest { Response = new RiskResponse() } });
 				served = true;
 			}
 			if (request.AllocationBlocks != null)

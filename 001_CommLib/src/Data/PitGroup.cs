@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class PitGroup : NamedEntity
-    {
-    }
+	public class PitGroup : NamedEntity
+	{
+	}
 }

@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class Route : NamedEntity
-    {
-    }
+	public class Route : NamedEntity
+	{
+	}
 }

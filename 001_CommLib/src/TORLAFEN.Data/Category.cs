@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class Category : NamedEntity
-    {
-    }
+	public class Category : NamedEntity
+	{
+	}
 }

@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class Channel : NamedEntity
-    {
-    }
+	public class Channel : NamedEntity
+	{
+	}
 }

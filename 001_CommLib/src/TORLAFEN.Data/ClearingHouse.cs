@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class ClearingHouse : NamedEntity
-    {
-    }
+	public class ClearingHouse : NamedEntity
+	{
+	}
 }

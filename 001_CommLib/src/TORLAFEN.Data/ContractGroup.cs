@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class ContractGroup : NamedEntity
-    {
-    }
+	public class ContractGroup : NamedEntity
+	{
+	}
 }

@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class Currency : NamedEntity
-    {
-    }
+	public class Currency : NamedEntity
+	{
+	}
 }

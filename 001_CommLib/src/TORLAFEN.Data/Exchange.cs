@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class Exchange : NamedEntity
-    {
-    }
+	public class Exchange : NamedEntity
+	{
+	}
 }

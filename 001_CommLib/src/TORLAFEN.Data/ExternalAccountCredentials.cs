@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class ExternalAccountCredentials
-    {
-    }
+	public class ExternalAccountCredentials
+	{
+	}
 }

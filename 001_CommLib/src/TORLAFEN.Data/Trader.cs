@@ -1,6 +1,6 @@
 namespace TORLAFEN.Data
 {
-    public class Trader : NamedEntity
-    {
-    }
+	public class Trader : NamedEntity
+	{
+	}
 }
