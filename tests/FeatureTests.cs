@@ -354,6 +354,9 @@ public class OsmAndCompoundTests : ServerTest
 		Assert.Throws<TORLAFENError>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=VWAP|")));
 		Assert.Throws<TORLAFENError>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root + "OsmAlgo=Sniper|OsmAlgoParams=Slices<=>5<;>")));
 		Assert.Throws<TORLAFENError>(() => algos.ValidateRootDraft((IOrderDraft)alice.CreateDraft(Root)));
+		OsmRootOrder root = new OsmRootOrder { AlgoName = "Sniper" };
+		root.AddParam("MaxQty", "3");
+		Assert.Equal("MaxQty<=>3<;>", OsmRootOrder.FormatAlgoParams(root.AlgoParams));
 	}
 
 	[Fact]

@@ -5,7 +5,7 @@ using TORLAFEN;
 using TORLAFEN.Data;
 using Xunit;
 
-// TELTEREN.Strings, APIHelper, and LoggingConfiguration through SetLoggingConfig.
+// TELTEREN.Strings, APIHelper, the library's helpers, and LoggingConfiguration through SetLoggingConfig.
 public class StringsTests
 {
 	readonly TELTEREN.Strings strings = new TELTEREN.Strings();
@@ -90,6 +90,34 @@ public class StringsTests
 		Assert.Equal(new[] { "Buy to Open", "Sell to Close", "Sell to Open", "Buy to Close" }, Sides.Select(strings.FormatEquityOptionSide));
 		Assert.Equal(new[] { "BTO", "STC", "STO", "BTC" }, Sides.Select(strings.FormatShortEquityOptionSide));
 		Assert.Equal(new[] { "B", "S", "SS", "BTC" }, Sides.Select(strings.FormatShortEquitySide));
+		Assert.Equal(new[] { false, true, false, true }, Sides.Select(Tools.IsCloseSide));
+	}
+
+	[Fact]
+	public void LibraryHelpersKeepTheirRules()
+	{
+		var names = new BidirectionalMap<int, string>();
+		names[1] = "one";
+		names[1] = "uno";
+		names[2] = "uno";
+		Assert.False(names.ContainsValue("one"));
+		Assert.False(names.ContainsKey(1));
+		Assert.Equal(2, names.GetBack("uno"));
+
+		// a key joins a neighbouring range of its value only when it touches that range
+		var ranges = new RangeMap<string>();
+		ranges.Add(1, "a");
+		ranges.Add(2, "a");
+		ranges.Add(5, "a");
+		ranges.Add(9, "b");
+		ranges.Add(7, "b");
+		Assert.Equal("a", ranges[2]);
+		Assert.False(ranges.Contains(3));
+		Assert.False(ranges.Contains(8));
+		Assert.Equal("b", ranges[7]);
+
+		Assert.Equal(6, MathExt.GCD(0, 6));
+		Assert.Equal(6, MathExt.GCD(12, 0, 18));
 	}
 
 	[Fact]

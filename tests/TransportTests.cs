@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Threading.Tasks;
 using TORLAFEN.CommLib;
 using TORLAFEN.Protocol;
 using Xunit;
@@ -49,5 +52,64 @@ public class TransportTests : IDisposable
 		server.WriteSync(new ClientResponse { Error = new Error { Message = "after the keep-alive" } });
 		Assert.Equal("after the keep-alive", Next(atClient).Error.Message);
 		Assert.Empty(atClient);
+	}
+}
+
+// The packet and message streams over a plain stream.
+public class PacketStreamTests
+{
+	// A stream whose writes wait until the test ends them, and then fail.
+	class StalledStream : MemoryStream
+	{
+		public AsyncCallback Callback;
+		public IAsyncResult Pending;
+
+		public override IAsyncResult BeginWrite(byte[] buffer, int offset, int count, AsyncCallback callback, object state)
+		{
+			Callback = callback;
+			return Pending = new TaskCompletionSource<int>(state).Task;
+		}
+
+		public override void EndWrite(IAsyncResult ar) { throw new IOException("broken pipe"); }
+	}
+
+	[Fact]
+	public void AFailedWriteFailsTheWritesQueuedBehindIt()
+	{
+		var stalled = new StalledStream();
+		var stream = new PacketStream(stalled);
+		IAsyncResult first = stream.BeginWrite(new byte[] { 1 }, delegate { });
+		IAsyncResult queued = stream.BeginWrite(new byte[] { 2 }, delegate { });
+		stalled.Callback(stalled.Pending);
+		Assert.Throws<IOException>(() => stream.EndWrite(first));
+		Assert.True(queued.AsyncWaitHandle.WaitOne(1000), "the queued write never ended");
+		Assert.Throws<IOException>(() => stream.EndWrite(queued));
+	}
+
+	[Fact]
+	public void APacketIsReadWithoutACallback()
+	{
+		var buffer = new MemoryStream();
+		var writer = new PacketStream(buffer);
+		writer.Write(new byte[] { 1 });
+		writer.Write(new byte[] { 2 });
+		buffer.Position = 0;
+		var reader = new PacketStream(buffer);
+		Assert.Equal(new byte[] { 1 }, reader.Read());
+		Assert.Equal(new byte[] { 2 }, reader.EndRead(reader.BeginRead(null)));
+	}
+
+	[Fact]
+	public void AnEncryptedMessageReadsBackWhole()
+	{
+		var aes = Aes.Create();
+		var buffer = new MemoryStream();
+		var writer = new ProtoStream(new PacketStream(buffer));
+		writer.SetCryptoProvider(aes);
+		writer.Write(new ClientResponse { Error = new Error { Message = "sealed" } });
+		buffer.Position = 0;
+		var reader = new ProtoStream(new PacketStream(buffer));
+		reader.SetCryptoProvider(aes);
+		Assert.Equal("sealed", reader.Read<ClientResponse>().Error.Message);
 	}
 }

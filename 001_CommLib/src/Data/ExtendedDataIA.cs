@@ -40,7 +40,7 @@ namespace TORLAFEN.Data
 		public string AlgoName = string.Empty;
 
 		[Tag(100)]
-		public List<AlgoParam> AlgoParams;
+		public List<AlgoParam> AlgoParams = new List<AlgoParam>();
 
 		public void AddParam(string name, string value)
 		{

@@ -236,15 +236,18 @@ namespace TORLAFEN
     {
       get
       {
-        if (sw.Elapsed > TimeSpan.FromMinutes(1.0))
+        lock (sw)
         {
-          reftime = DateTime.Now;
-          sw.Reset(); 
-          sw.Start();
-          return reftime;
-        }
+          if (sw.Elapsed > TimeSpan.FromMinutes(1.0))
+          {
+            reftime = DateTime.Now;
+            sw.Reset(); 
+            sw.Start();
+            return reftime;
+          }
 
-        return reftime + sw.Elapsed;
+          return reftime + sw.Elapsed;
+        }
       }
     }
   }

@@ -213,7 +213,7 @@ namespace TORLAFEN
     {
       lock (SyncRoot)
       {
-        return m_List.Find(pred) != null;
+        return m_List.Exists(pred);
       }
     }
 

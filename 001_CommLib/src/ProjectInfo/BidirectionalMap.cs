@@ -26,6 +26,14 @@ namespace TORLAFEN {
 			}
 			set {
 				lock ( SyncRoot ) {
+					TValue oldValue;
+					if ( Direct.TryGetValue( key, out oldValue ) ) {
+						Back.Remove( oldValue );
+					}
+					TKey oldKey;
+					if ( Back.TryGetValue( value, out oldKey ) ) {
+						Direct.Remove( oldKey );
+					}
 					Direct[key] = value;
 					Back[value] = key;
 				}
@@ -114,7 +122,8 @@ namespace TORLAFEN {
 		}
 
 		public bool Contains( KeyValuePair<TKey, TValue> item ) {
-			return ContainsKey( item.Key );
+			TValue value;
+			return TryGetValue( item.Key, out value ) && Equals( value, item.Value );
 		}
 
 		public void Clear() {
@@ -147,7 +156,9 @@ namespace TORLAFEN {
 		}
 
 		public bool Remove( KeyValuePair<TKey, TValue> item ) {
-			return Remove( item.Key );
+			lock ( SyncRoot ) {
+				return Contains( item ) && Remove( item.Key );
+			}
 		}
 
 		public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() {

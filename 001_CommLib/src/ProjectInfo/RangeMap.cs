@@ -51,14 +51,14 @@ namespace TORLAFEN {
 					index = ~index;
 					if ( index > 0 ) {
 						var range = List[index-1];
-						if ( Equals( range.Value, value ) ) {
+						if ( range.EndRange == key - 1 && Equals( range.Value, value ) ) {
 							range.EndRange = key;
 							return;
 						}
 					}
 					if ( index < List.Count ) {
 						var range = List[index];
-						if ( Equals( range.Value, value ) ) {
+						if ( range.StartRange == key + 1 && Equals( range.Value, value ) ) {
 							range.StartRange = key;
 							return;
 						}

@@ -220,11 +220,17 @@ namespace TORLAFEN.CommLib
 			}
 			catch (Exception ex)
 			{
-				// allow following Write operations, Read will fail anyway
-				try { lock (this) { m_inWrite = false; m_Queue.Clear(); m_WriteLock.Set(); } }
+				// allow following Write operations, Read will fail anyway; the queued writes fail too
+				AsyncResult[] queued = new AsyncResult[0];
+				try { lock (this) { m_inWrite = false; queued = m_Queue.ToArray(); m_Queue.Clear(); m_WriteLock.Set(); } }
 				catch { }
 				ar2.Exception = ex;
 				ar2.Complete();
+				foreach (AsyncResult q in queued)
+				{
+					q.Exception = ex;
+					q.Complete();
+				}
 			}
 		}
 
@@ -348,7 +354,10 @@ namespace TORLAFEN.CommLib
 					{
 						WaitHandle.Set();
 					}
-					Callback(this);
+					if (Callback != null)
+					{
+						Callback(this);
+					}
 					Callback = null;
 				}
 			}

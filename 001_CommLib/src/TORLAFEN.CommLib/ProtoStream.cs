@@ -49,9 +49,9 @@ namespace TORLAFEN.CommLib
 			{
 				MemoryStream inStream = new MemoryStream(src);
 				CryptoStream decryptStream = new CryptoStream(inStream, m_decryptor, CryptoStreamMode.Read);
-				byte [] dstBuf = new byte[src.Length];
-				decryptStream.Read(dstBuf, 0, dstBuf.Length);
-				return dstBuf;
+				MemoryStream dstBuf = new MemoryStream();
+				decryptStream.CopyTo(dstBuf);
+				return dstBuf.ToArray();
 			}
 			return src;
 		}

@@ -129,6 +129,8 @@ namespace TORLAFEN.Data
 
 		public static string GetEquityOptionsExpiration(ExpirationType ExpirationType, int ExpirationMonth)
 		{
+			if (ExpirationMonth == 0 || ExpirationMonth % 100 == 0)
+				return string.Empty;
 			var month = CultureInfo.InvariantCulture.DateTimeFormat.AbbreviatedMonthNames[ExpirationMonth % 100 - 1].ToUpper();
 			switch (ExpirationType)
 			{

@@ -16,6 +16,8 @@ namespace TORLAFEN
 				a = b;
 				b = temp;
 			}
+			if (b == 0)
+				return a;
 			do
 			{
 				quotient = a % b;

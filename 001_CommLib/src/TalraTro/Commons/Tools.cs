@@ -498,7 +498,7 @@ namespace TORLAFEN
             if (child.Length == 0)
                 body.AppendFormat("/>");
             else
-                body.AppendFormat(">\n{0}</{1}>", child.ToString(), typeof(T).Name);
+                body.AppendFormat(">\n{0}</{1}>", child.ToString(), name);
             return body.ToString();
         }
         public static string ListToString<T>(IEnumerable<T> col)
@@ -630,7 +630,7 @@ namespace TORLAFEN
 
         public static bool IsCloseSide(OrderSide Side)
         {
-            return Side == OrderSide.Buy || Side == OrderSide.BuyToCover || Side == OrderSide.Sell;
+            return Side == OrderSide.BuyToCover || Side == OrderSide.Sell;
         }
 
         public static PriceResponse GetFinalPacket(PriceRequest priceReq)

@@ -58,7 +58,7 @@ namespace TORLAFEN.Data
     {
 
       return String.Format("Tick {0} {1} @ {2}{3}{4}", Timestamp.ToLocalTime().ToString("MM/dd/yy HH:mm:ss"), Volume, Price, Deleted ? " Bad" : "",
-        Exchange != null ? Exchange : ExchangeID != 0 ? " at " + ExchangeID : String.Empty); 
+        Exchange != null ? " at " + Exchange : ExchangeID != 0 ? " at " + ExchangeID : String.Empty); 
     }
 
   }
@@ -585,7 +585,7 @@ namespace TORLAFEN.Data
 
     public Quote Clone()
     {
-      var res = new Quote { ContractID = ContractID, Pit = Pit };
+      var res = new Quote { ContractID = ContractID, Pit = Pit, OldPrice = OldPrice, Hidden = Hidden, FullQuote = FullQuote };
       res.UpdateDiff(this, res);
       return res;
     }

@@ -61,7 +61,7 @@ namespace TORLAFEN
     /// <returns></returns>
     public override int GetHashCode()
     {
-      return Left.GetHashCode() ^ Right.GetHashCode();
+      return (Left == null ? 0 : Left.GetHashCode()) ^ (Right == null ? 0 : Right.GetHashCode());
     }
     /// <summary>
     /// Evaluates equality on pair values
@@ -70,7 +70,8 @@ namespace TORLAFEN
     /// <returns></returns>
     public override bool Equals(object obj)
     {
-      return Equals((Pair<T, U>)obj);
+      Pair<T, U> other = obj as Pair<T, U>;
+      return other != null && Equals(other);
     }
     /// <summary>
     /// Convert to string
