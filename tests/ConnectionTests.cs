@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using TELTEREN;
 using TORLAFEN.Data;
 using Xunit;
@@ -60,6 +61,13 @@ public class ConnectionTests : ServerTest
 		Assert.False(disconnected.Next());
 		Assert.True(client.ConnectionClosed);
 		Assert.False(client.CompleteConnected);
+
+		// a disconnect while the socket is still being opened ends that logon too
+		client.Connect("127.0.0.1", Server.Port, "alice", "alice123", false);
+		client.Disconnect();
+		Thread.Sleep(1500);
+		Assert.Equal(0, done.Count);
+		Assert.True(client.ConnectionClosed);
 	}
 
 	static int CountBase(IContractList contracts, string symbol)

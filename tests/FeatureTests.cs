@@ -122,6 +122,8 @@ public class AllocationBlockTests : ServerTest
 		block.Add(alice.Accounts.Item("ALICE-01"), 2);
 		block.Insert(0, alice.Accounts.Item("SHARED-01"), 1);
 		block.Set("Two to one", AllocationRule.Lots);
+		Assert.Equal(AllocationRule.Lots, blocks.Item("Two to one").Rule);
+		Assert.Null(blocks.Item("Split"));
 		alice.ValidateAllocationBlock(blocks);
 		Assert.True(block.Valid);
 		alice.SubmitAllocationBlocks(blocks);

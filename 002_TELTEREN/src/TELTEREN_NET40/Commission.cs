@@ -58,16 +58,7 @@ namespace TELTEREN
     }
     public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
     {
-      if (celt != 1)
-      {
-        return S_FALSE;
-      }
-      else if (this.enumerator.MoveNext())
-      {
-        rgvar[0] = new Commission(((TORLAFEN.API.Commission)this.enumerator.Current));
-        return S_OK;
-      }
-      return S_FALSE;
+      return Fetch(celt, rgvar, pceltFetched, item => new Commission(((TORLAFEN.API.Commission)item)));
     }
   }
 }

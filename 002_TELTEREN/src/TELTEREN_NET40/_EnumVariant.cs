@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 
 #pragma warning disable 1591
@@ -37,6 +38,22 @@ namespace TELTEREN
         }
       }
       return S_OK;
+    }
+    /// <summary>
+    /// Next of IEnumVARIANT: up to celt items, each wrapped for COM, and their count where the caller asks for it.
+    /// </summary>
+    protected int Fetch(int celt, object[] rgvar, IntPtr pceltFetched, Func<object, object> wrap)
+    {
+      int fetched = 0;
+      for (; fetched < celt && enumerator.MoveNext(); fetched++)
+      {
+        rgvar[fetched] = wrap(enumerator.Current);
+      }
+      if (pceltFetched != IntPtr.Zero)
+      {
+        Marshal.WriteInt32(pceltFetched, fetched);
+      }
+      return fetched == celt ? S_OK : S_FALSE;
     }
   }
 }

@@ -14,13 +14,7 @@ namespace TELTEREN
 
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			if (celt == 1)
-				if (enumerator.MoveNext())
-				{
-					rgvar[0] = new Version((TORLAFEN.API.Version)enumerator.Current);
-					return 0;
-				}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new Version((TORLAFEN.API.Version)item));
 		}
 	}
 	public class _EnumVariantCommandList : _EnumVariant, IEnumVARIANT
@@ -31,13 +25,7 @@ namespace TELTEREN
 
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			if (celt == 1)
-				if (enumerator.MoveNext())
-				{
-					rgvar[0] = new Command((TORLAFEN.API.Command)enumerator.Current);
-					return 0;
-				}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new Command((TORLAFEN.API.Command)item));
 		}
 	}
 	#endregion

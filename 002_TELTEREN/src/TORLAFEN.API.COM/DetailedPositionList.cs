@@ -16,15 +16,7 @@ namespace TELTEREN
 
 		public new int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			if(celt == 1 && enumerator.MoveNext())
-			{
-				rgvar[0] = new PositionList((TORLAFEN.API.PositionList)enumerator.Current);
-				return S_OK;
-			}
-			else
-			{
-				return S_FALSE;
-			}
+			return Fetch(celt, rgvar, pceltFetched, item => new PositionList((TORLAFEN.API.PositionList)item));
 		}
 	}
 

@@ -16,6 +16,7 @@ namespace TORLAFEN.API
         internal readonly AllocationBlockDesc Entity;
         readonly AllocationBlockItems items;
         bool valid;
+        internal readonly List<AllocationBlockList> Lists = new List<AllocationBlockList>();   // whose name index a new name must reach
 
         public AllocationBlock(string name, AllocationRule rule)
             : this(new AllocationBlockDesc { Name = name, AllocationRule = rule }, null)
@@ -64,8 +65,13 @@ namespace TORLAFEN.API
 
         public void Set(string name, AllocationRule rule)
         {
+            AllocationBlockList[] lists = Lists.ToArray();
+            foreach (AllocationBlockList list in lists)
+                list.Remove(this);
             Entity.Name = name;
             Entity.AllocationRule = rule;
+            foreach (AllocationBlockList list in lists)
+                list.Add(this);
         }
 
         public AllocationBlockItem Add(Account account, int lots)
@@ -191,6 +197,26 @@ namespace TORLAFEN.API
 
     public class AllocationBlockList : NamedList<AllocationBlock>
     {
+        public override void Add(AllocationBlock item)
+        {
+            base.Add(item);
+            if (!item.Lists.Contains(this))
+                item.Lists.Add(this);
+        }
+
+        public override void Remove(AllocationBlock item)
+        {
+            base.Remove(item);
+            item.Lists.Remove(this);
+        }
+
+        public override void Clear()
+        {
+            foreach (AllocationBlock block in Values)
+                block.Lists.Remove(this);
+            base.Clear();
+        }
+
         public AllocationBlock Add(string name, AllocationRule rule)
         {
             AllocationBlock block = new AllocationBlock(name, rule);

@@ -551,7 +551,8 @@ namespace TORLAFEN.API
         }
 
         /// <summary>
-        /// The draft as a template: "Name=value" pairs separated by '|', which CreateDraft(template) reads back.
+        /// The draft as a template: "Name=value" pairs separated by '|' (a value's '%' and '|' written as %25 and %7C),
+        /// which CreateDraft(template) reads back.
         /// An OSM root draft carries its algorithm as OsmAlgo and OsmAlgoParams (in OsmRootOrder.FormatAlgoParams form).
         /// </summary>
         public static explicit operator string(NewOrderDraft draft)
@@ -559,7 +560,7 @@ namespace TORLAFEN.API
             if (draft == null)
                 return null;
             StringBuilder text = new StringBuilder();
-            Action<string, object> add = (name, value) => { if (value != null) text.AppendFormat(CultureInfo.InvariantCulture, "{0}={1}|", name, value); };
+            Action<string, object> add = (name, value) => { if (value != null) text.AppendFormat("{0}={1}|", name, Convert.ToString(value, CultureInfo.InvariantCulture).Replace("%", "%25").Replace("|", "%7C")); };
             add("Account", draft.Account != null ? draft.Account.Name : null);
             add("Contract", draft.Contract != null ? draft.Contract.Symbol : null);
             add("Side", draft.Side);
@@ -590,7 +591,7 @@ namespace TORLAFEN.API
                 int eq = pair.IndexOf('=');
                 if (eq <= 0)
                     continue;
-                string name = pair.Substring(0, eq).Trim(), value = pair.Substring(eq + 1);
+                string name = pair.Substring(0, eq).Trim(), value = Uri.UnescapeDataString(pair.Substring(eq + 1));
                 double number;
                 bool isNumber = double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
                 switch (name)

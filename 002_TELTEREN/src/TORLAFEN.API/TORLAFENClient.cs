@@ -105,6 +105,7 @@ namespace TORLAFEN.API
         Timer keepAlive, logonTimer, reconnectTimer;
         string host, userName, password;
         int port;
+        int attempt;    // counts Connect and Disconnect: an Open started before the last of them is dropped
         bool autoReconnect, loggedOn, logonEnded, inAutoReconnect, disposed;
         static int lastLocalID, lastRequestID;
 
@@ -221,6 +222,7 @@ namespace TORLAFEN.API
         /// </summary>
         public void Connect(string Host, int Port, string UserName, string Password, bool AutoReconnect)
         {
+            int thisAttempt;
             lock (sync)
             {
                 Close();
@@ -230,8 +232,9 @@ namespace TORLAFEN.API
                 password = Password;
                 autoReconnect = AutoReconnect;
                 inAutoReconnect = false;
+                thisAttempt = ++attempt;
             }
-            ThreadPool.QueueUserWorkItem(delegate { Open(); });
+            ThreadPool.QueueUserWorkItem(delegate { Open(thisAttempt); });
         }
 
         public void Reconnect()
@@ -247,6 +250,7 @@ namespace TORLAFEN.API
             {
                 was = connection != null;
                 inAutoReconnect = false;
+                attempt++;
                 Close();
             }
             if (was)
@@ -275,7 +279,7 @@ namespace TORLAFEN.API
                 conn.Stop();
         }
 
-        void Open()
+        void Open(int thisAttempt)
         {
             ProtoClient<ClientResponse, ClientRequest> conn;
             try
@@ -295,7 +299,7 @@ namespace TORLAFEN.API
             }
             lock (sync)
             {
-                if (disposed || (connection != null && !connection.Closed))
+                if (disposed || thisAttempt != attempt || (connection != null && !connection.Closed))
                 {
                     conn.Stop();
                     return;
@@ -382,7 +386,8 @@ namespace TORLAFEN.API
                     return;
                 if (reconnectTimer != null)
                     reconnectTimer.Dispose();
-                reconnectTimer = new Timer(delegate { if (inAutoReconnect) Open(); }, null, ReconnectSeconds * 1000, Timeout.Infinite);
+                int thisAttempt = attempt;
+                reconnectTimer = new Timer(delegate { if (inAutoReconnect) Open(thisAttempt); }, null, ReconnectSeconds * 1000, Timeout.Infinite);
             }
         }
 
@@ -659,6 +664,7 @@ namespace TORLAFEN.API
                 account.CurrentPositions.Clear();
                 account.PrevPositions.Clear();
                 account.BalanceEntities.Clear();
+                account.Groups.Clear();
                 account.RiskLimits = RiskLimitsType.None;
             }
             ForAccounts(data.Positions, p => p.AccountID, (a, p) => a.CurrentPositions[p.ContractID] = p);

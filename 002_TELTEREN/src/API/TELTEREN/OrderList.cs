@@ -9,12 +9,7 @@ namespace TELTEREN
 		public _EnumVariantOrderList(IEnumerator enumerator) : base(enumerator) { }
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched) 
 		{
-			if(celt == 1 && enumerator.MoveNext())
-			{ 
-				rgvar[0] = new Order((TORLAFEN.API.Order)enumerator.Current);
-				return 0; 
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new Order((TORLAFEN.API.Order)item));
 		}
 	}
 }

@@ -30,13 +30,7 @@ namespace TELTEREN
 		/// </summary>
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			if (celt == 1 && enumerator.MoveNext()) 
-			{
-				rgvar[0] = new Account((TORLAFEN.API.Account)enumerator.Current);
-				return 0;
-			}
-			else 
-				return 1;   // S_FALSE
+			return Fetch(celt, rgvar, pceltFetched, item => new Account((TORLAFEN.API.Account)item));
 		}
 
 		#endregion

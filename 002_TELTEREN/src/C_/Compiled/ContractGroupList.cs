@@ -17,14 +17,7 @@ namespace TELTEREN
 		}
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			// Return the next element in the enumeration.
-			if (celt==1 && enumerator.MoveNext()) 
-			{
-				rgvar[0] = new ContractGroup((TORLAFEN.API.ContractGroup)enumerator.Current);				
-				return 0;
-			}
-			else 
-				return 1;   // S_FALSE
+			return Fetch(celt, rgvar, pceltFetched, item => new ContractGroup((TORLAFEN.API.ContractGroup)item));
 		}
 	}
 }

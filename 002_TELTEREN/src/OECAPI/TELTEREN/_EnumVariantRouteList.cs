@@ -13,15 +13,7 @@ namespace TELTEREN
 
         public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
         {
-            if (celt == 1 && enumerator.MoveNext())
-            {
-                rgvar[0] = new Route((TORLAFEN.API.Route)enumerator.Current);
-                return 0;
-            }
-            else
-            {
-                return 1;
-            }
+            return Fetch(celt, rgvar, pceltFetched, item => new Route((TORLAFEN.API.Route)item));
         }
     }
 }

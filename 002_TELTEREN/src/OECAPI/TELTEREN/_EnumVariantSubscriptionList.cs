@@ -13,15 +13,7 @@ namespace TELTEREN
 
         public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
         {
-            if (celt == 1 && enumerator.MoveNext())
-            {
-                rgvar[0] = new Subscription((TORLAFEN.API.Subscription)enumerator.Current);
-                return 0;
-            }
-            else
-            {
-                return 1;
-            }
+            return Fetch(celt, rgvar, pceltFetched, item => new Subscription((TORLAFEN.API.Subscription)item));
         }
     }
 }

@@ -104,12 +104,7 @@ namespace TELTEREN
 	#region Next
 		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
-			if (celt == 1 && this.enumerator.MoveNext())
-			{
-				rgvar[0] = new TELTEREN.Exchange((TORLAFEN.API.Exchange)this.enumerator.Current);
-				return 0;
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Exchange((TORLAFEN.API.Exchange)item));
 		}
 	#endregion
 	}
@@ -213,12 +208,7 @@ namespace TELTEREN
 	#region Next
 		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
-			if (celt == 1 && this.enumerator.MoveNext())
-			{
-				rgvar[0] = new TELTEREN.Currency((TORLAFEN.API.Currency)this.enumerator.Current);
-				return 0;
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Currency((TORLAFEN.API.Currency)item));
 		}
 	#endregion
 	}
@@ -322,12 +312,7 @@ namespace TELTEREN
 	#region Next
 		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
-			if (celt == 1 && this.enumerator.MoveNext())
-			{
-				rgvar[0] = new TELTEREN.User((TORLAFEN.API.User)this.enumerator.Current);
-				return 0;
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.User((TORLAFEN.API.User)item));
 		}
 	#endregion
 	}
@@ -373,12 +358,7 @@ namespace TELTEREN
 	#region Next
 		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
-			if (celt == 1 && this.enumerator.MoveNext())
-			{
-				rgvar[0] = new TELTEREN.Channel((TORLAFEN.API.Channel)this.enumerator.Current);
-				return 0;
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Channel((TORLAFEN.API.Channel)item));
 		}
 	#endregion
 	}
@@ -482,12 +462,7 @@ namespace TELTEREN
 	#region Next
 		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
-			if (celt == 1 && this.enumerator.MoveNext())
-			{
-				rgvar[0] = new TELTEREN.Trader((TORLAFEN.API.Trader)this.enumerator.Current);
-				return 0;
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Trader((TORLAFEN.API.Trader)item));
 		}
 	#endregion
 	}

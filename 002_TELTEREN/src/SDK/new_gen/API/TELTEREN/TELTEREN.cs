@@ -871,13 +871,7 @@ return p_RiskLimitsType.ToString();		}
 		public _EnumVariantABAggregatedPositionIDList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			if (celt == 1 && enumerator.MoveNext())
-			{
-				rgvar[0] = new ABAggregatedPosition((TORLAFEN.API.ABAggregatedPosition)enumerator.Current);
-				return 0;
-			}
-
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new ABAggregatedPosition((TORLAFEN.API.ABAggregatedPosition)item));
 		}
 	}
 

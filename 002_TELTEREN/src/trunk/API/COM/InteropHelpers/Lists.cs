@@ -100,12 +100,7 @@ namespace TELTEREN
 
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			if (celt == 1 && enumerator.MoveNext())
-			{
-				rgvar[0] = new TELTEREN.AllocationBlockItem((TORLAFEN.API.AllocationBlockItem)enumerator.Current);
-				return 0;
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.AllocationBlockItem((TORLAFEN.API.AllocationBlockItem)item));
 		}
 	}
 	#endregion
@@ -481,12 +476,7 @@ namespace TELTEREN
 
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			if (celt == 1 && enumerator.MoveNext())
-			{
-				rgvar[0] = new TELTEREN.Balance((TORLAFEN.API.Balance)enumerator.Current);
-				return 0;
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Balance((TORLAFEN.API.Balance)item));
 		}
 	}
 	#endregion

@@ -107,12 +107,7 @@ namespace TELTEREN
 
 		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
-			if (celt == 1 && enumerator.MoveNext())
-			{
-				rgvar[0] = new TELTEREN.Leg((TORLAFEN.API.Leg)enumerator.Current);
-				return 0;
-			}
-			return 1;
+			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Leg((TORLAFEN.API.Leg)item));
 		}
 	}
 	#endregion
@@ -124,7 +119,7 @@ namespace TELTEREN
 	]
 	public class LegList : ILegList
 	{
-		internal TORLAFEN.API.Bases.BasicList<TORLAFEN.API.Leg> _native;
+		internal TORLAFEN.API.Bases.BasicList<TORLAFEN.API.Leg> _native = new TORLAFEN.API.Bases.BasicList<TORLAFEN.API.Leg>();
 		public LegList()
 		{}
 		[CLSCompliantAttribute(false)]
