@@ -86,9 +86,11 @@ namespace TORLAFEN.API
             if (position == null)
             {
                 position = new Position(this, contract);
+                position.Refresh();
                 avgPositions.Add(position);
             }
-            position.Refresh();
+            else
+                position.Refresh();
             PositionList lots = new PositionList();
             foreach (Position lot in position.OpenLots)
                 lots.Add(lot);
