@@ -78,7 +78,7 @@ namespace TORLAFEN.Data
             return m_List.ContainsKey(Key);
         }
 
-        public static void SafeAction(TKey Key, MyFunc<TKey, T> newitem, Action<T> action)
+        public static void SafeAction(TKey Key, Func<TKey, T> newitem, Action<T> action)
         {
             lock (m_List.SyncRoot)
             {
@@ -156,7 +156,7 @@ namespace TORLAFEN.Data
         public static void SafeAction(TParentKey Key, Action<SortedList<int, T>> action)
         {
             Cache<TParentKey, SortedList<int, T>>.SafeAction(
-                Key, delegate(TParentKey nlist) { return new SortedList<int, T>(); }, action);
+                Key, delegate(TParentKey parentKey) { return new SortedList<int, T>(); }, action);
         }
 
         public static void Remove(T item)
@@ -191,7 +191,7 @@ namespace TORLAFEN.Data
         public static void SafeAction(TParentKey Key, Action<SortedList<int, T>> action)
         {
             Cache<TParentKey, SortedList<int, T>>.SafeAction(
-                Key, delegate(TParentKey nlist) { return new SortedList<int, T>(); }, action);
+                Key, delegate(TParentKey parentKey) { return new SortedList<int, T>(); }, action);
         }
 
         public static void Remove(T item)

@@ -7,7 +7,7 @@ namespace TORLAFEN
   /// </summary>
   public class LazyValue<T>: LazyValue<T, LazyValueNoNanTrait<T>>
   {
-    public LazyValue(MyFunc<T> func) : base(func, default(T)) { }
+    public LazyValue(Func<T> func) : base(func, default(T)) { }
   }
 
   public class LazyValueDoubleTrait : LazyValueTypeTrait<double>

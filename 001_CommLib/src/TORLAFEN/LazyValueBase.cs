@@ -12,7 +12,7 @@ namespace TORLAFEN
     private static TLazyValueTypeTrait LazyValueTypeTrait = new TLazyValueTypeTrait() ;
     private bool _Calculated;
     private T _Value;
-    private MyFunc<T> Func;
+    private Func<T> Func;
 
     /// <summary>
     /// Value considered to be NAN
@@ -24,7 +24,7 @@ namespace TORLAFEN
     /// </summary>
     /// <param name="func">Function used to calculate value</param>
     /// <param name="NaN">NaN Value</param>
-    public LazyValue(MyFunc<T> func, T NaN)
+    public LazyValue(Func<T> func, T NaN)
     {
       Func = func;
       this.NaN = NaN;

@@ -7,7 +7,7 @@ namespace TORLAFEN
   /// </summary>
   public class LazyValueDouble : LazyValue<double, LazyValueDoubleTrait>
   {
-    public LazyValueDouble(MyFunc<double> func)
+    public LazyValueDouble(Func<double> func)
       : base(func, Double.NaN)
     {
     }
@@ -18,7 +18,7 @@ namespace TORLAFEN
   /// </summary>
   public class LazyValueInt : LazyValue<int>
   {
-    public LazyValueInt(MyFunc<int> func)
+    public LazyValueInt(Func<int> func)
       : base(func)
     {
     }

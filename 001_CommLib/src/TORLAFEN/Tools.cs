@@ -12,14 +12,14 @@ namespace TORLAFEN
     { 
         public const int DummyHashCode = 0;
 
-        public static IEnumerable<Out> Convert<In, Out>(IEnumerable<In> src, MyFunc<In, Out> convert)
+        public static IEnumerable<Out> Convert<In, Out>(IEnumerable<In> src, Func<In, Out> convert)
         { 
             if (src != null)
             {
                 foreach (var item in src) yield return convert(item);
             }
         }
-        public static IEnumerable<Out> Convert<Out>(System.Collections.IEnumerable src, MyFunc<object, Out> convert)
+        public static IEnumerable<Out> Convert<Out>(System.Collections.IEnumerable src, Func<object, Out> convert)
         {
             if (src != null)
             {
@@ -42,7 +42,7 @@ namespace TORLAFEN
         }
 
         [ThreadStatic]
-        private static int StackDeep = 0;
+        private static int StackDepth = 0;
 
         #region IEnumerable
         public static bool Contains<T>(IEnumerable<T> list, T item)
@@ -204,7 +204,7 @@ namespace TORLAFEN
             }
         }
 
-        public static IEnumerable<ResultT> Join<LeftT, RightT, KeyT, ResultT>(IEnumerable<LeftT> left, MyFunc<LeftT, KeyT> leftKey, IEnumerable<RightT> right, MyFunc<RightT, KeyT> rightKey, MyFunc<LeftT, RightT, ResultT> result)
+        public static IEnumerable<ResultT> Join<LeftT, RightT, KeyT, ResultT>(IEnumerable<LeftT> left, Func<LeftT, KeyT> leftKey, IEnumerable<RightT> right, Func<RightT, KeyT> rightKey, Func<LeftT, RightT, ResultT> result)
         {
             SortedList<KeyT, RightT> sortedRight = new SortedList<KeyT, RightT>();
             foreach (RightT item in right)
@@ -222,7 +222,7 @@ namespace TORLAFEN
             }
         }
 
-        public static int Sum<ItemT>(IEnumerable<ItemT> items, MyFunc<ItemT, int> value)
+        public static int Sum<ItemT>(IEnumerable<ItemT> items, Func<ItemT, int> value)
         {
             int sum = 0;
             foreach (var item in items)
@@ -231,7 +231,7 @@ namespace TORLAFEN
             }
             return sum;
         }
-        public static double Sum<ItemT>(IEnumerable<ItemT> items, MyFunc<ItemT, double> value)
+        public static double Sum<ItemT>(IEnumerable<ItemT> items, Func<ItemT, double> value)
         {
             double sum = 0;
             foreach (var item in items)
@@ -344,7 +344,7 @@ namespace TORLAFEN
             return new ListSegment<T>(list, begin, end - begin);
         }
 
-        #region IE8_Helper
+        #region IEnumerable helpers
         public static IEnumerable<T> Empty<T>()
         {
             yield break;
@@ -358,7 +358,7 @@ namespace TORLAFEN
         {
             return items;
         }
-        public static IEnumerable<T2> SelectMany<T1, T2>(IEnumerable<T1> e, MyFunc<T1, IEnumerable<T2>> select)
+        public static IEnumerable<T2> SelectMany<T1, T2>(IEnumerable<T1> e, Func<T1, IEnumerable<T2>> select)
         { 
             foreach (T1 item1 in e)
             {
@@ -368,7 +368,7 @@ namespace TORLAFEN
                 }
             }
         }
-        #endregion IE8_Helper
+        #endregion IEnumerable helpers
         #region System.Linq.
         public static IEnumerable<T> Filter<T>(IEnumerable<T> source, Predicate<T> predicate)
         {
@@ -433,9 +433,9 @@ namespace TORLAFEN
             StringBuilder body = new StringBuilder();
             StringBuilder child = new StringBuilder();
             body.AppendFormat("<{0} ", name);
-            if (StackDeep < 10)
+            if (StackDepth < 10)
             {
-                StackDeep++;
+                StackDepth++;
                 try
                 {
                     foreach (Field<T> field in FieldCache<T>.Fields.Values)
@@ -492,7 +492,7 @@ namespace TORLAFEN
                 }
                 finally
                 {
-                    StackDeep--;
+                    StackDepth--;
                 }
             }
             if (child.Length == 0)
