@@ -31,7 +31,7 @@ namespace TORLAFEN.CommLib
 			}
 		}
 
-		protected readonly ProtoSocket m_Stream;
+		protected readonly ProtoSocket m_Socket;
 
 		public delegate void ClientHandler<T>(ProtoClient<TInput, TOutput> client, T item);
 
@@ -47,7 +47,7 @@ namespace TORLAFEN.CommLib
 
 		public string GetStats()
 		{
-			return m_Stream.GetStats();
+			return m_Socket.GetStats();
 		}
 
 		readonly Socket m_Sock;
@@ -93,7 +93,7 @@ namespace TORLAFEN.CommLib
 			m_Sock = sock;
 			sock.NoDelay = true;
 			SetRemoteName();
-			m_Stream = new ProtoSocket(new PacketSocket(sock));
+			m_Socket = new ProtoSocket(new PacketSocket(sock));
 		}
 
 		public void SetRemoteName()
@@ -147,15 +147,15 @@ namespace TORLAFEN.CommLib
 				Trace(0x1, "{0} Begin WriteSync\t{1}", Name, item);
 				while (true)
 				{
-					if (Monitor.TryEnter(m_Stream, TimeSpan.FromSeconds(1)))
+					if (Monitor.TryEnter(m_Socket, TimeSpan.FromSeconds(1)))
 					{
 						try
 						{
-							m_Stream.Write(item);
+							m_Socket.Write(item);
 						}
 						finally
 						{
-							Monitor.Exit(m_Stream);
+							Monitor.Exit(m_Socket);
 						}
 						m_LastWrite = DateTime.UtcNow;
 						break;
@@ -178,7 +178,7 @@ namespace TORLAFEN.CommLib
 			try
 			{
 				Trace(0x6, "{0} BeginRead", Name);
-				m_Stream.BeginRead(OnRead);
+				m_Socket.BeginRead(OnRead);
 			}
 			catch (Exception ex)
 			{
@@ -192,11 +192,10 @@ namespace TORLAFEN.CommLib
 			TInput item = null;
 			try
 			{
-				var t = m_Stream.EndRead<TInput>(ar);
+				item = m_Socket.EndRead<TInput>(ar);
 				m_LastRead = DateTime.UtcNow;
-				if (t != null)
+				if (item != null)
 				{
-					item = t;
 					Trace(0x2, "{0} EndRead\t{1}\t{2}", Name, ar.CompletedSynchronously, item);
 				}
 				else
@@ -230,7 +229,7 @@ namespace TORLAFEN.CommLib
 			{
 				try
 				{
-					var t = m_Stream.Read<TInput>();
+					var t = m_Socket.Read<TInput>();
 					if (m_Closed) break;
 					m_LastRead = DateTime.UtcNow;
 					if (t != null)
@@ -274,7 +273,7 @@ namespace TORLAFEN.CommLib
 
 			try
 			{
-				m_Stream.Close();
+				m_Socket.Close();
 			}
 			catch
 			{
@@ -299,16 +298,16 @@ namespace TORLAFEN.CommLib
 				Trace(0x1, "{0} BeginWrite\t{1}", Name, item);
 				while (true)
 				{
-					if (Monitor.TryEnter(m_Stream, TimeSpan.FromSeconds(1)))
+					if (Monitor.TryEnter(m_Socket, TimeSpan.FromSeconds(1)))
 					{
 						try
 						{
-							m_Stream.BeginWrite(item, callback);
+							m_Socket.BeginWrite(item, callback);
 							break;
 						}
 						finally
 						{
-							Monitor.Exit(m_Stream);
+							Monitor.Exit(m_Socket);
 						}
 					}
 					Trace(0x1, "{0} Write timeout, retrying\t{1}", Name, item);
@@ -325,7 +324,7 @@ namespace TORLAFEN.CommLib
 		{
 			try
 			{
-				m_Stream.EndWrite(ar);
+				m_Socket.EndWrite(ar);
 				m_LastWrite = DateTime.UtcNow;
 				Trace(0x5, "{0} EndWrite\t{1}", Name, ar.CompletedSynchronously);
 			}
@@ -342,7 +341,7 @@ namespace TORLAFEN.CommLib
 		{
 			try
 			{
-				m_Stream.Dispose();
+				m_Socket.Dispose();
 			}
 			catch
 			{
@@ -353,7 +352,7 @@ namespace TORLAFEN.CommLib
 
 		public void SetCryptoProvider(SymmetricAlgorithm alg)
 		{
-			m_Stream.SetCryptoProvider(alg);
+			m_Socket.SetCryptoProvider(alg);
 		}
 		#endregion
 
@@ -364,16 +363,16 @@ namespace TORLAFEN.CommLib
 			try
 			{
 				Trace(0x9, "{0} WriteKeepAliveSync {1}", Name, ++m_wKeepAlive);
-				if (Monitor.TryEnter(m_Stream, TimeSpan.FromMilliseconds(1)))
+				if (Monitor.TryEnter(m_Socket, TimeSpan.FromMilliseconds(1)))
 				{
 					try
 					{
-						m_Stream.WriteKeepAliveSync();
+						m_Socket.WriteKeepAliveSync();
 						Trace(0xD, "{0} EndWriteKeepAliveSync", Name);
 					}
 					finally
 					{
-						Monitor.Exit(m_Stream);
+						Monitor.Exit(m_Socket);
 					}
 					m_LastWrite = DateTime.UtcNow;
 				}
@@ -393,15 +392,15 @@ namespace TORLAFEN.CommLib
 			try
 			{
 				Trace(0x9, "{0} WriteKeepAlive {1}", Name, ++m_wKeepAlive);
-				if (Monitor.TryEnter(m_Stream, TimeSpan.FromMilliseconds(1)))
+				if (Monitor.TryEnter(m_Socket, TimeSpan.FromMilliseconds(1)))
 				{
 					try
 					{
-						m_Stream.WriteKeepAlive(OnWriteKeepAlive);
+						m_Socket.WriteKeepAlive(OnWriteKeepAlive);
 					}
 					finally
 					{
-						Monitor.Exit(m_Stream);
+						Monitor.Exit(m_Socket);
 					}
 				}
 				else
@@ -418,7 +417,7 @@ namespace TORLAFEN.CommLib
 		{
 			try
 			{
-				m_Stream.EndWrite(ar);
+				m_Socket.EndWrite(ar);
 				m_LastWrite = DateTime.UtcNow;
 				Trace(0xD, "{0} EndWriteKeepAlive\t{1}", Name, ar.CompletedSynchronously);
 			}
@@ -443,7 +442,7 @@ namespace TORLAFEN.CommLib
 
 		private void Trace(int level, string format, params object[] args)
 		{
-			if ((level & TraceLevel) == (int)level)
+			if ((level & TraceLevel) == level)
 			{
 				Log.WriteLine(format, args);
 				mySource.TraceInformation(format, args);
@@ -471,12 +470,12 @@ namespace TORLAFEN.CommLib
 		{
 			if (!Closed)
 			{
-				var now = DateTime.UtcNow - period;
-				if (LastRead < now)
+				var cutoff = DateTime.UtcNow - period;
+				if (LastRead < cutoff)
 				{
 					Log.WriteLine("{0} Read Timeout", Name);
 				}
-				else if (LastWrite < now)
+				else if (LastWrite < cutoff)
 				{
 					Log.WriteLine("{0} Write Timeout", Name);
 				}

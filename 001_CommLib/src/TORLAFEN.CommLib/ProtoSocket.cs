@@ -66,8 +66,7 @@ namespace TORLAFEN.CommLib
             CryptoStream cs = new CryptoStream(ms, m_encryptor, CryptoStreamMode.Write);
             cs.Write(data, 0, data.Length);
             cs.FlushFinalBlock();
-            byte[] buf = ms.ToArray();
-            return buf;
+            return ms.ToArray();
         }
 
         public void SetCryptoProvider(SymmetricAlgorithm provider)

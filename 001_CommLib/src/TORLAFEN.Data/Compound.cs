@@ -30,7 +30,7 @@ namespace TORLAFEN.Data
 			public string Suffix;
 		}
 
-		public string ComposeContractName(string baseSymbol, DateTime expirationDate, List<CommonLegDeclaration> Legs)
+		public string ComposeContractName(string baseSymbol, DateTime expirationDate, List<CommonLegDeclaration> legs)
 		{
 			bool justYears = true;
 			bool aggregated = true;
@@ -41,7 +41,7 @@ namespace TORLAFEN.Data
 			bool equityCompounded = false;
 			bool forexCompounded = false;
 
-			foreach (var leg in Legs)
+			foreach (var leg in legs)
 			{
 				if (leg.ExpirationDate < groupExpDate || groupExpDate == DateTime.MinValue)
 					groupExpDate = leg.ExpirationDate;
@@ -96,7 +96,7 @@ namespace TORLAFEN.Data
 			}
 
 			int i = 0;
-			foreach (var leg in Legs)
+			foreach (var leg in legs)
 			{
 				int qty = leg.Quantity;
 				// if all of the quantities are positive, we just skip the sign
@@ -121,7 +121,7 @@ namespace TORLAFEN.Data
 					}
 					builder.Append(leg.Suffix);
 				}
-				if (++i < Legs.Count)
+				if (++i < legs.Count)
 					builder.Append(",");
 			}
 

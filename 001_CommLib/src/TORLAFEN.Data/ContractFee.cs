@@ -15,7 +15,7 @@ namespace TORLAFEN.Data {
 		public int CurrencyID;
 
 		[Proto.Tag(5)]
-		public FeeType FeeTypeID;
+		public FeeType FeeType;
 		
 		[Proto.Tag(6)]
 		public double Value;

@@ -35,7 +35,7 @@ namespace TORLAFEN
 			}
 			else
 			{
-				return delegate() { return (T)Activator.CreateInstance<T>(); };
+				return delegate() { return Activator.CreateInstance<T>(); };
 			}
 		}
 	
@@ -43,7 +43,7 @@ namespace TORLAFEN
 		{
 			Type dt = typeof(T);
 			System.Reflection.Emit.DynamicMethod meth = new System.Reflection.Emit.DynamicMethod(
-				String.Format("DynamicSet{0}", fi.Name), (Type)null, new Type[] {typeof(T), typeof(object)}, dt, true);
+				String.Format("DynamicSet{0}", fi.Name), null, new Type[] {typeof(T), typeof(object)}, dt, true);
 			System.Reflection.Emit.ILGenerator emit = meth.GetILGenerator();
 			emit.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
 			emit.Emit(System.Reflection.Emit.OpCodes.Ldarg_1);

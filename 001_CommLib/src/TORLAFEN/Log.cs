@@ -18,7 +18,7 @@ namespace TORLAFEN
 
     [ThreadStatic]
     public static string CurrentLogicalThread;
-    private static string _CurrentLogicalThread
+    private static string LogicalThreadName
     {
       get
       {
@@ -87,7 +87,7 @@ namespace TORLAFEN
         {
           this.Severity = severity;
           this.Message = message;
-          this.ThreadName = _CurrentLogicalThread;
+          this.ThreadName = LogicalThreadName;
           if (String.IsNullOrEmpty(ThreadName))
           {
             ThreadName = "System #" + Thread.CurrentThread.GetHashCode().ToString();

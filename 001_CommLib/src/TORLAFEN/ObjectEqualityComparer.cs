@@ -7,7 +7,7 @@ namespace TORLAFEN
   /// Object comparer based on user-provided delegates
   /// </summary>
   /// <typeparam name="T"></typeparam>
-  public class EqualityComparer<T>: IEqualityComparer<T>
+  public class ObjectEqualityComparer<T>: IEqualityComparer<T>
   {
     private Func<T, int> _getHashCode;
     private Func<T, T, bool> _equals;
@@ -17,7 +17,7 @@ namespace TORLAFEN
     /// </summary>
     /// <param name="equals"></param>
     /// <param name="getHashCode"></param>
-    public EqualityComparer(Func<T, T, bool> equals, Func<T, int> getHashCode)
+    public ObjectEqualityComparer(Func<T, T, bool> equals, Func<T, int> getHashCode)
     {
       _equals = equals;
       _getHashCode = getHashCode;

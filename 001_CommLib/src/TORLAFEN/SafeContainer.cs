@@ -5,9 +5,9 @@ using System.Text;
 
 namespace TORLAFEN
 {
-  public class SafeQue<T>
+  public class SafeQueue<T>
   {
-    Queue<T> m_Que = new Queue<T>();
+    Queue<T> m_Queue = new Queue<T>();
     object _SyncRoot = new object();
 
     public object SyncRoot
@@ -21,7 +21,7 @@ namespace TORLAFEN
       {
         lock (SyncRoot)
         {
-          return m_Que.Count;
+          return m_Queue.Count;
         }
       }
     }
@@ -30,7 +30,7 @@ namespace TORLAFEN
     {
       lock (SyncRoot)
       {
-        m_Que.Enqueue(item);
+        m_Queue.Enqueue(item);
       }
     }
 
@@ -38,7 +38,7 @@ namespace TORLAFEN
     {
       lock (SyncRoot)
       {
-        return m_Que.Dequeue();
+        return m_Queue.Dequeue();
       }
     }
 
@@ -46,9 +46,9 @@ namespace TORLAFEN
     {
       lock (SyncRoot)
       {
-        if (m_Que.Count > 0)
+        if (m_Queue.Count > 0)
         {
-          return m_Que.Dequeue();
+          return m_Queue.Dequeue();
         }
         return default(T);
       }
@@ -58,7 +58,7 @@ namespace TORLAFEN
     {
       lock (SyncRoot)
       {
-        m_Que.Clear();
+        m_Queue.Clear();
       }
     }
 
@@ -66,8 +66,8 @@ namespace TORLAFEN
     {
       lock (SyncRoot)
       {
-        List<T> list = new List<T>(m_Que);
-        m_Que.Clear();
+        List<T> list = new List<T>(m_Queue);
+        m_Queue.Clear();
         return list;
       }
     }
@@ -76,9 +76,9 @@ namespace TORLAFEN
     {
       lock (SyncRoot)
       {
-        while (m_Que.Count > 0)
+        while (m_Queue.Count > 0)
         {
-          action(m_Que.Dequeue());
+          action(m_Queue.Dequeue());
         }
       }
     }
@@ -570,11 +570,11 @@ namespace TORLAFEN
       return default(TValue);
     }
 
-    public bool TryGetValue(TKey interval, out TValue val)
+    public bool TryGetValue(TKey key, out TValue val)
     {
       lock (SyncRoot)
       {
-        return m_List.TryGetValue(interval, out val);
+        return m_List.TryGetValue(key, out val);
       }
     }
 
