@@ -576,8 +576,8 @@ namespace TORLAFEN.API
         {
             get
             {
-                foreach (Account of in Accounts)
-                    return of.Client.Currencies[Currency.DefaultName];
+                foreach (Account member in Accounts)
+                    return member.Client.Currencies[Currency.DefaultName];
                 return null;
             }
         }
@@ -585,12 +585,12 @@ namespace TORLAFEN.API
         double Sum(Func<Data.Balance, double> value)
         {
             double sum = 0;
-            foreach (Account of in Accounts)
-                foreach (Data.Balance balance in of.BalanceEntities.Values)
+            foreach (Account member in Accounts)
+                foreach (Data.Balance balance in member.BalanceEntities.Values)
                     if (currency == null)
                     {
-                        Currency rate = of.Client.Currencies[balance.CurrencyID];
-                        sum += value(balance) * (rate != null ? rate.CurrentPrice : 1);
+                        Currency balanceCurrency = member.Client.Currencies[balance.CurrencyID];
+                        sum += value(balance) * (balanceCurrency != null ? balanceCurrency.CurrentPrice : 1);
                     }
                     else if (balance.CurrencyID == currency.ID)
                         sum += value(balance);
@@ -600,13 +600,13 @@ namespace TORLAFEN.API
         double Sum(Func<Position, double> value)
         {
             double sum = 0;
-            foreach (Account of in Accounts)
-                foreach (Position position in of.AvgPositions.Values)
+            foreach (Account member in Accounts)
+                foreach (Position position in member.AvgPositions.Values)
                 {
-                    Currency rate = position.Contract.Currency;
+                    Currency positionCurrency = position.Contract.Currency;
                     if (currency == null)
-                        sum += value(position) * (rate != null ? rate.CurrentPrice : 1);
-                    else if (rate != null && rate.ID == currency.ID)
+                        sum += value(position) * (positionCurrency != null ? positionCurrency.CurrentPrice : 1);
+                    else if (positionCurrency != null && positionCurrency.ID == currency.ID)
                         sum += value(position);
                 }
             return sum;

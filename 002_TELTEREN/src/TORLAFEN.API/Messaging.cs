@@ -58,7 +58,7 @@ namespace TORLAFEN.API
         /// <summary>
         /// Takes back the last message this user sent that the server could not deliver.
         /// </summary>
-        internal void Undelivered(Data.ChatMessage entity)
+        internal void RemoveUndelivered(Data.ChatMessage entity)
         {
             lock (items)
             {

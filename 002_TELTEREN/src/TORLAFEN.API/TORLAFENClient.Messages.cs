@@ -57,7 +57,7 @@ namespace TORLAFEN.API
         {
             if (!string.IsNullOrEmpty(entity.Exception))
             {
-                chat.Undelivered(entity);
+                chat.RemoveUndelivered(entity);
                 Raise(OnError, new TORLAFENError(this, entity.Exception, entity.ToUserID));
                 return;
             }

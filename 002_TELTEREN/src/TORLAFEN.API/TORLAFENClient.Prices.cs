@@ -284,7 +284,7 @@ namespace TORLAFEN.API
                 {
                     Ticks ticks = new Ticks(subscription.PendingTicks);
                     subscription.PendingTicks.Clear();
-                    Loaded(subscription);
+                    MarkLoaded(subscription);
                     Raise(OnTicksReceived, subscription, ticks);
                 }
             }
@@ -322,7 +322,7 @@ namespace TORLAFEN.API
                 arrived = new List<Data.Bar>(subscription.PendingBars);
                 subscription.PendingBars.Clear();
                 subscription.Bars = new List<Data.Bar>(arrived);
-                Loaded(subscription);
+                MarkLoaded(subscription);
             }
             else
             {
@@ -345,7 +345,7 @@ namespace TORLAFEN.API
         /// <summary>
         /// The history has arrived: a one-shot request is done and leaves Subscriptions.
         /// </summary>
-        void Loaded(Subscription subscription)
+        void MarkLoaded(Subscription subscription)
         {
             subscription.Loaded = true;
             if (!subscription.Updatable)

@@ -245,15 +245,15 @@ namespace TORLAFEN.API
 
         public void Disconnect()
         {
-            bool was;
+            bool wasConnected;
             lock (sync)
             {
-                was = connection != null;
+                wasConnected = connection != null;
                 inAutoReconnect = false;
                 attempt++;
                 Close();
             }
-            if (was)
+            if (wasConnected)
                 Post(delegate { Raise(OnDisconnected, false); });
         }
 
