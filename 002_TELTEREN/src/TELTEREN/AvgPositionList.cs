@@ -29,12 +29,12 @@ namespace TELTEREN
 	public class AvgPositionList : PositionIDList, IAvgPositionList
 	{
 		internal	TORLAFEN.API.AvgPositionList		_native = new TORLAFEN.API.AvgPositionList();
-		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> _f1 = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
-		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> _f2 = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
-		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> _f3 = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
-		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> _f4 = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
-		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> _f5 = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
-		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> _f6 = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
+		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> firstConverter = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
+		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> lastConverter = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
+		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> getByIndexConverter = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
+		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> itemConverter = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
+		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> itemByIndexConverter = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
+		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> keyByIndexConverter = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
 
 		public AvgPositionList()
 		{
@@ -73,7 +73,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.First, _f1); 
+				return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.First, firstConverter); 
 			}
 		}
 
@@ -81,7 +81,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.Last, _f2); 
+				return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.Last, lastConverter); 
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace TELTEREN
 
 		public IPosition GetByIndex(int Index)
 		{
-			return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.GetByIndex(Index), _f3); 
+			return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.GetByIndex(Index), getByIndexConverter); 
 		}
 
 		public override string ToString()
@@ -102,12 +102,12 @@ namespace TELTEREN
 
 		public IPosition Item(IContract key)
 		{
-			return Converter.Intf<IPosition, TORLAFEN.API.Position>(((TORLAFEN.API.Position)_native[((Contract)key)._native]), _f4); 
+			return Converter.Intf<IPosition, TORLAFEN.API.Position>(((TORLAFEN.API.Position)_native[((Contract)key)._native]), itemConverter); 
 		}
 
 		public IPosition ItemByIndex(int key)
 		{
-			return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.GetByIndex(key), _f5); 
+			return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.GetByIndex(key), itemByIndexConverter); 
 		}
 
 		public int IndexOf(IPosition item)
@@ -117,7 +117,7 @@ namespace TELTEREN
 
 		public IContract KeyByIndex(int indx)
 		{
-			return Converter.Intf<IContract, TORLAFEN.API.Contract>((TORLAFEN.API.Contract)_native.Keys[indx], _f6); 
+			return Converter.Intf<IContract, TORLAFEN.API.Contract>((TORLAFEN.API.Contract)_native.Keys[indx], keyByIndexConverter); 
 		}
 	}
 }

@@ -29,13 +29,13 @@ namespace TELTEREN
 	public class DetailedPositionList : IDetailedPositionList
 	{
 		internal	TORLAFEN.API.DetailedPositionList		_native = new TORLAFEN.API.DetailedPositionList();
-		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> _f1 = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
-		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> _f2 = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
-		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> _f3 = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
-		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> _f4 = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
-		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> _f5 = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
-		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> _f6 = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
-		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> _f7 = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
+		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> firstConverter = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
+		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> lastConverter = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
+		Converter.ConvertDelegate<IPosition, TORLAFEN.API.Position> openPositionConverter = delegate(TORLAFEN.API.Position Position) { return new Position(Position); };
+		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> getByIndexConverter = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
+		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> itemConverter = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
+		Converter.ConvertDelegate<IPositionList, TORLAFEN.API.PositionList> itemByIndexConverter = delegate(TORLAFEN.API.PositionList PositionList) { return new PositionList(PositionList); };
+		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> keyByIndexConverter = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
 
 		public DetailedPositionList()
 		{
@@ -74,7 +74,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native.First, _f1); 
+				return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native.First, firstConverter); 
 			}
 		}
 
@@ -82,7 +82,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native.Last, _f2); 
+				return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native.Last, lastConverter); 
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace TELTEREN
 
 		public IPosition GetOpenPosition(IContract contract)
 		{
-			return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.GetOpenPosition(((Contract)contract)._native), _f3); 
+			return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native.GetOpenPosition(((Contract)contract)._native), openPositionConverter); 
 		}
 
 		public bool ContainsKey(IContract key)
@@ -103,7 +103,7 @@ namespace TELTEREN
 
 		public IPositionList GetByIndex(int Index)
 		{
-			return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native.GetByIndex(Index), _f4); 
+			return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native.GetByIndex(Index), getByIndexConverter); 
 		}
 
 		public override string ToString()
@@ -113,12 +113,12 @@ namespace TELTEREN
 
 		public IPositionList Item(IContract key)
 		{
-			return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(((TORLAFEN.API.PositionList)_native[((Contract)key)._native]), _f5); 
+			return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(((TORLAFEN.API.PositionList)_native[((Contract)key)._native]), itemConverter); 
 		}
 
 		public IPositionList ItemByIndex(int key)
 		{
-			return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native.GetByIndex(key), _f6); 
+			return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native.GetByIndex(key), itemByIndexConverter); 
 		}
 
 		public int IndexOf(IPositionList item)
@@ -128,7 +128,7 @@ namespace TELTEREN
 
 		public IContract KeyByIndex(int indx)
 		{
-			return Converter.Intf<IContract, TORLAFEN.API.Contract>((TORLAFEN.API.Contract)_native.Keys[indx], _f7); 
+			return Converter.Intf<IContract, TORLAFEN.API.Contract>((TORLAFEN.API.Contract)_native.Keys[indx], keyByIndexConverter); 
 		}
 	}
 }

@@ -15,15 +15,15 @@ namespace TELTEREN
 		internal	TORLAFEN.API.Position				_nativePos;
 		internal	TORLAFEN.API.IPosition				_native;
 
-		Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> _f1 = delegate(TORLAFEN.API.Account Account) { return new Account(Account); };
-		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> _f2 = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
-		Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> _f3 = delegate(TORLAFEN.API.VolPrice VolPrice) { return new VolPrice(VolPrice); };
-		Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> _f4 = delegate(TORLAFEN.API.VolPrice VolPrice) { return new VolPrice(VolPrice); };
-		Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> _f5 = delegate(TORLAFEN.API.VolPrice VolPrice) { return new VolPrice(VolPrice); };
-		Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> _f6 = delegate(TORLAFEN.API.VolPrice VolPrice) { return new VolPrice(VolPrice); };
-		Converter.ConvertDelegate<IPositionFillList, TORLAFEN.API.PositionFillList> _f7 = delegate(TORLAFEN.API.PositionFillList PositionFillList) { return new PositionFillList(PositionFillList); };
-		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> _f8 = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
-		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> _f9 = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
+		Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> accountConverter = delegate(TORLAFEN.API.Account Account) { return new Account(Account); };
+		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> contractConverter = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
+		Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> longConverter = delegate(TORLAFEN.API.VolPrice VolPrice) { return new VolPrice(VolPrice); };
+		Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> shortConverter = delegate(TORLAFEN.API.VolPrice VolPrice) { return new VolPrice(VolPrice); };
+		Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> netConverter = delegate(TORLAFEN.API.VolPrice VolPrice) { return new VolPrice(VolPrice); };
+		Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> prevConverter = delegate(TORLAFEN.API.VolPrice VolPrice) { return new VolPrice(VolPrice); };
+		Converter.ConvertDelegate<IPositionFillList, TORLAFEN.API.PositionFillList> fillsConverter = delegate(TORLAFEN.API.PositionFillList PositionFillList) { return new PositionFillList(PositionFillList); };
+		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> positionContractConverter = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
+		Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> idConverter = delegate(TORLAFEN.API.Contract Contract) { return new Contract(Contract); };
 
 		protected Position()
 		{
@@ -53,7 +53,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IAccount, TORLAFEN.API.Account>(_native.Account, _f1); 
+				return Converter.Intf<IAccount, TORLAFEN.API.Account>(_native.Account, accountConverter); 
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IContract, TORLAFEN.API.Contract>(_native.Contract, _f2); 
+				return Converter.Intf<IContract, TORLAFEN.API.Contract>(_native.Contract, contractConverter); 
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IVolPrice, TORLAFEN.API.VolPrice>(_native.Long, _f3); 
+				return Converter.Intf<IVolPrice, TORLAFEN.API.VolPrice>(_native.Long, longConverter); 
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IVolPrice, TORLAFEN.API.VolPrice>(_native.Short, _f4); 
+				return Converter.Intf<IVolPrice, TORLAFEN.API.VolPrice>(_native.Short, shortConverter); 
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IVolPrice, TORLAFEN.API.VolPrice>(_native.Net, _f5); 
+				return Converter.Intf<IVolPrice, TORLAFEN.API.VolPrice>(_native.Net, netConverter); 
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IVolPrice, TORLAFEN.API.VolPrice>(_native.Prev, _f6); 
+				return Converter.Intf<IVolPrice, TORLAFEN.API.VolPrice>(_native.Prev, prevConverter); 
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IPositionFillList, TORLAFEN.API.PositionFillList>(_native.Fills, _f7); 
+				return Converter.Intf<IPositionFillList, TORLAFEN.API.PositionFillList>(_native.Fills, fillsConverter); 
 			}
 		}
 
@@ -245,7 +245,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IContract, TORLAFEN.API.Contract>(_native.PositionContract, _f8); 
+				return Converter.Intf<IContract, TORLAFEN.API.Contract>(_native.PositionContract, positionContractConverter); 
 			}
 		}
 
@@ -253,7 +253,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return Converter.Intf<IContract, TORLAFEN.API.Contract>(_native.ID, _f9); 
+				return Converter.Intf<IContract, TORLAFEN.API.Contract>(_native.ID, idConverter); 
 			}
 		}
 
