@@ -133,9 +133,9 @@ namespace TELTEREN
 			if ( celt == 1 && enumerator.MoveNext() )
 			{
 				rgvar [ 0 ] = new AllocationBlock ( ((TORLAFEN.API.AllocationBlock)enumerator.Current ) );
-				return 0;
+				return S_OK;
 			}
-			return 1;
+			return S_FALSE;
 		}
 	}
 	
@@ -416,9 +416,9 @@ namespace TELTEREN
 			if ( celt == 1 && enumerator.MoveNext() )
 			{
 				rgvar [ 0 ] = new Fill ( ((TORLAFEN.API.Fill)enumerator.Current ) );
-				return 0;
+				return S_OK;
 			}
-			return 1;
+			return S_FALSE;
 		}
 	}
 	
@@ -521,9 +521,9 @@ namespace TELTEREN
 			if ( celt == 1 && enumerator.MoveNext() )
 			{
 				rgvar [ 0 ] = new State ( ((TORLAFEN.API.State)enumerator.Current ) );
-				return 0;
+				return S_OK;
 			}
-			return 1;
+			return S_FALSE;
 		}
 	}
 	

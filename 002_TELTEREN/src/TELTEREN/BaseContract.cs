@@ -9,7 +9,7 @@ namespace TELTEREN
   [ClassInterface(ClassInterfaceType.None)]
   public class BaseContract : IBaseContract
   {
-    internal new TORLAFEN.API.BaseContract _native;
+    internal TORLAFEN.API.BaseContract _native;
     protected BaseContract()
     {
     }

@@ -26,7 +26,7 @@ namespace TELTEREN
   [ComVisible(true)]
   public class BaseContractList : IBaseContractList
   {
-    internal new TORLAFEN.API.BaseContractList _native = new TORLAFEN.API.BaseContractList();
+    internal TORLAFEN.API.BaseContractList _native = new TORLAFEN.API.BaseContractList();
     public BaseContractList()
     {
     }

@@ -10,7 +10,7 @@ namespace TELTEREN
   [ComVisible(true)]
   public class ClearingHouse : IClearingHouse
   {
-    internal new TORLAFEN.API.ClearingHouse _native;
+    internal TORLAFEN.API.ClearingHouse _native;
     protected ClearingHouse()
     {
     }

@@ -11,7 +11,7 @@ namespace TELTEREN
   [ClassInterface(ClassInterfaceType.None)]
   public class Commission : ICommission
   {
-    internal new TORLAFEN.API.Commission _native;
+    internal TORLAFEN.API.Commission _native;
     protected Commission()
     {
     }

@@ -10,7 +10,7 @@ namespace TELTEREN
   [ComVisible(true)]
   public class CommissionList : ICommissionList
   {
-    internal new TORLAFEN.API.CommissionList _native = new TORLAFEN.API.CommissionList();
+    internal TORLAFEN.API.CommissionList _native = new TORLAFEN.API.CommissionList();
     public CommissionList()
     {
     }

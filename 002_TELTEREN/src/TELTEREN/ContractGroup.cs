@@ -9,7 +9,7 @@ namespace TELTEREN
   public class ContractGroup : IContractGroup
   {
 #pragma warning disable 1591
-    internal new TORLAFEN.API.ContractGroup _native;
+    internal TORLAFEN.API.ContractGroup _native;
     protected ContractGroup()
     {
     }

@@ -29,7 +29,7 @@ namespace TELTEREN
   [ComVisible(true)]
   public class ContractList : IContractList
   {
-    internal new TORLAFEN.API.ContractList _native = new TORLAFEN.API.ContractList();
+    internal TORLAFEN.API.ContractList _native = new TORLAFEN.API.ContractList();
     public ContractList()
     {
     }

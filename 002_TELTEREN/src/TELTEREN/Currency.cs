@@ -10,7 +10,7 @@ namespace TELTEREN
   [ComVisible(true)]
   public class Currency : ICurrency
   {
-    internal new TORLAFEN.API.Currency _native;
+    internal TORLAFEN.API.Currency _native;
     protected Currency()
     {
     }

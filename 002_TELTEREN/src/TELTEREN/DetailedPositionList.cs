@@ -14,7 +14,7 @@ namespace TELTEREN
 		{
 		}
 
-		public new int Next(int celt, object[] rgvar, IntPtr pceltFetched)
+		public int Next(int celt, object[] rgvar, IntPtr pceltFetched)
 		{
 			return Fetch(celt, rgvar, pceltFetched, item => new PositionList((TORLAFEN.API.PositionList)item));
 		}

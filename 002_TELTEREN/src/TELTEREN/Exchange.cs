@@ -9,7 +9,7 @@ namespace TELTEREN
   public class Exchange : IExchange
   {
 #pragma warning disable 1591
-    internal new TORLAFEN.API.Exchange _native;
+    internal TORLAFEN.API.Exchange _native;
     protected Exchange()
     {
     }

@@ -10,7 +10,7 @@ namespace TELTEREN
   [ComVisible(true)]
   public class PortfolioMargin : IPortfolioMargin
   {
-    internal new TORLAFEN.API.PortfolioMargin _native;
+    internal TORLAFEN.API.PortfolioMargin _native;
     protected PortfolioMargin()
     {
     }

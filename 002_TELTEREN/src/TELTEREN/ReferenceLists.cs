@@ -13,17 +13,17 @@ namespace TELTEREN
 	public class ContractGroupList : TELTEREN.IContractGroupList
 	{
 	#region Static converters
-		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter0 = delegate(TORLAFEN.API.ContractGroup native)
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> firstConverter = delegate(TORLAFEN.API.ContractGroup native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
-		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter1 = delegate(TORLAFEN.API.ContractGroup native)
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> lastConverter = delegate(TORLAFEN.API.ContractGroup native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
-		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter2 = delegate(TORLAFEN.API.ContractGroup native)
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> getByIndexConverter = delegate(TORLAFEN.API.ContractGroup native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
-		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter3 = delegate(TORLAFEN.API.ContractGroup native)
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> itemByNameConverter = delegate(TORLAFEN.API.ContractGroup native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
-		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter4 = delegate(TORLAFEN.API.ContractGroup native)
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> itemByIndexConverter = delegate(TORLAFEN.API.ContractGroup native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
-		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> Converter5 = delegate(TORLAFEN.API.ContractGroup native)
+		private static System.Converter<TORLAFEN.API.ContractGroup,IContractGroup> itemByIdConverter = delegate(TORLAFEN.API.ContractGroup native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IContractGroup,TORLAFEN.API.ContractGroup>(native, delegate(TORLAFEN.API.ContractGroup ContractGroup) {return new TELTEREN.ContractGroup(ContractGroup);});};
 	#endregion
 		internal TORLAFEN.API.ContractGroupList _native = new TORLAFEN.API.ContractGroupList();
@@ -55,40 +55,40 @@ namespace TELTEREN
 	#endregion
 	
 	#region First
-	public TELTEREN.IContractGroup First{get{return TELTEREN.ContractGroupList.Converter0(this._native.First);}}
+	public TELTEREN.IContractGroup First{get{return TELTEREN.ContractGroupList.firstConverter(this._native.First);}}
 	#endregion
 	#region Last
-	public TELTEREN.IContractGroup Last{get{return TELTEREN.ContractGroupList.Converter1(this._native.Last);}}
+	public TELTEREN.IContractGroup Last{get{return TELTEREN.ContractGroupList.lastConverter(this._native.Last);}}
 	#endregion
 	
-	#region ContainsKey124
+	#region ContainsKey
 	public bool ContainsKey(int key)
 		{return this._native.ContainsKey(key);}
 	#endregion
 	#region GetByIndex
 	public TELTEREN.IContractGroup GetByIndex(int Index)
-		{return TELTEREN.ContractGroupList.Converter2(this._native.GetByIndex(Index));}
+		{return TELTEREN.ContractGroupList.getByIndexConverter(this._native.GetByIndex(Index));}
 	#endregion
 		#region ToString
 	public override string ToString()
 		{return this._native.ToString();}
 	#endregion
 	
-	#region Item System.String__ID__Get
+	#region Item by name
 	public TELTEREN.IContractGroup Item(string key)
-		{return TELTEREN.ContractGroupList.Converter3(this._native[TELTEREN.Converter.CheckNull(key)]);}
+		{return TELTEREN.ContractGroupList.itemByNameConverter(this._native[TELTEREN.Converter.CheckNull(key)]);}
 	#endregion
 	#region ItemByIndex
 	public TELTEREN.IContractGroup ItemByIndex(int key)
-		{return TELTEREN.ContractGroupList.Converter4(this._native.GetByIndex(key));}
+		{return TELTEREN.ContractGroupList.itemByIndexConverter(this._native.GetByIndex(key));}
 	#endregion
 	#region IndexOf
 	public int IndexOf(TELTEREN.IContractGroup item)
 		{return this._native.Values.IndexOf(((TELTEREN.ContractGroup)item)._native);}
 	#endregion
-	#region Item System.Int32__ID__Get
+	#region Item by ID
 	public TELTEREN.IContractGroup Item(int key)
-		{return TELTEREN.ContractGroupList.Converter5(this._native[key]);}
+		{return TELTEREN.ContractGroupList.itemByIdConverter(this._native[key]);}
 	#endregion
 	
 	#region KeyByIndex
@@ -102,7 +102,7 @@ namespace TELTEREN
 	{
 		public _EnumVariantExchangeList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
 	#region Next
-		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		public int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
 			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Exchange((TORLAFEN.API.Exchange)item));
 		}
@@ -117,17 +117,17 @@ namespace TELTEREN
 	public class ExchangeList : TELTEREN.IExchangeList
 	{
 	#region Static converters
-		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converter6 = delegate(TORLAFEN.API.Exchange native)
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> firstConverter = delegate(TORLAFEN.API.Exchange native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
-		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converter7 = delegate(TORLAFEN.API.Exchange native)
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> lastConverter = delegate(TORLAFEN.API.Exchange native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
-		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converter8 = delegate(TORLAFEN.API.Exchange native)
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> getByIndexConverter = delegate(TORLAFEN.API.Exchange native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
-		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converter9 = delegate(TORLAFEN.API.Exchange native)
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> itemByNameConverter = delegate(TORLAFEN.API.Exchange native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
-		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Convertera = delegate(TORLAFEN.API.Exchange native)
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> itemByIndexConverter = delegate(TORLAFEN.API.Exchange native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
-		private static System.Converter<TORLAFEN.API.Exchange,IExchange> Converterb = delegate(TORLAFEN.API.Exchange native)
+		private static System.Converter<TORLAFEN.API.Exchange,IExchange> itemByIdConverter = delegate(TORLAFEN.API.Exchange native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IExchange,TORLAFEN.API.Exchange>(native, delegate(TORLAFEN.API.Exchange Exchange) {return new TELTEREN.Exchange(Exchange);});};
 	#endregion
 		internal TORLAFEN.API.ExchangeList _native = new TORLAFEN.API.ExchangeList();
@@ -159,40 +159,40 @@ namespace TELTEREN
 	#endregion
 	
 	#region First
-	public TELTEREN.IExchange First{get{return TELTEREN.ExchangeList.Converter6(this._native.First);}}
+	public TELTEREN.IExchange First{get{return TELTEREN.ExchangeList.firstConverter(this._native.First);}}
 	#endregion
 	#region Last
-	public TELTEREN.IExchange Last{get{return TELTEREN.ExchangeList.Converter7(this._native.Last);}}
+	public TELTEREN.IExchange Last{get{return TELTEREN.ExchangeList.lastConverter(this._native.Last);}}
 	#endregion
 	
-	#region ContainsKey124
+	#region ContainsKey
 	public bool ContainsKey(int key)
 		{return this._native.ContainsKey(key);}
 	#endregion
 	#region GetByIndex
 	public TELTEREN.IExchange GetByIndex(int Index)
-		{return TELTEREN.ExchangeList.Converter8(this._native.GetByIndex(Index));}
+		{return TELTEREN.ExchangeList.getByIndexConverter(this._native.GetByIndex(Index));}
 	#endregion
 		#region ToString
 	public override string ToString()
 		{return this._native.ToString();}
 	#endregion
 	
-	#region Item System.String__ID__Get
+	#region Item by name
 	public TELTEREN.IExchange Item(string key)
-		{return TELTEREN.ExchangeList.Converter9(this._native[TELTEREN.Converter.CheckNull(key)]);}
+		{return TELTEREN.ExchangeList.itemByNameConverter(this._native[TELTEREN.Converter.CheckNull(key)]);}
 	#endregion
 	#region ItemByIndex
 	public TELTEREN.IExchange ItemByIndex(int key)
-		{return TELTEREN.ExchangeList.Convertera(this._native.GetByIndex(key));}
+		{return TELTEREN.ExchangeList.itemByIndexConverter(this._native.GetByIndex(key));}
 	#endregion
 	#region IndexOf
 	public int IndexOf(TELTEREN.IExchange item)
 		{return this._native.Values.IndexOf(((TELTEREN.Exchange)item)._native);}
 	#endregion
-	#region Item System.Int32__ID__Get
+	#region Item by ID
 	public TELTEREN.IExchange Item(int key)
-		{return TELTEREN.ExchangeList.Converterb(this._native[key]);}
+		{return TELTEREN.ExchangeList.itemByIdConverter(this._native[key]);}
 	#endregion
 	
 	#region KeyByIndex
@@ -206,7 +206,7 @@ namespace TELTEREN
 	{
 		public _EnumVariantCurrencyList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
 	#region Next
-		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		public int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
 			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Currency((TORLAFEN.API.Currency)item));
 		}
@@ -221,17 +221,17 @@ namespace TELTEREN
 	public class CurrencyList : TELTEREN.ICurrencyList
 	{
 	#region Static converters
-		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converterc = delegate(TORLAFEN.API.Currency native)
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> firstConverter = delegate(TORLAFEN.API.Currency native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
-		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converterd = delegate(TORLAFEN.API.Currency native)
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> lastConverter = delegate(TORLAFEN.API.Currency native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
-		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Convertere = delegate(TORLAFEN.API.Currency native)
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> itemByIndexConverter = delegate(TORLAFEN.API.Currency native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
-		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converterf = delegate(TORLAFEN.API.Currency native)
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> itemByIdConverter = delegate(TORLAFEN.API.Currency native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
-		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converter10 = delegate(TORLAFEN.API.Currency native)
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> getByIndexConverter = delegate(TORLAFEN.API.Currency native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
-		private static System.Converter<TORLAFEN.API.Currency,ICurrency> Converter11 = delegate(TORLAFEN.API.Currency native)
+		private static System.Converter<TORLAFEN.API.Currency,ICurrency> itemByNameConverter = delegate(TORLAFEN.API.Currency native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.ICurrency,TORLAFEN.API.Currency>(native, delegate(TORLAFEN.API.Currency Currency) {return new TELTEREN.Currency(Currency);});};
 	#endregion
 		internal TORLAFEN.API.CurrencyList _native = new TORLAFEN.API.CurrencyList();
@@ -263,40 +263,40 @@ namespace TELTEREN
 	#endregion
 	
 	#region First
-	public TELTEREN.ICurrency First{get{return TELTEREN.CurrencyList.Converterc(this._native.First);}}
+	public TELTEREN.ICurrency First{get{return TELTEREN.CurrencyList.firstConverter(this._native.First);}}
 	#endregion
 	#region Last
-	public TELTEREN.ICurrency Last{get{return TELTEREN.CurrencyList.Converterd(this._native.Last);}}
+	public TELTEREN.ICurrency Last{get{return TELTEREN.CurrencyList.lastConverter(this._native.Last);}}
 	#endregion
 	
-	#region ContainsKey124
+	#region ContainsKey
 	public bool ContainsKey(int key)
 		{return this._native.ContainsKey(key);}
 	#endregion
 	#region GetByIndex
 	public TELTEREN.ICurrency GetByIndex(int Index)
-		{return TELTEREN.CurrencyList.Converter10(this._native.GetByIndex(Index));}
+		{return TELTEREN.CurrencyList.getByIndexConverter(this._native.GetByIndex(Index));}
 	#endregion
 		#region ToString
 	public override string ToString()
 		{return this._native.ToString();}
 	#endregion
 	
-	#region Item System.String__ID__Get
+	#region Item by name
 	public TELTEREN.ICurrency Item(string key)
-		{return TELTEREN.CurrencyList.Converter11(this._native[TELTEREN.Converter.CheckNull(key)]);}
+		{return TELTEREN.CurrencyList.itemByNameConverter(this._native[TELTEREN.Converter.CheckNull(key)]);}
 	#endregion
 	#region ItemByIndex
 	public TELTEREN.ICurrency ItemByIndex(int key)
-		{return TELTEREN.CurrencyList.Convertere(this._native.GetByIndex(key));}
+		{return TELTEREN.CurrencyList.itemByIndexConverter(this._native.GetByIndex(key));}
 	#endregion
 	#region IndexOf
 	public int IndexOf(TELTEREN.ICurrency item)
 		{return this._native.Values.IndexOf(((TELTEREN.Currency)item)._native);}
 	#endregion
-	#region Item System.Int32__ID__Get
+	#region Item by ID
 	public TELTEREN.ICurrency Item(int key)
-		{return TELTEREN.CurrencyList.Converterf(this._native[key]);}
+		{return TELTEREN.CurrencyList.itemByIdConverter(this._native[key]);}
 	#endregion
 	
 	#region KeyByIndex
@@ -310,7 +310,7 @@ namespace TELTEREN
 	{
 		public _EnumVariantUserList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
 	#region Next
-		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		public int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
 			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.User((TORLAFEN.API.User)item));
 		}
@@ -356,7 +356,7 @@ namespace TELTEREN
 	{
 		public _EnumVariantChannelList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
 	#region Next
-		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		public int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
 			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Channel((TORLAFEN.API.Channel)item));
 		}
@@ -371,17 +371,17 @@ namespace TELTEREN
 	public class ChannelList : TELTEREN.IChannelList
 	{
 	#region Static converters
-		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter12 = delegate(TORLAFEN.API.Channel native)
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> firstConverter = delegate(TORLAFEN.API.Channel native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
-		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter13 = delegate(TORLAFEN.API.Channel native)
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> lastConverter = delegate(TORLAFEN.API.Channel native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
-		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter14 = delegate(TORLAFEN.API.Channel native)
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> getByIndexConverter = delegate(TORLAFEN.API.Channel native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
-		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter15 = delegate(TORLAFEN.API.Channel native)
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> itemByNameConverter = delegate(TORLAFEN.API.Channel native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
-		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter16 = delegate(TORLAFEN.API.Channel native)
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> itemByIndexConverter = delegate(TORLAFEN.API.Channel native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
-		private static System.Converter<TORLAFEN.API.Channel,IChannel> Converter17 = delegate(TORLAFEN.API.Channel native)
+		private static System.Converter<TORLAFEN.API.Channel,IChannel> itemByIdConverter = delegate(TORLAFEN.API.Channel native)
 			{ return TELTEREN.Converter.Intf<TELTEREN.IChannel,TORLAFEN.API.Channel>(native, delegate(TORLAFEN.API.Channel Channel) {return new TELTEREN.Channel(Channel);});};
 	#endregion
 		internal TORLAFEN.API.ChannelList _native = new TORLAFEN.API.ChannelList();
@@ -413,40 +413,40 @@ namespace TELTEREN
 	#endregion
 	
 	#region First
-	public TELTEREN.IChannel First{get{return TELTEREN.ChannelList.Converter12(this._native.First);}}
+	public TELTEREN.IChannel First{get{return TELTEREN.ChannelList.firstConverter(this._native.First);}}
 	#endregion
 	#region Last
-	public TELTEREN.IChannel Last{get{return TELTEREN.ChannelList.Converter13(this._native.Last);}}
+	public TELTEREN.IChannel Last{get{return TELTEREN.ChannelList.lastConverter(this._native.Last);}}
 	#endregion
 	
-	#region ContainsKey124
+	#region ContainsKey
 	public bool ContainsKey(int key)
 		{return this._native.ContainsKey(key);}
 	#endregion
 	#region GetByIndex
 	public TELTEREN.IChannel GetByIndex(int Index)
-		{return TELTEREN.ChannelList.Converter14(this._native.GetByIndex(Index));}
+		{return TELTEREN.ChannelList.getByIndexConverter(this._native.GetByIndex(Index));}
 	#endregion
 		#region ToString
 	public override string ToString()
 		{return this._native.ToString();}
 	#endregion
 	
-	#region Item System.String__ID__Get
+	#region Item by name
 	public TELTEREN.IChannel Item(string key)
-		{return TELTEREN.ChannelList.Converter15(this._native[TELTEREN.Converter.CheckNull(key)]);}
+		{return TELTEREN.ChannelList.itemByNameConverter(this._native[TELTEREN.Converter.CheckNull(key)]);}
 	#endregion
 	#region ItemByIndex
 	public TELTEREN.IChannel ItemByIndex(int key)
-		{return TELTEREN.ChannelList.Converter16(this._native.GetByIndex(key));}
+		{return TELTEREN.ChannelList.itemByIndexConverter(this._native.GetByIndex(key));}
 	#endregion
 	#region IndexOf
 	public int IndexOf(TELTEREN.IChannel item)
 		{return this._native.Values.IndexOf(((TELTEREN.Channel)item)._native);}
 	#endregion
-	#region Item System.Int32__ID__Get
+	#region Item by ID
 	public TELTEREN.IChannel Item(int key)
-		{return TELTEREN.ChannelList.Converter17(this._native[key]);}
+		{return TELTEREN.ChannelList.itemByIdConverter(this._native[key]);}
 	#endregion
 	
 	#region KeyByIndex
@@ -460,7 +460,7 @@ namespace TELTEREN
 	{
 		public _EnumVariantTraderList(System.Collections.IEnumerator enumerator) : base(enumerator) {}
 	#region Next
-		public new int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
+		public int Next(int celt, object[] rgvar, System.IntPtr pceltFetched)
 		{
 			return Fetch(celt, rgvar, pceltFetched, item => new TELTEREN.Trader((TORLAFEN.API.Trader)item));
 		}
