@@ -1,7 +1,6 @@
 namespace TELTEREN
 {
 	using System;
-	using System.Windows.Forms;
 	using System.Runtime.InteropServices;
 	using TORLAFEN.Data;
 	
@@ -125,14 +124,14 @@ namespace TELTEREN
 		{
 			get
 			{
-				return ((TORLAFEN.API.Bases.NamedObject)_native).Name;
+				return _native.Name;
 			}
 		}
 		public int ID
 		{
 			get
 			{
-				return ((TORLAFEN.API.Bases.IDObject<int>)_native).ID;
+				return _native.ID;
 			}
 		}
 		private static Converter.ConvertDelegate<ICompoundPositionGroupList, TORLAFEN.API.CompoundPositionGroupList> compoundGroupsConverter;

@@ -1,6 +1,5 @@
 #region Using directives
 using System;
-using System.Windows.Forms;
 using System.Collections;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
@@ -68,43 +67,43 @@ namespace TELTEREN
 		[DispId(-4)]
 		public Object _NewEnum
 		{
-			get { return new _EnumVariantAccountList(((TORLAFEN.API.Bases.IDKeyList<int, string, TORLAFEN.API.Account>)_native).Values.GetEnumerator()); }
+			get { return new _EnumVariantAccountList(_native.Values.GetEnumerator()); }
 		}
 
 		public IEnumerator GetEnumerator()
 		{
-			foreach (TORLAFEN.API.Account item in ((TORLAFEN.API.Bases.IDKeyList<int, string, TORLAFEN.API.Account>)_native).Values)
+			foreach (TORLAFEN.API.Account item in _native.Values)
 				yield return new Account(item);
 		}
 
 		public int Count
 		{
-			get { return ((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native).Count; }
+			get { return _native.Count; }
 		}
 
 		private static Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> firstConverter;
 		public IAccount First
 		{
-			get{ return Converter.Intf(((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native).First,
+			get{ return Converter.Intf(_native.First,
 					 firstConverter ?? (firstConverter = (account) => { return new Account(account);}));}
 		}
 
 		private static Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> lastConverter;
 		public IAccount Last
 		{
-			get{ return Converter.Intf(((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native).Last,
+			get{ return Converter.Intf(_native.Last,
 					 lastConverter ?? (lastConverter = (account) => { return new Account(account);}));}
 		}
 
 		public bool ContainsKey(int key)
 		{
-			return ((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native).ContainsKey(key);
+			return _native.ContainsKey(key);
 		}
 
 		private static Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> getByIndexConverter;
 		public IAccount GetByIndex(int Index)
 		{
-			return Converter.Intf(((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native).GetByIndex(Index),
+			return Converter.Intf(_native.GetByIndex(Index),
 					 getByIndexConverter ?? (getByIndexConverter = (account) => { return new Account(account);}));
 		}
 
@@ -120,32 +119,32 @@ namespace TELTEREN
 		private static Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> itemByKeyConverter;
 		public IAccount Item(string key)
 		{
-			return Converter.Intf(((TORLAFEN.API.Bases.IDKeyList<int, string, TORLAFEN.API.Account>)_native)[Converter.CheckNull(key)],
+			return Converter.Intf(_native[Converter.CheckNull(key)],
 					 itemByKeyConverter ?? (itemByKeyConverter = (account) => { return new Account(account);}));
 		}
 
 		private static Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> itemByIndexConverter;
 		public IAccount ItemByIndex(int key)
 		{
-			return Converter.Intf(((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native).GetByIndex(key),
+			return Converter.Intf(_native.GetByIndex(key),
 					 itemByIndexConverter ?? (itemByIndexConverter = (account) => { return new Account(account);}));
 		}
 
 		public int IndexOf(IAccount item)
 		{
-			return ((TORLAFEN.API.Bases.IDKeyList<int, string, TORLAFEN.API.Account>)_native).Values.IndexOf(((Account)item)._native);
+			return _native.Values.IndexOf(((Account)item)._native);
 		}
 
 		private static Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> itemByIdConverter;
 		public IAccount Item(int key)
 		{
-			return Converter.Intf(((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native)[key],
+			return Converter.Intf(_native[key],
 					 itemByIdConverter ?? (itemByIdConverter = (account) => { return new Account(account);}));
 		}
 
         public int KeyByIndex(int indx)
         {
-            return ((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.Account>)_native).Keys[indx];
+            return _native.Keys[indx];
         }
     }
 }

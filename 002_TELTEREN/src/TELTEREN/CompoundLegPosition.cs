@@ -1,7 +1,6 @@
 namespace TELTEREN
 {
 	using System;
-	using System.Windows.Forms;
 	using System.Runtime.InteropServices;
 	
 	//
@@ -54,7 +53,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).Detailed;
+				return _native.Detailed;
 			}
 		}
 		private static Converter.ConvertDelegate<IAccount, TORLAFEN.API.Account> accountConverter;
@@ -63,7 +62,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Position)_native).Account,
+					_native.Account,
 					accountConverter ?? (accountConverter = (TORLAFEN.API.Account Account) =>
 					{
 						return new Account(
@@ -77,7 +76,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Position)_native).Contract,
+					_native.Contract,
 					contractConverter ?? (contractConverter = (TORLAFEN.API.Contract Contract) =>
 					{
 						return new Contract(
@@ -89,7 +88,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).ContractSize;
+				return _native.ContractSize;
 			}
 		}
 		private static Converter.ConvertDelegate<IVolPrice, TORLAFEN.API.VolPrice> longConverter;
@@ -98,7 +97,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Position)_native).Long,
+					_native.Long,
 					longConverter ?? (longConverter = (TORLAFEN.API.VolPrice VolPrice) =>
 					{
 						return new VolPrice(
@@ -112,7 +111,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Position)_native).Short,
+					_native.Short,
 					shortConverter ?? (shortConverter = (TORLAFEN.API.VolPrice VolPrice) =>
 					{
 						return new VolPrice(
@@ -126,7 +125,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Position)_native).Net,
+					_native.Net,
 					netConverter ?? (netConverter = (TORLAFEN.API.VolPrice VolPrice) =>
 					{
 						return new VolPrice(
@@ -140,7 +139,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Position)_native).Prev,
+					_native.Prev,
 					prevConverter ?? (prevConverter = (TORLAFEN.API.VolPrice VolPrice) =>
 					{
 						return new VolPrice(
@@ -152,56 +151,56 @@ namespace TELTEREN
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).CurrencyNetGain;
+				return _native.CurrencyNetGain;
 			}
 		}
 		public double NetGain
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).NetGain;
+				return _native.NetGain;
 			}
 		}
 		public double CurrencyOTE
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).CurrencyOTE;
+				return _native.CurrencyOTE;
 			}
 		}
 		public double OTE
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).OTE;
+				return _native.OTE;
 			}
 		}
 		public double CurrencyGain
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).CurrencyGain;
+				return _native.CurrencyGain;
 			}
 		}
 		public double Gain
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).Gain;
+				return _native.Gain;
 			}
 		}
 		public double CurrencySettlePnL
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).CurrencySettlePnL;
+				return _native.CurrencySettlePnL;
 			}
 		}
 		public double SettlePnL
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).SettlePnL;
+				return _native.SettlePnL;
 			}
 		}
 		private static Converter.ConvertDelegate<IPositionFillList, TORLAFEN.API.PositionFillList> fillsConverter;
@@ -210,7 +209,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Position)_native).Fills,
+					_native.Fills,
 					fillsConverter ?? (fillsConverter = (TORLAFEN.API.PositionFillList PositionFillList) =>
 					{
 						return new PositionFillList(
@@ -222,56 +221,56 @@ namespace TELTEREN
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).Date.ToOADate();
+				return _native.Date.ToOADate();
 			}
 		}
 		public double RealizedCommissions
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).RealizedCommissions;
+				return _native.RealizedCommissions;
 			}
 		}
 		public double OpenCommissions
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).OpenCommissions;
+				return _native.OpenCommissions;
 			}
 		}
 		public double CurrencyMaintenanceMargin
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).CurrencyMaintenanceMargin;
+				return _native.CurrencyMaintenanceMargin;
 			}
 		}
 		public double MaintenanceMargin
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).MaintenanceMargin;
+				return _native.MaintenanceMargin;
 			}
 		}
 		public double CurrencyInitialMargin
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).CurrencyInitialMargin;
+				return _native.CurrencyInitialMargin;
 			}
 		}
 		public double InitialMargin
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).InitialMargin;
+				return _native.InitialMargin;
 			}
 		}
 		public string DisplayContractSymbol
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).DisplayContractSymbol;
+				return _native.DisplayContractSymbol;
 			}
 		}
 		private static Converter.ConvertDelegate<IContract, TORLAFEN.API.Contract> positionContractConverter;
@@ -280,7 +279,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Position)_native).PositionContract,
+					_native.PositionContract,
 					positionContractConverter ?? (positionContractConverter = (TORLAFEN.API.Contract Contract) =>
 					{
 						return new Contract(
@@ -294,7 +293,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Bases.IDObject<TORLAFEN.API.Contract>)_native).ID,
+					_native.ID,
 					idConverter ?? (idConverter = (TORLAFEN.API.Contract Contract) =>
 					{
 						return new Contract(
@@ -306,7 +305,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return ((TORLAFEN.API.Position)_native).CutOff.ToOADate();
+				return _native.CutOff.ToOADate();
 			}
 			set
 			{

@@ -1,7 +1,6 @@
 namespace TELTEREN
 {
 	using System;
-	using System.Windows.Forms;
 	using System.Runtime.InteropServices;
 	
 	//
@@ -40,7 +39,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return ((TORLAFEN.API.Bases.BasicList<TORLAFEN.API.CompoundLegPosition>)_native).Count;
+				return _native.Count;
 			}
 		}
 		public override string ToString()
@@ -64,7 +63,7 @@ namespace TELTEREN
 			int index)
 		{
 			return Converter.Intf(
-				((TORLAFEN.API.Bases.BasicList<TORLAFEN.API.CompoundLegPosition>)_native)[
+				_native[
 					index],
 				itemByIndexConverter ?? (itemByIndexConverter = (TORLAFEN.API.CompoundLegPosition CompoundLegPosition) =>
 				{

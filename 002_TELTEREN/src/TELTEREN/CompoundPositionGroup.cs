@@ -1,7 +1,6 @@
 namespace TELTEREN
 {
 	using System;
-	using System.Windows.Forms;
 	using System.Runtime.InteropServices;
 	using TORLAFEN.Data;
 	
@@ -90,7 +89,7 @@ namespace TELTEREN
 		{
 			get
 			{
-				return ((TORLAFEN.API.Bases.IDObject<int>)_native).ID;
+				return _native.ID;
 			}
 		}
 		public override string ToString()

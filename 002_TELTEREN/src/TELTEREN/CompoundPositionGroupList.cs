@@ -1,7 +1,6 @@
 namespace TELTEREN
 {
 	using System;
-	using System.Windows.Forms;
 	using System.Collections;
 	using System.Runtime.InteropServices;
 	using System.Runtime.InteropServices.ComTypes;
@@ -45,19 +44,19 @@ namespace TELTEREN
 			get
 			{
 				return new _EnumVariantCompoundPositionGroupList(
-					((TORLAFEN.API.Bases.IDKeyList<int,string,TORLAFEN.API.CompoundPositionGroup>)_native).Values.GetEnumerator());
+					_native.Values.GetEnumerator());
 			}
 		}
 		public IEnumerator GetEnumerator()
 		{
-			foreach (TORLAFEN.API.CompoundPositionGroup item in ((TORLAFEN.API.Bases.IDKeyList<int,string,TORLAFEN.API.CompoundPositionGroup>)_native).Values)
+			foreach (TORLAFEN.API.CompoundPositionGroup item in _native.Values)
 				yield return new CompoundPositionGroup(item);
 		}
 		public int Count
 		{
 			get
 			{
-				return ((TORLAFEN.API.Bases.KeyedList<int,TORLAFEN.API.CompoundPositionGroup>)_native).Count;
+				return _native.Count;
 			}
 		}
 		private static Converter.ConvertDelegate<ICompoundPositionGroup, TORLAFEN.API.CompoundPositionGroup> firstConverter;
@@ -66,7 +65,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Bases.KeyedList<int,TORLAFEN.API.CompoundPositionGroup>)_native).First,
+					_native.First,
 					firstConverter ?? (firstConverter = (TORLAFEN.API.CompoundPositionGroup CompoundPositionGroup) =>
 					{
 						return new CompoundPositionGroup(
@@ -80,7 +79,7 @@ namespace TELTEREN
 			get
 			{
 				return Converter.Intf(
-					((TORLAFEN.API.Bases.KeyedList<int,TORLAFEN.API.CompoundPositionGroup>)_native).Last,
+					_native.Last,
 					lastConverter ?? (lastConverter = (TORLAFEN.API.CompoundPositionGroup CompoundPositionGroup) =>
 					{
 						return new CompoundPositionGroup(
@@ -91,7 +90,7 @@ namespace TELTEREN
 		public bool ContainsKey(
 			int key)
 		{
-			return ((TORLAFEN.API.Bases.KeyedList<int,TORLAFEN.API.CompoundPositionGroup>)_native).ContainsKey(
+			return _native.ContainsKey(
 				key);
 		}
 		private static Converter.ConvertDelegate<ICompoundPositionGroup, TORLAFEN.API.CompoundPositionGroup> getByIndexConverter;
@@ -99,7 +98,7 @@ namespace TELTEREN
 			int Index)
 		{
 			return Converter.Intf(
-				((TORLAFEN.API.Bases.KeyedList<int,TORLAFEN.API.CompoundPositionGroup>)_native).GetByIndex(
+				_native.GetByIndex(
 					Index),
 				getByIndexConverter ?? (getByIndexConverter = (TORLAFEN.API.CompoundPositionGroup CompoundPositionGroup) =>
 				{
@@ -116,7 +115,7 @@ namespace TELTEREN
 			string key)
 		{
 			return Converter.Intf(
-				((TORLAFEN.API.Bases.IDKeyList<int,string,TORLAFEN.API.CompoundPositionGroup>)_native)[
+				_native[
 					Converter.CheckNull(key)],
 				itemByKeyConverter ?? (itemByKeyConverter = (TORLAFEN.API.CompoundPositionGroup CompoundPositionGroup) =>
 				{
@@ -129,7 +128,7 @@ namespace TELTEREN
 			int key)
 		{
 			return Converter.Intf(
-				((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.CompoundPositionGroup>)_native).GetByIndex(key),
+				_native.GetByIndex(key),
 				itemByIndexConverter ?? (itemByIndexConverter = (TORLAFEN.API.CompoundPositionGroup CompoundPositionGroup) =>
 				{
 					return new CompoundPositionGroup(
@@ -139,7 +138,7 @@ namespace TELTEREN
 		public int IndexOf(
 			ICompoundPositionGroup item)
 		{
-			return ((TORLAFEN.API.Bases.IDKeyList<int,string,TORLAFEN.API.CompoundPositionGroup>)_native).Values.IndexOf(
+			return _native.Values.IndexOf(
 				(
 				(CompoundPositionGroup)item)._native);
 		}
@@ -148,7 +147,7 @@ namespace TELTEREN
 			int key)
 		{
 			return Converter.Intf(
-				((TORLAFEN.API.Bases.KeyedList<int,TORLAFEN.API.CompoundPositionGroup>)_native)[
+				_native[
 					key],
 				itemByIdConverter ?? (itemByIdConverter = (TORLAFEN.API.CompoundPositionGroup CompoundPositionGroup) =>
 				{
@@ -159,7 +158,7 @@ namespace TELTEREN
 		public int KeyByIndex(
 			int indx)
 		{
-			return ((TORLAFEN.API.Bases.KeyedList<int, TORLAFEN.API.CompoundPositionGroup>)_native).Keys[indx];
+			return _native.Keys[indx];
 		}
 	}
 }

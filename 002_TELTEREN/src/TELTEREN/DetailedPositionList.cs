@@ -113,7 +113,7 @@ namespace TELTEREN
 
 		public IPositionList Item(IContract key)
 		{
-			return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(((TORLAFEN.API.PositionList)_native[((Contract)key)._native]), itemConverter); 
+			return Converter.Intf<IPositionList, TORLAFEN.API.PositionList>(_native[((Contract)key)._native], itemConverter); 
 		}
 
 		public IPositionList ItemByIndex(int key)
@@ -128,7 +128,7 @@ namespace TELTEREN
 
 		public IContract KeyByIndex(int indx)
 		{
-			return Converter.Intf<IContract, TORLAFEN.API.Contract>((TORLAFEN.API.Contract)_native.Keys[indx], keyByIndexConverter); 
+			return Converter.Intf<IContract, TORLAFEN.API.Contract>(_native.Keys[indx], keyByIndexConverter); 
 		}
 	}
 }

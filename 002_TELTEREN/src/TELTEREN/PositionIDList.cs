@@ -102,7 +102,7 @@ namespace TELTEREN
 
 		public IPosition Item(IContract key)
 		{
-			return Converter.Intf<IPosition, TORLAFEN.API.Position>(((TORLAFEN.API.Position)_native[((Contract)key)._native]), itemConverter); 
+			return Converter.Intf<IPosition, TORLAFEN.API.Position>(_native[((Contract)key)._native], itemConverter); 
 		}
 
 		public IPosition ItemByIndex(int key)
@@ -117,7 +117,7 @@ namespace TELTEREN
 
 		public IContract KeyByIndex(int indx)
 		{
-			return Converter.Intf<IContract, TORLAFEN.API.Contract>((TORLAFEN.API.Contract)_native.Keys[indx], keyByIndexConverter); 
+			return Converter.Intf<IContract, TORLAFEN.API.Contract>(_native.Keys[indx], keyByIndexConverter); 
 		}
 	}
 }

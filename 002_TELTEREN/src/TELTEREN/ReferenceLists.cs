@@ -41,7 +41,7 @@ namespace TELTEREN
 		#region COM API
 		#region _NewEnum
 		[System.Runtime.InteropServices.DispIdAttribute(-4)]
-		public object _NewEnum { get { return new TELTEREN._EnumVariantContractGroupList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		public object _NewEnum { get { return new TELTEREN._EnumVariantContractGroupList(this._native.Values.GetEnumerator());}}
 		#endregion
 		#region GetEnumerator
 		public System.Collections.IEnumerator GetEnumerator()
@@ -145,7 +145,7 @@ namespace TELTEREN
 		#region COM API
 		#region _NewEnum
 		[System.Runtime.InteropServices.DispIdAttribute(-4)]
-		public object _NewEnum { get { return new TELTEREN._EnumVariantExchangeList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		public object _NewEnum { get { return new TELTEREN._EnumVariantExchangeList(this._native.Values.GetEnumerator());}}
 		#endregion
 		#region GetEnumerator
 		public System.Collections.IEnumerator GetEnumerator()
@@ -249,7 +249,7 @@ namespace TELTEREN
 		#region COM API
 		#region _NewEnum
 		[System.Runtime.InteropServices.DispIdAttribute(-4)]
-		public object _NewEnum { get { return new TELTEREN._EnumVariantCurrencyList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		public object _NewEnum { get { return new TELTEREN._EnumVariantCurrencyList(this._native.Values.GetEnumerator());}}
 		#endregion
 		#region GetEnumerator
 		public System.Collections.IEnumerator GetEnumerator()
@@ -338,7 +338,7 @@ namespace TELTEREN
 		
 		#region COM API
 		#region Name
-		public string Name{get{return ((TORLAFEN.API.Bases.NamedObject)_native).Name;}}
+		public string Name{get{return _native.Name;}}
 		#endregion
 		#region ID
 		public int ID{get{return ((TORLAFEN.API.Bases.IDObject<int>)this._native).ID;}}
@@ -399,7 +399,7 @@ namespace TELTEREN
 		#region COM API
 		#region _NewEnum
 		[System.Runtime.InteropServices.DispIdAttribute(-4)]
-		public object _NewEnum { get { return new TELTEREN._EnumVariantChannelList((System.Collections.IEnumerator)this._native.Values.GetEnumerator());}}
+		public object _NewEnum { get { return new TELTEREN._EnumVariantChannelList(this._native.Values.GetEnumerator());}}
 		#endregion
 		#region GetEnumerator
 		public System.Collections.IEnumerator GetEnumerator()

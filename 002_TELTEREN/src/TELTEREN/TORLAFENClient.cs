@@ -448,8 +448,7 @@ namespace TELTEREN
 
         public IOrder[] SendLinkedOrders(IOrderDraft main, IOrderDraft[] linked)
         {
-            var list = new TORLAFEN.API.OrderDraft[0];
-            Array.Resize(ref list, linked.Length);
+            var list = new TORLAFEN.API.OrderDraft[linked.Length];
             for (var i = 0; i < linked.Length; i++) list[i] = ((OrderDraft)linked[i])._native;
             return Converter.Array(_native.SendLinkedOrders(((OrderDraft)main)._native, list),
                                    (Order => new Order(Order)));
@@ -650,8 +649,7 @@ namespace TELTEREN
 
         public IOrder[] SendOCOOrders(IOrderDraft[] orders)
         {
-            var list = new TORLAFEN.API.OrderDraft[0];
-            Array.Resize(ref list, orders.Length);
+            var list = new TORLAFEN.API.OrderDraft[orders.Length];
             for (var i = 0; i < orders.Length; i++) list[i] = ((OrderDraft)orders[i])._native;
             return Converter.Array(_native.SendOCOOrders(list), (Order => new Order(Order)));
         }

@@ -1,7 +1,6 @@
 namespace TELTEREN
 {
 	using System;
-	using System.Windows.Forms;
 	using System.Collections;
 	using System.Runtime.InteropServices.ComTypes;
 	
