@@ -1,5 +1,5 @@
 // Stand-in for ProtoSharp.Core, the external serialization library of the first commit, which no
-// registry serves. It holds only what 001_CommLib calls (TagAttribute, MessageWriter, MessageReader,
+// registry serves. It holds only what CommLib calls (TagAttribute, MessageWriter, MessageReader,
 // Serializer) and hands the Protocol Buffers encoding to protobuf-net: each type's model is built from
 // its public [Tag(n)] fields, those of its base classes included, so that no inheritance shows on the wire.
 using System;
